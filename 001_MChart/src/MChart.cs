@@ -1805,19 +1805,4 @@ namespace MChart {
         #endregion
         #endregion
     }
-    #region Event Para Definitions
-    /// <summary>
-    /// Carried to the marker-popup handler. The marker fields are set only when a marker box was
-    /// hit; otherwise only xdelta and location are filled in.
-    /// </summary>
-    public class MarkerPopupArgs : EventArgs
-    {
-        public int mrkIdx;
-        public int chIdx; //which channel be active
-        public bool deltaVisible;
-        public float xvalue;
-        public PointF xdelta;
-        public Point location; //右键菜单应该在的位置
-    }
-    #endregion
 }

@@ -42,7 +42,12 @@ namespace MChart
         his1 = 7,
         his2 = 8,
         his3 = 9,
-        his4 = 10
+        his4 = 10,
+        CH1_MIN_MAX_AVERAGE = his0,
+        CH2_MIN_MAX_AVERAGE = his1,
+        CH3_MIN_MAX_AVERAGE = his2,
+        CH4_MIN_MAX_AVERAGE = his3,
+        CH5_MIN_MAX_AVERAGE = his4
     }
 
     public enum CurveIconStyle
@@ -52,6 +57,10 @@ namespace MChart
         cisSolidCircle = 2,
         cisHollowSquare = 3,
         cisHollowDiamond = 4,
-        cisHollowCircle = 5
+        cisHollowCircle = 5,
+        FILLEDTRIANGLE = 6,
+        FILLEDTRIANGLE_INVERTED = 7,
+        SPOT = cisSolidCircle,
+        DIAMOND = cisSolidDiamond
     }
 }

@@ -1126,7 +1126,7 @@ namespace MChart
             xStart = xmvstart;
             xStop = xmvstart + xspan;
 
-            if (xmajorPostions == null || xmajorPostions == null)
+            if (xmajorPostions == null || xminorPostions == null)
                 return;
 
             xmajorPostions.Clear();
@@ -2910,6 +2910,12 @@ namespace MChart
                     case CurveIconStyle.cisSolidSquare:
                         drawSolidSquare(points, graphics, chnlStyle.color, chnlStyle.iconSize);
                         break;
+                    case CurveIconStyle.FILLEDTRIANGLE:
+                        drawSolidTriangle(points, graphics, chnlStyle.color, chnlStyle.iconSize, -1);
+                        break;
+                    case CurveIconStyle.FILLEDTRIANGLE_INVERTED:
+                        drawSolidTriangle(points, graphics, chnlStyle.color, chnlStyle.iconSize, 1);
+                        break;
                 }
             }
         }
@@ -2937,6 +2943,22 @@ namespace MChart
             {
                 g.FillRectangle(b, points[i].X + x, points[i].Y + y, size.Width, size.Height);
                 g.DrawRectangle(pen, points[i].X + x, points[i].Y + y, size.Width, size.Height);
+            }
+        }
+
+        // apex: -1 points the triangle up, 1 points it down
+        private void drawSolidTriangle(PointF[] points, Graphics g, Color color, SizeF size, int apex)
+        {
+            PointF[] p = new PointF[3];
+            Brush b = new SolidBrush(color);
+            float hw = size.Width / 2;
+            float hh = size.Height / 2 * apex;
+            for (int i = 0; i < points.Length; i++)
+            {
+                p[0] = new PointF(points[i].X, points[i].Y + hh);
+                p[1] = new PointF(points[i].X - hw, points[i].Y - hh);
+                p[2] = new PointF(points[i].X + hw, points[i].Y - hh);
+                g.FillPolygon(b, p);
             }
         }
 

@@ -57,6 +57,9 @@ namespace MChart
    /// </summary>
    public class MarkInfo
    {
+      // the peak marks of the up and down traces, in the slots above the MARKAVA user marks
+      public const int UpMax = MMChart.MARKAVA;
+      public const int DnMax = MMChart.MARKAVA + 1;
       int _markIdx;
       int _chnlIdx;
       MarkType _markType;
@@ -90,7 +93,7 @@ namespace MChart
       {
       }
    }
-   public class MarkerPopupArgs
+   public class MarkerPopupArgs : EventArgs
    {
       public Point location;
       public float xvalue;

@@ -9,7 +9,7 @@ using OBTAFEN.Platform.ForwardAdapter.SetupFile;
 using OBTAFEN.Platform.ForwardAdapter.AccessDevice;
 using OBTAFEN.Platform.ForwardAdapter.SetupTask;
 using OBTAFEN.Platform.Classes;
-using OBTAFEN.Platform.BackwardAdapter.Protocols.Protocol;
+using static OBTAFEN.Platform.BackwardAdapter.Protocols.Protocol;
 using IPIM;
 using OBTAFEN.Apps.Winforms;
 using System.Net;

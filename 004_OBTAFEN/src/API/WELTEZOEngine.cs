@@ -3,6 +3,7 @@ using System.Windows.Forms;
 
 using IPIM;
 using OBTAFEN.Platform;
+using TaskEngine = OBTAFEN.Platform.TaskEngine;
 
 namespace OBTAFEN.API
 {

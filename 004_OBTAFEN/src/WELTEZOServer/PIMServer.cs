@@ -7,6 +7,7 @@ using System.Text;
 using OBTAFEN.API;
 using IPIM;
 using OBTAFEN.Platform;
+using TaskEngine = OBTAFEN.Platform.TaskEngine;
 
 namespace WELTEZOServer
 {

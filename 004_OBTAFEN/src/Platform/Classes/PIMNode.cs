@@ -1,7 +1,6 @@
 using System;
 using OBTAFEN.Platform.Utils;
 using OBTAFEN.Platform.BasicData;
-using OBTAFEN.Platform.Algorithm;
 
 namespace OBTAFEN.Platform.Classes
 {

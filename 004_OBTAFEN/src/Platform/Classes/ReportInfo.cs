@@ -6,7 +6,6 @@ using OBTAFEN.Platform.ForwardAdapter.SetupFile;
 using OBTAFEN.Apps.Winforms;
 using System.Drawing;
 using OBTAFEN.Platform.ForwardAdapter;
-using OBTAFEN.Platform.DBDAL;
 using System.IO;
 
 namespace OBTAFEN.Platform.Classes

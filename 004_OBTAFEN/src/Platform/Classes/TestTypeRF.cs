@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using OBTAFEN.IPIM;
 using OBTAFEN.Platform.BasicData;
 
 namespace OBTAFEN.Platform.Classes

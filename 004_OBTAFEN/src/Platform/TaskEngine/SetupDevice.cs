@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using OBTAFEN.Platform.Comm;
 using OBTAFEN.Platform.ForwardAdapter.SetupFile;
-using OBTAFEN.Platform.ForwardAdapter.Response;
 using log4net;
 using OBTAFEN.Platform.Classes;
 using OBTAFEN.Platform.BackwardAdapter.Protocols;

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using OBTAFEN.Platform.BackwardAdapter.Protocols;
-using OBTAFEN.Platform.ForwardAdapter.Response;
 using OBTAFEN.Platform.ForwardAdapter.SetupFile;
-using OBTAFEN.Platform.BackwardAdapter.Response;
 using OBTAFEN.Platform.Classes;
 
 namespace OBTAFEN.Platform.TaskEngine

@@ -4,10 +4,8 @@ using System.Windows.Forms;
 using MChart;
 
 using OBTAFEN.Apps.Winforms.Main;
-using OBTAFEN.Apps.Winforms.Misc;
 using OBTAFEN.Platform.Classes;
 using OBTAFEN.Platform.Devices;
-using OBTAFEN.Utilities.Classes;
 
 namespace OBTAFEN.Apps.Winforms.Inputpanels
 {

@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using OBTAFEN.Platform.Utils.BarCodeHook;
+using static OBTAFEN.Platform.Utils.BarCodeHook;
 using OBTAFEN.Apps.Winforms.Main;
 
 namespace OBTAFEN.Apps.Winforms.Inputpanels

@@ -3,7 +3,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using OBTAFEN.Apps.Winforms.Config;
 using System.ComponentModel;
 
 #endregion

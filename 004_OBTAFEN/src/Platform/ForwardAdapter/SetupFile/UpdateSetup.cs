@@ -1,8 +1,5 @@
 using OBTAFEN.Apps.Winforms;
-using OBTAFEN.Apps.Winforms.Exps;
-using OBTAFEN.Platform.BackwardAdapter.DevicePanel;
-using OBTAFEN.Platform.BackwardAdapter.Protocols.Protocol;
-using OBTAFEN.Platform.BackwardAdapter.RemoteDevice;
+using static OBTAFEN.Platform.BackwardAdapter.Protocols.Protocol;
 using OBTAFEN.Platform.Classes;
 using OBTAFEN.Platform.ForwardAdapter.SetupFile;
 using OBTAFEN.Platform.Utils;

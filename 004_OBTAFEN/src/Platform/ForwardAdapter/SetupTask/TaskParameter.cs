@@ -1,11 +1,8 @@
 using NationalInstruments.NI4882;
 using OBTAFEN.Apps.Winforms.Inputpanels;
-using OBTAFEN.Platform.BackwardAdapter.Protocols.Protocol;
-using OBTAFEN.Platform.BackwardAdapter.RemoteDevice;
+using static OBTAFEN.Platform.BackwardAdapter.Protocols.Protocol;
 using OBTAFEN.Platform.Classes;
 using OBTAFEN.Platform.ForwardAdapter.SetupFile;
-using OBTAFEN.Platform.ForwardAdapter.Testprocedure;
-using OBTAFEN.Platform.OperatorSolution.ParameterDefination;
 using OBTAFEN.Platform.Utils;
 using System;
 using System.Collections.Generic;
