@@ -1150,7 +1150,7 @@ namespace OBTAFEN.API
             List<Command> cmds = new List<Command>();
             foreach (var text in texts)
             {
-                string[] cmdArr = text.Split(new char[] { ';' });
+                string[] cmdArr = text.ToUpper().Split(new char[] { ';' });
                 Command cmd = null;
                 Communication dev;
                 // Every command is bound to the current work port's device. When the port is not
@@ -1158,11 +1158,11 @@ namespace OBTAFEN.API
                 DevicePool.Devices.TryGetValue(engine.GetSessionWorkPort(), out dev);
                 if (cmdArr[0] == "IMP")
                 {
-                    cmd = new IMPLevelCommand(cmdArr[0], cmdArr[1], (CommandType)Enum.Parse(typeof(CommandType), cmdArr[2]), true, dev);
+                    cmd = new IMPLevelCommand(cmdArr[0], cmdArr[1], (CommandType)Enum.Parse(typeof(CommandType), cmdArr[2], true), true, dev);
                 }
                 else
                 {
-                    cmd = new Command(cmdArr[0], cmdArr[1], (CommandType)Enum.Parse(typeof(CommandType), cmdArr[2]), true, dev);
+                    cmd = new Command(cmdArr[0], cmdArr[1], (CommandType)Enum.Parse(typeof(CommandType), cmdArr[2], true), true, dev);
                 }
                 cmds.Add(cmd);
             }

@@ -206,6 +206,13 @@ namespace WELTEZOServer
 
         private void SaveException2File(Exception e, SocketError serr, int serrid = -1)
         {
+            string folder = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "log");
+            lock (lockObject)
+            {
+                System.IO.Directory.CreateDirectory(folder);
+                System.IO.File.AppendAllText(System.IO.Path.Combine(folder, "PIMServer_" + DateTime.Now.ToString("yyyy-MM-dd") + ".log"),
+                    DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff") + " " + serr + " " + serrid + " " + e + Environment.NewLine);
+            }
         }
     }
 }

@@ -119,7 +119,7 @@ namespace OBTAFEN.Apps.Winforms
             }
             // UI text follows the chosen language, but number and date formatting stays invariant,
             // which keeps '.' as the decimal separator in files.
-            Thread.CurrentThread.CurrentUICulture = SetupManager.sm.AppCfg.Language == LanguageType.Chinese ? new CultureInfo("zh-CN") : new CultureInfo("en-US");
+            Thread.CurrentThread.CurrentUICulture = SetupManager.sm.AppCfg.Language == Platform.Classes.Language.Chinese ? new CultureInfo("zh-CN") : new CultureInfo("en-US");
             Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
             FormStartup fm = new FormStartup();
             // The main form is built from the startup form's handle before the splash dialog is

@@ -62,6 +62,7 @@ namespace OBTAFEN.Platform.Comm
                     else
                     {
                         client.EndConnect(result);
+                        isConnect = true;
                     }
                 }
             }
@@ -79,8 +80,6 @@ namespace OBTAFEN.Platform.Comm
                 }
             }
 
-            // isConnect is never set to true, so this returns false even on success, while
-            // _haveConnect records the real state.
             return isConnect;
         }
 

@@ -203,7 +203,7 @@ namespace OBTAFEN.Platform.TaskEngine
             }
 
             //设置PA状态
-            if (devConfig.Pa1Actived == PaStatus.DeActived)
+            if (devConfig.Pa1Actived == RFSwitch.OFF)
             {
                 #region set the status of PA
                 //open the PA
@@ -214,7 +214,7 @@ namespace OBTAFEN.Platform.TaskEngine
             }
             // The PA is switched on again only if it was turned off, which ClosePA can do after
             // each run.
-            if (devConfig.Pa2Actived == PaStatus.DeActived && _paramOfPIM.OrderOfPIM != PIMOrder.HD2)
+            if (devConfig.Pa2Actived == RFSwitch.OFF && _paramOfPIM.OrderOfPIM != PIMOrder.HD2)
             {
                 #region set the status of PA
                 //open the PA

@@ -159,11 +159,11 @@ namespace OBTAFEN.Platform.TaskEngine
             //设置频率前先设置PA状态
             if (!SetupManager.sm.AppCfg.IsPaReopen)
             {
-                if (devConfig.Pa1Actived == PaStatus.DeActived)
+                if (devConfig.Pa1Actived == RFSwitch.OFF)
                 {
                     AddCommand("SPA", "1", Protocol.CommandType.Control, true, f1Comm);
                 }
-                if (devConfig.Pa2Actived == PaStatus.DeActived && _paramOfPIM.OrderOfPIM != PIMOrder.HD2)
+                if (devConfig.Pa2Actived == RFSwitch.OFF && _paramOfPIM.OrderOfPIM != PIMOrder.HD2)
                 {
                     AddCommand("SPB", "1", Protocol.CommandType.Control, true, f2Comm);
                 }
@@ -319,8 +319,8 @@ namespace OBTAFEN.Platform.TaskEngine
                     {
                         break;
                     }
-                    // Incremented before the run. The "Once" report then shows sweeppedCout+1,
-                    // which is one more than the "Starting" report.
+                    // Incremented before the run, so the "Starting" and "Once" reports both show
+                    // the current run number.
                     sweeppedCout++;
                     if (!this.RunOneTime())
                     {
@@ -413,7 +413,7 @@ namespace OBTAFEN.Platform.TaskEngine
                     taskExecRes.Status = true;
                     taskExecRes.TaskType = Type;
                     taskExecRes.RepeatTimes = this._paramOfPIM.SweepCount;
-                    taskExecRes.ExecutedTimes = sweeppedCout + 1;
+                    taskExecRes.ExecutedTimes = sweeppedCout;
                     this.taskExecutedTimes = taskExecRes.ExecutedTimes;
                     if (taskExecRes.RepeatTimes == taskExecRes.ExecutedTimes)
                     {

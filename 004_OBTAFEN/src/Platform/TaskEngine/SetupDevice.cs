@@ -55,7 +55,7 @@ namespace OBTAFEN.Platform.TaskEngine
                 case TaskType.SetSweepType:
                     // M2T with 0 goes out for every sweep type except FREQ, and before the PPL
                     // check, so non-PPL devices receive it too.
-                    if (setingDevConfig.SweepType != PPLSweepType.FREQ)
+                    if (setingDevConfig.SweepType != SweepType.PIM_FREQ)
                     {
                         AddCommand("M2T", "0", Protocol.CommandType.Control, true, f1Comm);
                     }
@@ -65,7 +65,7 @@ namespace OBTAFEN.Platform.TaskEngine
                     AddCommand("SSTYPE", ((int)setingDevConfig.SweepType).ToString(), Protocol.CommandType.Control, true, f1Comm);
                     break;
                 case TaskType.SetMeasureSolution:
-                    if (setingDevConfig.MeasureSolution == PPLMeasureSolution.Ref)
+                    if ((value == null ? setingDevConfig.MeasureSolution : (MeasureSolution)Enum.Parse(typeof(MeasureSolution), value)) == MeasureSolution.REFLECT)
                     {
                         AddCommand("SMREF", "", Protocol.CommandType.Control, true, f1Comm);
                  
@@ -84,6 +84,20 @@ namespace OBTAFEN.Platform.TaskEngine
                 case TaskType.SetRFPort:
                     
                     AddCommand("PORT", this.setingDevConfig.RFPortID.ToString(), Protocol.CommandType.Control, false, f1Comm);
+                    break;
+                case TaskType.SetUnit:
+                    // RECUT 1 reads dBm (dBc is worked out from it), anything else watts.
+                    AddCommand("RECUT", value == PowerUnits.W.ToString() ? "0" : "1", Protocol.CommandType.Control, true, f1Comm);
+                    break;
+                case TaskType.SetPASwitch:
+                    AddCommand("SPA", value == RFSwitch.ON.ToString() ? "1" : "0", Protocol.CommandType.Control, true, f1Comm);
+                    AddCommand("SPB", value == RFSwitch.ON.ToString() ? "1" : "0", Protocol.CommandType.Control, true, f1Comm);
+                    break;
+                case TaskType.SetPA1Switch:
+                    AddCommand("SPA", value == RFSwitch.ON.ToString() ? "1" : "0", Protocol.CommandType.Control, true, f1Comm);
+                    break;
+                case TaskType.SetPA2Switch:
+                    AddCommand("SPB", value == RFSwitch.ON.ToString() ? "1" : "0", Protocol.CommandType.Control, true, f1Comm);
                     break;
 
             }

@@ -798,7 +798,7 @@ namespace OBTAFEN.Apps.Winforms.Main
 
         private void ModeSetup(Button sender, bool show)
         {
-            MeasureSolution v = this.devConfig.MeasureSolution == MeasureSolution.REFLECT ? MeasureSolution.TRANSMISSION : MeasureSolution.REFLECT;
+            MeasureSolution v = this.devConfig.MeasureSolution == MeasureSolution.REFLECT ? MeasureSolution.TRANS : MeasureSolution.REFLECT;
             this.sm.SetingDevCfg.MeasureSolution = v;
             this.StartTask(TaskType.SetMeasureSolution, OnTaskExecuted, OnCommandExecuted, true);
         }

@@ -94,7 +94,7 @@ namespace OBTAFEN.Platform.ForwardAdapter.SetupFile
                     deviceInfo.PimOrder = (PIMOrder)int.Parse(runVal);
                     break;
                 case "RECUT":
-                    cfg.PowerUnit = runVal == "1" ? PowerUnits.dBm : PowerUnits.Watt;
+                    cfg.PowerUnit = runVal == "1" ? PowerUnits.dBm : PowerUnits.W;
                     break;
                 case "IDN":
                     deviceInfo.Firmware = ((IDNCmdExecRes)cmdExecRes).FirmwareVersion;

@@ -1,0 +1,13 @@
+// Stand-in for NI-488.2's GpibException (National Instruments' GPIB driver, not available here):
+// the error a bus operation raises.
+using System;
+
+namespace NationalInstruments.NI4882
+{
+    public class GpibException : Exception
+    {
+        public GpibException(string message) : base(message)
+        {
+        }
+    }
+}
