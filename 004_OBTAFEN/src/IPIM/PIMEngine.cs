@@ -299,7 +299,7 @@ namespace IPIM
         private void Parse(Socket s, string instruction)
         {
             int sp = instruction.IndexOf(' ');
-            string word = sp < 0 ? instruction : instruction.Substring(0, sp);
+            string word = (sp < 0 ? instruction : instruction.Substring(0, sp)).ToLower();
             string arg = sp < 0 ? "" : instruction.Substring(sp + 1).Trim();
             Func<string, string> query;
             Func<string, Socket, string, string> ctrl;

@@ -107,6 +107,8 @@ namespace OBTAFEN.Apps.Winforms
             Application.SetCompatibleTextRenderingDefault(false);
 
             SetupManager.sm.LoadCfg();
+            // The installer starts the program with "mports" when several transmit ports are used.
+            SetupManager.sm.AppCfg.IsMultiplePorts = args.Contains("mports");
             VDeviceController.LoadVDeviceCfg();
             if (SetupManager.sm.DevCfg.IsRunInVDevice == false)
             {

@@ -21,6 +21,10 @@ namespace OBTAFEN.Apps.Winforms.Main
         /// The task started last, from whichever window; a new one starts only when it is idle.
         /// </summary>
         private protected static Task runningTask;
+        /// <summary>
+        /// The thread running that task; it ends once the task has handed its last report to the handlers.
+        /// </summary>
+        private protected static Thread runningWorker;
 
         internal SetupManager sm;
         internal SetupManager.DevConfig devConfig;
@@ -128,6 +132,7 @@ namespace OBTAFEN.Apps.Winforms.Main
             Thread worker = new Thread(new ThreadStart(task.Process));
             worker.IsBackground = isBackground;
             worker.CurrentCulture = CultureInfo.InvariantCulture;
+            runningWorker = worker;
             worker.Start();
             return true;
         }

@@ -236,6 +236,8 @@ namespace OBTAFEN.Apps.Winforms.Main
             buttons.Add(btnTools);
             buttons.Add(btnHelp);
             buttons.Add(btnQuit);
+            buttons.Add(btnLogo);
+            buttons.Add(btnUserLogin);
             foreach (Control row in this.tlpFoot.Controls)
                 buttons.Add(row);
 
@@ -254,6 +256,9 @@ namespace OBTAFEN.Apps.Winforms.Main
 
             if (this.svr == null)
                 this.svr = new PIMServer(OnTaskExecuted, OnCommandExecuted);
+            this.svr.Start();
+            this.barCodeScanHook.BarCodeEvent += new BarCodeHook.BarCodeDelegate(this.BarCode_BarCodeEvent);
+            this.barCodeScanHook.Start();
         }
         private void FormMain_Shown(object sender, EventArgs e)
         {
@@ -544,7 +549,7 @@ namespace OBTAFEN.Apps.Winforms.Main
         {
             Point loc = this.PointToScreen(this.mchSweep.Location);
             Point pt = new Point(loc.X + arg.location.X + this.pnlWork.Padding.Left, loc.Y + this.pnlHead.Height + arg.location.Y);
-            FormBase dlg = new Inputpanels.FormMarkerPopup(this.mchSweep, arg);
+            Inputpanels.FormMarkerPopup dlg = new Inputpanels.FormMarkerPopup(this.mchSweep, arg);
             int Ymax = loc.Y + this.pnlHead.Height + this.mchSweep.gridRect.Height;
             int Xmax = loc.X + this.pnlWork.Padding.Left + this.mchSweep.gridRect.Width;
             if (pt.X + dlg.Width >= Xmax) pt.X = Xmax - dlg.Width;
@@ -1797,12 +1802,12 @@ namespace OBTAFEN.Apps.Winforms.Main
                 this.currentBandSweepPara = this.sm.GetCurrentBandSweepPara();
                 switch (eventArgs.CmdName)
                 {
-                    case Protocol.CommandName.SPWA: this.lblP1.Text ="P1: " + (double.Parse(DataPrecision2.FormatPAValueWithPoint( eventArgs.RespValue, PowerUnits.dBm)) - this.currentBandSweepPara.Port1CableLoss).ToString("#0.0") + PowerUnits.dBm; break;
-                    case Protocol.CommandName.SPWB: this.lblP2.Text ="P2: " + (double.Parse(DataPrecision2.FormatPAValueWithPoint(eventArgs.RespValue, PowerUnits.dBm)) - this.currentBandSweepPara.Port2CableLoss).ToString("#0.0") + PowerUnits.dBm; break;
-                    case Protocol.CommandName.SPA:
-                    case Protocol.CommandName.SPB: if (eventArgs.RespValue == "0") this.pbxState.BackgroundImage = Resources.green; break;
+                    case Protocol.CommandName.SetPowerF1: this.lblP1.Text ="P1: " + (double.Parse(DataPrecision2.FormatPAValueWithPoint( eventArgs.RespValue, PowerUnits.dBm)) - this.currentBandSweepPara.Port1CableLoss).ToString("#0.0") + PowerUnits.dBm; break;
+                    case Protocol.CommandName.SetPowerF2: this.lblP2.Text ="P2: " + (double.Parse(DataPrecision2.FormatPAValueWithPoint(eventArgs.RespValue, PowerUnits.dBm)) - this.currentBandSweepPara.Port2CableLoss).ToString("#0.0") + PowerUnits.dBm; break;
+                    case Protocol.CommandName.SetPA1Switch:
+                    case Protocol.CommandName.SetPA2Switch: if (eventArgs.RespValue == "0") this.pbxState.BackgroundImage = Resources.green; break;
 
-                    case Protocol.CommandName.IMP:
+                    case Protocol.CommandName.GetIMP:
                         Protocol.IMPCmdExecRes imp = (Protocol.IMPCmdExecRes)eventArgs;
                         if ((this.devConfig.SweepType == SweepType.PIM_TIME) && imp.Capture + 0.000125f > this.devConfig.MeasureModePara.DurationTime)
                             break;
@@ -1816,19 +1821,19 @@ namespace OBTAFEN.Apps.Winforms.Main
                         AddPIMValue2Chart(imp, dBmChIdx, dBcChIdx);
                         UpdatePIM(imp);
                         break;
-                    case Protocol.CommandName.USEID: UpdatePIMOrder(); break;
-                    case Protocol.CommandName.SAB:
+                    case Protocol.CommandName.SetIMOrder: UpdatePIMOrder(); break;
+                    case Protocol.CommandName.SetBand:
                         {
                             this.UpdateBand();
                             this.currentBandSweepPara = this.sm.GetBandSweepPara(this.devConfig.F1Band);
                             this.UpdateCableLoss(this.currentBandSweepPara.Port1CableLoss, this.currentBandSweepPara.Port2CableLoss, this.currentBandSweepPara.RxCableloss);
                         }
                         break;
-                    case Protocol.CommandName.MSW:
-                    case Protocol.CommandName.M2T: this.UpdateSweepType(); break;
-                    case Protocol.CommandName.SMREF:
-                    case Protocol.CommandName.SMTRA: UpdateMode(); break;
-                    case Protocol.CommandName.RECUT:
+                    case Protocol.CommandName.SetSweepMeasuring:
+                    case Protocol.CommandName.Set2ToneMeasuring: this.UpdateSweepType(); break;
+                    case Protocol.CommandName.SetREF_Measuring:
+                    case Protocol.CommandName.SetTRA_Measuring: UpdateMode(); break;
+                    case Protocol.CommandName.UnitOfReceiver:
                         log.Debug("Debug Start UnitOfReceiver");
                         if (this.IsLoading)
                             break;
@@ -1836,7 +1841,7 @@ namespace OBTAFEN.Apps.Winforms.Main
                         UpdatedBm2dBc();
                         log.Debug("Debug Done UpdatedBm2dBc");
                         break;
-                    case Protocol.CommandName.SST:
+                    case Protocol.CommandName.GetEquipStatus:
                         try
                         {
                             UpdateSweepType();
@@ -1847,8 +1852,8 @@ namespace OBTAFEN.Apps.Winforms.Main
                             log.Error(ex.StackTrace);
                         }
                         break;
-                    case Protocol.CommandName.RBSRE: UpdateDeviceInfo(); break;
-                    case Protocol.CommandName.USESA:
+                    case Protocol.CommandName.ReadFromEEPROM: UpdateDeviceInfo(); break;
+                    case Protocol.CommandName.SetUseExtSA:
                         break;
                     default: //some operators checking something
                         if (eventArgs.CmdName.Contains(Protocol.CommandName.CALCMARK1) && !eventArgs.CmdName.Contains(this.devConfig.CurrentSA.ResetCmd))
@@ -2481,9 +2486,21 @@ namespace OBTAFEN.Apps.Winforms.Main
         internal ReportInfo PresaveReport(ReportInfo rf, string fileNameWithoutExt, string comments, string dutSerial)
         {
             string logoUrl = "file:///" + this.appConfig.LogoUrl;
+            this.Invoke(new Action(this.SaveChartImage));
             string sysChartUrl = "file:///" + System.Windows.Forms.Application.StartupPath + "\\PIMChart.JPG";
             rf.Generate(this.mchSweep.xmvmentStart(), this.mchSweep.xmvmentStop(), this.mchSweep.ymvmentStart(), this.mchSweep.ymvmentStop(), logoUrl, sysChartUrl, comments, dutSerial, fileNameWithoutExt);
             return rf;
+        }
+        /// <summary>
+        /// Writes the chart as shown to PIMChart.JPG beside the program, the picture the reports take.
+        /// </summary>
+        private void SaveChartImage()
+        {
+            using (Bitmap bmp = new Bitmap(this.mchSweep.ClientSize.Width, this.mchSweep.ClientSize.Height))
+            {
+                this.mchSweep.save2Image(bmp, new Rectangle(Point.Empty, bmp.Size));
+                bmp.Save(Path.Combine(System.Windows.Forms.Application.StartupPath, "PIMChart.JPG"), System.Drawing.Imaging.ImageFormat.Jpeg);
+            }
         }
         internal string SaveReport(ReportInfo rf, string fileNameWithoutExt, string reportFormats)
         {
@@ -2535,6 +2552,7 @@ namespace OBTAFEN.Apps.Winforms.Main
                 ReportInfo rf = GenReportInfo(fileNameWithoutExt, reportFormats, comments, dutSerial);
                 if (rf == null) return;
                 string logoUrl = "file:///" + this.appConfig.LogoUrl;
+                this.Invoke(new Action(this.SaveChartImage));
                 string sysChartUrl = "file:///" + System.Windows.Forms.Application.StartupPath + "\\PIMChart.JPG";
                 rf.setPageNumber("");
                 rf.Generate(this.mchSweep.xmvmentStart(),
@@ -3670,6 +3688,7 @@ namespace OBTAFEN.Apps.Winforms.Main
             }
             this.appConfig.ReportSeeds = fnGen.ToString();
             this.barCodeScanHook.Stop();
+            this.svr.Stop();
             this.sm.Save(AveragePower);
             this.DisposeSoundPlayer();
 
