@@ -225,12 +225,6 @@ namespace OBTAFEN.Platform.TaskEngine
                     this.Load();
                     this.Run();
                 }
-                // Carriers still on are switched off when the sweep ends, unless the device no
-                // longer answers.
-                if (this.f1Comm != null && this.isOK && (this.devConfig.Pa1Actived == RFSwitch.ON || this.devConfig.Pa2Actived == RFSwitch.ON))
-                {
-                    this.ClosePA();
-                }
             }
             catch (Exception ex)
             {

@@ -1,10 +1,8 @@
-using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using OBTAFEN.Platform.Classes;
 using OBTAFEN.Platform.TaskEngine;
 using OBTAFEN.Platform.ForwardAdapter.SetupFile;
-using OBTAFEN.Platform.ForwardAdapter.SetupTask;
 
 namespace OBTAFEN.Apps.Winforms.Main
 {
@@ -33,8 +31,15 @@ namespace OBTAFEN.Apps.Winforms.Main
         {
             this.InitializeComponent();
 
-            List<ParamOfPIM> paras = new TaskParameter().GenerateParamOfPIM(this.sm.GetCurrentSweepPara(), TaskType.Initialize, this.sm.GetCurrentBandSweepPara());
-            this.pim = paras.Count > 0 ? paras[0] : new ParamOfPIM();
+            // Before a sweep the carrier powers are those of the current settings: the dBc levels
+            // are taken against them.
+            this.pim = new ParamOfPIM();
+            SweepParameter para = this.sm.GetCurrentSweepPara();
+            if (para != null)
+            {
+                this.pim.P1 = para.P1;
+                this.pim.P2 = para.P2;
+            }
         }
 
         /// <summary>

@@ -19,7 +19,7 @@ namespace OBTAFEN.Platform.ForwardAdapter.AccessDevice
         private List<Protocol.Command> commands;
 
         /// <summary>
-        /// Intialize a new instance of the command process class.
+        /// Initializes a new instance of the command process class.
         /// </summary>
         /// <param name="commands">Commands to send, each bound to its device.</param>
         /// <param name="sm">SetupManager.</param>

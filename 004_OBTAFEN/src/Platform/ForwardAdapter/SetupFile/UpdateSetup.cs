@@ -96,6 +96,11 @@ namespace OBTAFEN.Platform.ForwardAdapter.SetupFile
                 case "RECUT":
                     cfg.PowerUnit = runVal == "1" ? PowerUnits.dBm : PowerUnits.W;
                     break;
+                case "PORT":
+                    // Each RF port the device accepts is listed once, in the order asked.
+                    if (!deviceInfo.RFPorts.Contains(runVal))
+                        deviceInfo.RFPorts.Add(runVal);
+                    break;
                 case "IDN":
                     deviceInfo.Firmware = ((IDNCmdExecRes)cmdExecRes).FirmwareVersion;
                     deviceInfo.IsPPLDevice = cmdExecRes.RespValue.Contains("TormevelPPL");
