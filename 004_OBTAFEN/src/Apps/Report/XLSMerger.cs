@@ -122,12 +122,12 @@ namespace OBTAFEN.Apps.Report
 
 
                     // Clean up references
-                    Marshal.ReleaseComObject(xlWS);
+                    if (Marshal.IsComObject(xlWS)) Marshal.ReleaseComObject(xlWS);
                     xlWS = null;
                     if (xlWB != null)
                     {
                         xlWB.Close(Type.Missing, Type.Missing, Type.Missing);
-                        Marshal.ReleaseComObject(xlWB);
+                        if (Marshal.IsComObject(xlWB)) Marshal.ReleaseComObject(xlWB);
                         xlWB = null;
                     }
                 }
@@ -140,39 +140,39 @@ namespace OBTAFEN.Apps.Report
             {
                 if (xlWS != null)
                 {
-                    Marshal.ReleaseComObject(xlWS);
+                    if (Marshal.IsComObject(xlWS)) Marshal.ReleaseComObject(xlWS);
                 }
 
                 if (xlWB != null)
                 {
                     xlWB.Close(Type.Missing, Type.Missing, Type.Missing);
-                    Marshal.ReleaseComObject(xlWB);
+                    if (Marshal.IsComObject(xlWB)) Marshal.ReleaseComObject(xlWB);
                 }
 
                 if (appExcel != null)
                 {
                     appExcel.Quit();
-                    Marshal.ReleaseComObject(appExcel);
+                    if (Marshal.IsComObject(appExcel)) Marshal.ReleaseComObject(appExcel);
                 }
 
                 // Sheets are released before their workbook is closed, and Quit follows Close, so
                 // no live references keep an Excel process running.
                 for (int curShet = 0; curShet < sheets.Count; curShet++)
                 {
-                    Marshal.ReleaseComObject(sheets[curShet]);
+                    if (Marshal.IsComObject(sheets[curShet])) Marshal.ReleaseComObject(sheets[curShet]);
                 }
                 sheets.Clear();
 
                 if (xlWorkBook != null)
                 {
                     xlWorkBook.Close(Type.Missing, Type.Missing, Type.Missing);
-                    Marshal.ReleaseComObject(xlWorkBook);
+                    if (Marshal.IsComObject(xlWorkBook)) Marshal.ReleaseComObject(xlWorkBook);
                 }
 
                 if (xlApp != null)
                 {
                     xlApp.Quit();
-                    Marshal.ReleaseComObject(xlApp);
+                    if (Marshal.IsComObject(xlApp)) Marshal.ReleaseComObject(xlApp);
                 }
             }
         }

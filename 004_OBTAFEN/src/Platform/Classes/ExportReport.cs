@@ -301,9 +301,9 @@ namespace OBTAFEN.Platform.Classes
             Microsoft.Office.Interop.Excel._Worksheet worksheet = null;
             try
             {
-                // Starts Excel through its COM class id, so Excel must be installed on the
+                // Starts Excel through its interop class, so Excel must be installed on the
                 // machine.
-                excel = (Microsoft.Office.Interop.Excel.Application)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("00024500-0000-0000-C000-000000000046")));
+                excel = new Microsoft.Office.Interop.Excel.Application();
                 workbook = excel.Workbooks.Add();
                 worksheet = (Microsoft.Office.Interop.Excel._Worksheet)workbook.Worksheets[1];//取得sheet1
                 // Data reaches the sheet by clipboard paste. Tabs split columns and newlines split
@@ -323,9 +323,9 @@ namespace OBTAFEN.Platform.Classes
                 // this, an Excel process can stay running after export.
                 if (workbook != null) workbook.Close(Type.Missing,Type.Missing,Type.Missing);
                 if (excel != null) excel.Quit();
-                if (worksheet != null) Marshal.ReleaseComObject(worksheet);
-                if (workbook != null) Marshal.ReleaseComObject(workbook);
-                if (excel != null) Marshal.ReleaseComObject(excel);
+                if (worksheet != null && Marshal.IsComObject(worksheet)) Marshal.ReleaseComObject(worksheet);
+                if (workbook != null && Marshal.IsComObject(workbook)) Marshal.ReleaseComObject(workbook);
+                if (excel != null && Marshal.IsComObject(excel)) Marshal.ReleaseComObject(excel);
                 worksheet = null;
                 workbook = null;
                 excel = null;

@@ -7,7 +7,8 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
 {
     /// <summary>
     /// Shown after the scan in multi-sweep mode: the devices found ("port:name"), which the
-    /// multi-sweep uses together. OK initialises them all, Cancel none.
+    /// multi-sweep uses together. OK initialises them all (the scan chose no single port),
+    /// Cancel none.
     /// </summary>
     public class FormDevList : FormBase
     {
@@ -26,8 +27,6 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
 
         private void btnOK_Click(object sender, EventArgs e)
         {
-            // Every device found is initialised.
-            devConfig.ComPortFromUserInit = null;
             this.DialogResult = DialogResult.OK;
             this.Close();
         }

@@ -9,7 +9,7 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
     /// </summary>
     public class FormHelp : FormListInputer
     {
-        private const int ItemHeight = 44;
+        private const int ItemHeight = 36;
 
         private FormMain frmMain;
         // The item chosen when the menu is shown is not a user's choice.
@@ -101,7 +101,7 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
             this.BackColor = Color.FromArgb(224, 224, 224);
             this.ClientSize = new Size(160, ItemHeight * this.tlpWork.RowCount + 4);
             this.Controls.Add(this.pnlWork);
-            this.Font = new Font("Arial", 12F);
+            this.Font = new Font("Arial", 10F);
             this.FormBorderStyle = FormBorderStyle.None;
             this.Name = "FormHelp";
             this.ShowInTaskbar = false;

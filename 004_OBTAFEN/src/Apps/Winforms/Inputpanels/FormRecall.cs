@@ -59,7 +59,7 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
             string profileName = this.lbxProfiles.SelectedItem.ToString();
             // The question box takes the focus; this form stays open meanwhile.
             this.Deactivate -= new EventHandler(this.FormRecall_Deactivate);
-            DialogResult answer = FormMsgBox.Show(ResFromStr("DeleteFile") + " " + profileName, ResStr("Msg_Info"), MessageBoxButtons.YesNo, MessageBoxIcon.Question, this);
+            DialogResult answer = FormMsgBox.Show(string.Format(ResFromStr("DeleteFile"), profileName), ResStr("Msg_Info"), MessageBoxButtons.YesNo, MessageBoxIcon.Question, this);
             this.Deactivate += new EventHandler(this.FormRecall_Deactivate);
             if (answer == DialogResult.Yes)
             {

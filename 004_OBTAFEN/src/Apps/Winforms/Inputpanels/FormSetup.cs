@@ -10,7 +10,7 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
     /// </summary>
     public class FormSetup : FormListInputer
     {
-        private const int ItemHeight = 44;
+        private const int ItemHeight = 36;
 
         private FormMain frmMain;
         // The item chosen when the menu is shown is not a user's choice.
@@ -87,10 +87,10 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
             this.tlpWork.BackColor = Color.FromArgb(224, 224, 224);
             this.tlpWork.ColumnCount = 1;
             this.tlpWork.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
-            this.tlpWork.Controls.Add(this.NewItem("Config", "Configuration"), 0, 0);
+            this.tlpWork.Controls.Add(this.NewItem("Config", "Settings"), 0, 0);
             this.tlpWork.Controls.Add(this.NewItem("MSweep", "Multi-Sweep"), 0, 1);
-            this.tlpWork.Controls.Add(this.NewItem("Device", "Scan Devices"), 0, 2);
-            this.tlpWork.Controls.Add(this.NewItem("DUT", "DUT Serial No."), 0, 3);
+            this.tlpWork.Controls.Add(this.NewItem("Device", "Rescan"), 0, 2);
+            this.tlpWork.Controls.Add(this.NewItem("DUT", "DUT S/N"), 0, 3);
             this.tlpWork.Dock = DockStyle.Fill;
             this.tlpWork.Name = "tlpWork";
             this.tlpWork.RowCount = 4;
@@ -110,7 +110,7 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
             this.BackColor = Color.FromArgb(224, 224, 224);
             this.ClientSize = new Size(160, ItemHeight * this.tlpWork.RowCount + 4);
             this.Controls.Add(this.pnlWork);
-            this.Font = new Font("Arial", 12F);
+            this.Font = new Font("Arial", 10F);
             this.FormBorderStyle = FormBorderStyle.None;
             this.Name = "FormSetup";
             this.ShowInTaskbar = false;

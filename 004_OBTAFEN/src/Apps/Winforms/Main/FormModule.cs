@@ -22,8 +22,8 @@ namespace OBTAFEN.Apps.Winforms.Main
         protected Panel pnlFootPad;
 
         /// <summary>
-        /// Parameters of the measurement: those of the sweep started last, before that those of
-        /// the current band settings.
+        /// Parameters of the measurement: those of the sweep started last; before a sweep the
+        /// carrier powers of the current settings.
         /// </summary>
         internal ParamOfPIM pim;
 
@@ -87,6 +87,8 @@ namespace OBTAFEN.Apps.Winforms.Main
             chart.yTitleForeColor = text;
             chart.xAixsLineColor = text;
             chart.yAixsLineColor = text;
+            // A chart starts with drawing suspended; from here on it is drawn with these colours.
+            chart.resumeDraw(true);
         }
 
         /// <summary>

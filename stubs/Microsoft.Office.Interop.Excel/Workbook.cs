@@ -1,0 +1,206 @@
+// Stand-in for Microsoft Excel's automation objects (COM interop assembly
+// Microsoft.Office.Interop.Excel): a workbook and its sheet collection. SaveAs writes the workbook
+// as a real .xls (BIFF8) file through NPOI's HSSF; Load reads one back.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using NPOI.HSSF.UserModel;
+using NPOI.SS.UserModel;
+
+namespace Microsoft.Office.Interop.Excel
+{
+    /// <summary>How SaveAs treats sharing; the program always keeps the current mode.</summary>
+    public enum XlSaveAsAccessMode
+    {
+        xlNoChange = 1
+    }
+
+    /// <summary>The members of Excel's workbook object that the program calls.</summary>
+    public interface _Workbook
+    {
+        Sheets Worksheets { get; }
+        void SaveAs(object Filename, object FileFormat, object Password, object WriteResPassword, object ReadOnlyRecommended, object CreateBackup, XlSaveAsAccessMode AccessMode, object ConflictResolution, object AddToMru, object TextCodepage, object TextVisualLayout, object Local);
+        void Close(object SaveChanges, object Filename, object RouteWorkbook);
+    }
+
+    /// <summary>An open workbook: its sheets in order, the active one, and the file it came from.</summary>
+    public class Workbook : _Workbook
+    {
+        private readonly Workbooks owner;
+        private string fullName;
+        internal readonly List<Worksheet> SheetList = new List<Worksheet>();
+        internal Worksheet ActiveSheet;
+
+        internal Workbook(Workbooks owner, string fullName)
+        {
+            this.owner = owner;
+            this.fullName = fullName;
+            Worksheets = new Sheets(this);
+        }
+
+        public Sheets Worksheets { get; }
+
+        /// <summary>
+        /// Writes the workbook to Filename as .xls. The other arguments choose Excel features
+        /// (other formats, passwords, sharing, recent-file list) that the stand-in does not have.
+        /// </summary>
+        public void SaveAs(object Filename, object FileFormat, object Password, object WriteResPassword, object ReadOnlyRecommended, object CreateBackup, XlSaveAsAccessMode AccessMode, object ConflictResolution, object AddToMru, object TextCodepage, object TextVisualLayout, object Local)
+        {
+            string path = Path.GetFullPath((string)Filename);
+            HSSFWorkbook hwb = new HSSFWorkbook();
+            foreach (Worksheet ws in SheetList)
+            {
+                ISheet sheet = hwb.CreateSheet(ws.Name);
+                foreach (KeyValuePair<long, object> cell in ws.CellValues)
+                {
+                    int r = (int)(cell.Key >> 32), c = (int)(cell.Key & 0xFFFFFFFF);
+                    IRow row = sheet.GetRow(r - 1) ?? sheet.CreateRow(r - 1);
+                    ICell hc = row.CreateCell(c - 1);
+                    if (cell.Value is double d) hc.SetCellValue(d);
+                    else if (cell.Value is bool b) hc.SetCellValue(b);
+                    else hc.SetCellValue(Convert.ToString(cell.Value));
+                }
+                foreach (KeyValuePair<int, int> width in ws.ColumnWidths)
+                {
+                    sheet.SetColumnWidth(width.Key - 1, width.Value);
+                }
+            }
+            hwb.SetActiveSheet(SheetList.IndexOf(ActiveSheet));
+            hwb.SetSelectedTab(SheetList.IndexOf(ActiveSheet));
+            using (FileStream fs = new FileStream(path, FileMode.Create, FileAccess.Write))
+            {
+                hwb.Write(fs);
+            }
+            fullName = path;
+        }
+
+        /// <summary>
+        /// Closes the workbook. With SaveChanges true it is saved first, to Filename when given,
+        /// else to the file it was opened from or last saved to; otherwise changes are dropped.
+        /// RouteWorkbook (routing slips) has no counterpart here.
+        /// </summary>
+        public void Close(object SaveChanges, object Filename, object RouteWorkbook)
+        {
+            if (Com.Given(SaveChanges) && Convert.ToBoolean(SaveChanges))
+            {
+                object target = Com.Given(Filename) ? Filename : fullName;
+                if (target == null)
+                {
+                    throw Com.Failed("Close method of Workbook class");
+                }
+                SaveAs(target, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, XlSaveAsAccessMode.xlNoChange, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
+            }
+            owner.items.Remove(this);
+        }
+
+        /// <summary>Inserts a new empty sheet at index, named SheetN with the next free N, and activates it.</summary>
+        internal Worksheet AddSheet(int index)
+        {
+            int n = 1;
+            while (SheetList.Exists(s => string.Equals(s.Name, "Sheet" + n, StringComparison.OrdinalIgnoreCase)))
+            {
+                n++;
+            }
+            Worksheet ws = new Worksheet(this, "Sheet" + n);
+            SheetList.Insert(index, ws);
+            ActiveSheet = ws;
+            return ws;
+        }
+
+        /// <summary>Copies the sheets of an .xls workbook in: names, cell values, column widths.</summary>
+        internal void Load(HSSFWorkbook hwb)
+        {
+            for (int i = 0; i < hwb.NumberOfSheets; i++)
+            {
+                ISheet sheet = hwb.GetSheetAt(i);
+                Worksheet ws = new Worksheet(this, sheet.SheetName);
+                SheetList.Add(ws);
+                int lastCol = 0;
+                for (int r = sheet.FirstRowNum; r <= sheet.LastRowNum; r++)
+                {
+                    IRow row = sheet.GetRow(r);
+                    if (row == null) continue;
+                    foreach (ICell cell in row)
+                    {
+                        object value = ValueOf(cell, cell.CellType);
+                        if (value != null) ws.SetValue(r + 1, cell.ColumnIndex + 1, value);
+                        lastCol = Math.Max(lastCol, cell.ColumnIndex + 1);
+                    }
+                }
+                for (int c = 0; c < lastCol; c++)
+                {
+                    int width = (int)sheet.GetColumnWidth(c);
+                    if (width != sheet.DefaultColumnWidth * 256)
+                    {
+                        ws.ColumnWidths[c + 1] = width;
+                    }
+                }
+            }
+            ActiveSheet = SheetList[hwb.ActiveSheetIndex];
+        }
+
+        /// <summary>A cell's value as Excel hands it out: double, string, bool, or null when blank.</summary>
+        private static object ValueOf(ICell cell, CellType type)
+        {
+            switch (type)
+            {
+                case CellType.Numeric: return cell.NumericCellValue;
+                case CellType.String: return cell.StringCellValue;
+                case CellType.Boolean: return cell.BooleanCellValue;
+                case CellType.Formula: return ValueOf(cell, cell.CachedFormulaResultType);
+                case CellType.Error: return FormulaError.ForInt(cell.ErrorCellValue).String;
+                default: return null;
+            }
+        }
+    }
+
+    /// <summary>The sheets of a workbook, numbered from 1.</summary>
+    public class Sheets
+    {
+        private readonly Workbook book;
+
+        internal Sheets(Workbook book)
+        {
+            this.book = book;
+        }
+
+        public int Count
+        {
+            get { return book.SheetList.Count; }
+        }
+
+        /// <summary>A sheet by its 1-based number or by its name.</summary>
+        public object this[object Index]
+        {
+            get
+            {
+                if (Index is string name)
+                {
+                    Worksheet found = book.SheetList.Find(s => string.Equals(s.Name, name, StringComparison.OrdinalIgnoreCase));
+                    if (found == null) throw new ArgumentException("No sheet is named " + name + ".", nameof(Index));
+                    return found;
+                }
+                return book.SheetList[Convert.ToInt32(Index) - 1];
+            }
+        }
+
+        /// <summary>
+        /// Adds a new sheet before Before or after After (each a sheet of this workbook); with
+        /// neither, before the active sheet. The new sheet becomes the active one.
+        /// </summary>
+        public object Add(object Before, object After)
+        {
+            Worksheet anchor = (Worksheet)(Com.Given(Before) ? Before : Com.Given(After) ? After : book.ActiveSheet);
+            int index = book.SheetList.IndexOf(anchor);
+            if (index < 0)
+            {
+                throw Com.Failed("Add method of Sheets class");
+            }
+            if (!Com.Given(Before) && Com.Given(After))
+            {
+                index++;
+            }
+            return book.AddSheet(index);
+        }
+    }
+}
