@@ -80,7 +80,7 @@ namespace OBTAFEN.Apps.Winforms
             // lblTitle
             // 
             this.lblTitle.Dock = DockStyle.Top;
-            this.lblTitle.Font = new Font("Arial", 24F, FontStyle.Bold);
+            this.lblTitle.Font = new Font("Arial", 20F, FontStyle.Bold);
             this.lblTitle.ForeColor = Color.Gold;
             this.lblTitle.Height = 90;
             this.lblTitle.Name = "lblTitle";

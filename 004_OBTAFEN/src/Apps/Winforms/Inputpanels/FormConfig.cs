@@ -27,7 +27,7 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
         private TextBox tbxYRef;
         private TextBox tbxYSpan;
         private TextBox tbxScreenTimeSpan;
-        private CheckBox chkPrinterColors;
+        private ComboBox cbxImageFormat;
         private CheckBox chkPassFail;
         private CheckBox chkAlarmSound;
         private ComboBox cbxLanguage;
@@ -66,7 +66,9 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
             this.tbxYRef.Text = appConfig.YAxisRangeMax.ToString("0.0", CultureInfo.InvariantCulture);
             this.tbxYSpan.Text = (appConfig.YAxisRangeMax - appConfig.YAxisRangeMin).ToString("0.0", CultureInfo.InvariantCulture);
             this.tbxScreenTimeSpan.Text = appConfig.ScreenTimeSpan.ToString(CultureInfo.InvariantCulture);
-            this.chkPrinterColors.Checked = appConfig.ColorForPrinter;
+            // The chart's colours: 0 for the screen, 1 for printing.
+            this.cbxImageFormat.Items.AddRange(new object[] { "Screen", "Printer" });
+            this.cbxImageFormat.SelectedIndex = appConfig.ColorForPrinter ? 1 : 0;
             this.chkPassFail.Checked = appConfig.AlarmStampStatus == RFSwitch.ON;
             this.chkAlarmSound.Checked = appConfig.IsAlarmSoundEnable;
             this.cbxLanguage.Items.AddRange(Enum.GetNames(typeof(Language)));
@@ -141,9 +143,9 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
             appConfig.YAxisRangeMin = yRef - double.Parse(this.tbxYSpan.Text.Trim(), CultureInfo.InvariantCulture);
             appConfig.ScreenTimeSpan = int.Parse(this.tbxScreenTimeSpan.Text.Trim(), CultureInfo.InvariantCulture);
 
-            if (appConfig.ColorForPrinter != this.chkPrinterColors.Checked)
+            if (appConfig.ColorForPrinter != (this.cbxImageFormat.SelectedIndex == 1))
             {
-                appConfig.ColorForPrinter = this.chkPrinterColors.Checked;
+                appConfig.ColorForPrinter = this.cbxImageFormat.SelectedIndex == 1;
                 this.frmMain.SwitchChartColor(appConfig.ColorForPrinter);
             }
             appConfig.AlarmStampStatus = this.chkPassFail.Checked ? RFSwitch.ON : RFSwitch.OFF;
@@ -225,7 +227,7 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
                 lbl.TextAlign = ContentAlignment.MiddleLeft;
                 grp.Controls.Add(lbl);
                 ctrl.Location = new Point(204, top);
-                if (ctrl is TextBox || ctrl is ComboBox)
+                if (ctrl is TextBox || ctrl is ComboBox || ctrl is Button)
                     ctrl.Width = 130;
             }
             else
@@ -275,7 +277,7 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
             this.tbxYRef = this.AddRow(this.grpMeasure, ResFromStr("YRef"), new TextBox());
             this.tbxYSpan = this.AddRow(this.grpMeasure, ResFromStr("YSpan"), new TextBox());
             this.tbxScreenTimeSpan = this.AddRow(this.grpMeasure, ResFromStr("ScreenTimeSpan"), new TextBox());
-            this.chkPrinterColors = this.AddRow(this.grpMeasure, null, this.NewCheckBox(ResFromStr("ImageFormat")));
+            this.cbxImageFormat = this.AddRow(this.grpMeasure, ResFromStr("ImageFormat"), this.NewComboBox());
             this.chkPassFail = this.AddRow(this.grpMeasure, null, this.NewCheckBox("Pass/fail stamp"));
             this.chkAlarmSound = this.AddRow(this.grpMeasure, null, this.NewCheckBox("Alarm sound"));
             this.cbxLanguage = this.AddRow(this.grpMeasure, "Language", this.NewComboBox());

@@ -97,15 +97,16 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
             // 
             // tbxValue
             // 
-            this.tbxValue.Location = new Point(8, 34);
+            this.tbxValue.Location = new Point(6, 34);
             this.tbxValue.Name = "tbxValue";
-            this.tbxValue.Width = 80;
+            this.tbxValue.Width = 58;
             this.tbxValue.KeyPress += new KeyPressEventHandler(this.tbxValue_KeyPress);
             // 
             // lblUnit
             // 
             this.lblUnit.AutoSize = true;
-            this.lblUnit.Location = new Point(92, 37);
+            this.lblUnit.Font = new Font("Arial", 10F);
+            this.lblUnit.Location = new Point(66, 37);
             this.lblUnit.Name = "lblUnit";
             // 
             // lblTips

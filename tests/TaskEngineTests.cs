@@ -1,0 +1,224 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Xml.Linq;
+using IPIM;
+using OBTAFEN.API;
+using OBTAFEN.Platform.BackwardAdapter.Protocols;
+using OBTAFEN.Platform.Classes;
+using OBTAFEN.Platform.Comm;
+using OBTAFEN.Platform.ForwardAdapter.SetupTask;
+using OBTAFEN.Platform.TaskEngine;
+using OBTAFEN.Platform.VDevices;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>The PIM analyser stand-in (stubs/PimAnalyser) on a free loopback port, readings -120..-100 dBm.</summary>
+    public sealed class Analyser : IDisposable
+    {
+        private readonly Process process;
+
+        public Analyser()
+        {
+            Port = FreePort();
+            // tests/bin/<Configuration>/net48 -> stubs/PimAnalyser/bin/<Configuration>/net48
+            var bin = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\'));
+            string exe = Path.Combine(bin.Parent.Parent.Parent.Parent.FullName, "stubs/PimAnalyser/bin", bin.Parent.Name, "net48/PimAnalyser.exe");
+            process = Process.Start(new ProcessStartInfo("mono", $"\"{exe}\" --port {Port} --imp-delay 0 --imp -120,-100")
+            { UseShellExecute = false, RedirectStandardOutput = true });
+            process.BeginOutputReadLine(); // its log of the exchanges is dropped
+            for (var until = DateTime.Now.AddSeconds(20); !Answers() && DateTime.Now < until;)
+                Thread.Sleep(100);
+        }
+
+        public int Port { get; }
+        public string Address => "127.0.0.1:" + Port;
+
+        private bool Answers()
+        {
+            try { new TcpClient("127.0.0.1", Port).Close(); return true; } catch (SocketException) { return false; }
+        }
+
+        internal static int FreePort()
+        {
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
+
+        public void Dispose()
+        {
+            if (!process.HasExited)
+                process.Kill();
+            process.WaitForExit();
+            process.Dispose();
+        }
+    }
+
+    /// <summary>Scan, initialisation and a sweep through the task engine (tasks built and run as FormBase.StartTask does), and
+    /// remote instructions through the parser, against the stand-in named in the config's PPLDevices.</summary>
+    public class AnalyserTests : IClassFixture<Analyser>, IDisposable
+    {
+        private readonly Analyser analyser;
+        private readonly List<TaskExecRes> reports = new List<TaskExecRes>();
+        private readonly List<TaskState> states = new List<TaskState>(); // as reported: a sweep reuses its result object
+        private readonly List<Protocol.CmdExecRes> commands = new List<Protocol.CmdExecRes>();
+
+        public AnalyserTests(Analyser analyser)
+        {
+            this.analyser = analyser;
+            // as Program.Main does, started in its own folder
+            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            VDeviceController.LoadVDeviceCfg();
+            TestConfig.Defaults();
+            TestConfig.Load(dev => dev.Element("PPLDevices").Add(new XElement("Device", analyser.Address)));
+        }
+
+        public void Dispose()
+        {
+            DevicePool.Clear();
+            TestConfig.Defaults();
+        }
+
+        private void Run(Task task)
+        {
+            reports.Clear();
+            states.Clear();
+            commands.Clear();
+            task.RegisterTaskEvent(r => { reports.Add(r); states.Add(r.TaskState); }, (c, t) => commands.Add(c));
+            var worker = new Thread(task.Process) { CurrentCulture = CultureInfo.InvariantCulture };
+            worker.Start();
+            Assert.True(worker.Join(60000));
+            Assert.Equal(TaskState.Finished, reports.Last().TaskState);
+        }
+
+        /// <summary>Scan, then take the one device found as FormMain.BindActivePIMDev does, and initialise it.</summary>
+        private void ScanAndInitialize()
+        {
+            Run(new ScanDevice());
+            var cfg = TestConfig.Sm.DevCfg;
+            cfg.F1ComPortId = cfg.F2ComPortId = cfg.RXComPortId = analyser.Address;
+            Run(new Initialize(cfg.ComPortFromUserInit));
+        }
+
+        [Fact]
+        public void Scan_Finds_The_Analyser_Of_PPLDevices()
+        {
+            Run(new ScanDevice());
+            Assert.Equal(analyser.Address + ":IM-1822", reports[0].Result);
+            Assert.True(reports.Last().Status);
+            Assert.Contains(analyser.Address, DevicePool.COMs);
+        }
+
+        [Fact]
+        public void Scan_Drops_An_Address_That_Does_Not_Answer()
+        {
+            string silent = "127.0.0.1:" + Analyser.FreePort();
+            TestConfig.Load(dev => dev.Element("PPLDevices").ReplaceAll(new XElement("Device", silent)));
+            Run(new ScanDevice());
+            Assert.Equal("", reports[0].Result);
+            Assert.DoesNotContain(silent, DevicePool.COMs);
+            Assert.Null(TestConfig.Sm.DevCfg.GetDeviceInfo(silent));
+        }
+
+        [Fact]
+        public void Initialize_Reads_The_Identity_And_Settings_Of_The_Analyser()
+        {
+            ScanAndInitialize();
+            Assert.Equal("Initialize complete.", reports.Last().Message);
+            Assert.All(commands, c => Assert.True(c.Status, c.CmdText + " -> " + c.CmdRespText));
+            var dev = TestConfig.Sm.DevCfg.GetDeviceInfo(analyser.Address);
+            Assert.Equal("IM-1822 PPL00000001 6.26 DCS1800 True", $"{dev.DeviceType} {dev.SerialNo} {dev.Firmware} {dev.Band} {dev.IsPPLDevice}");
+        }
+
+        [Fact]
+        public void Frequency_Sweep_Reads_The_Level_At_Every_Node()
+        {
+            ScanAndInitialize();
+            var sm = TestConfig.Sm;
+            var paras = new TaskParameter().GenerateParamOfPIM(sm.GetCurrentSweepPara(), TaskType.PIM_FREQ, sm.GetCurrentBandSweepPara());
+            Run(new PIMFreqSweep(paras));
+
+            var imps = commands.OfType<Protocol.IMPCmdExecRes>().ToList();
+            Assert.Equal(paras[0].PimNodes.Select(n => n.FCapture), imps.Select(x => x.Capture));
+            Assert.All(imps, x => Assert.InRange(double.Parse(x.RespValue, CultureInfo.InvariantCulture), -120, -100));
+            Assert.Equal("Starting,Once,Finished", string.Join(",", states));
+            Assert.True(reports.Last().Status);
+            Assert.Equal("1", reports.Last().Result);
+        }
+
+        [Fact]
+        public void Remote_Order_Is_Set_On_The_Work_Port_And_Read_Back()
+        {
+            ScanAndInitialize();
+            // Initialize marks serial devices only; the remote client may pick this one once it counts as initialised.
+            DevicePool.GetPIMDevice(analyser.Address).HaveInitialize = true;
+            using (var remote = new RemoteClient())
+            {
+                string port = analyser.Address;
+                Assert.Equal("[" + port + ", \"port " + port + "\", ok]", remote.Ask("port " + port));
+                Assert.Equal("[" + port + ", \"pim:order im5\", ok]", remote.Ask("pim:order IM5"));
+                Assert.Equal("[" + port + ", \"pim:order?\", \"IM5\"]", remote.Ask("pim:order?"));
+            }
+            Assert.Equal(PIMOrder.IM5, TestConfig.Sm.DevCfg.PIMOrder);
+        }
+
+        [Fact]
+        public void Remote_Unknown_Instruction_Is_Denied()
+        {
+            using (var remote = new RemoteClient())
+            {
+                Assert.Throws<SetupTaskException>(() => remote.Ask("pim:colour red"));
+                Assert.Equal("[NOPORT, \"pim:colour red\", \"unknown instruction\"][NOPORT, \"pim:colour red\", deny]", remote.Read());
+            }
+        }
+    }
+
+    /// <summary>A connected loopback socket pair; the parser answers on the server end, as PIMServer hands it over.</summary>
+    internal sealed class RemoteClient : IDisposable
+    {
+        private readonly IPIMSessionEngine engine = new WELTEZOEngine(null, null, r => { }, (c, t) => { }, null);
+        private readonly Socket client = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp) { ReceiveTimeout = 5000 };
+        private readonly Socket server;
+
+        public RemoteClient()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            client.Connect(listener.LocalEndpoint);
+            server = listener.AcceptSocket();
+            listener.Stop();
+        }
+
+        /// <summary>Parses the text lower-cased, as PIMServer does, and returns what the client received.</summary>
+        public string Ask(string text)
+        {
+            engine.InstructionParser(server, text.ToLower());
+            return Read();
+        }
+
+        /// <summary>The parser has sent its replies before it returns: all of them are waiting here.</summary>
+        public string Read()
+        {
+            Thread.Sleep(100);
+            var buffer = new byte[4096];
+            return Encoding.ASCII.GetString(buffer, 0, client.Receive(buffer));
+        }
+
+        public void Dispose()
+        {
+            server.Close();
+            client.Close();
+        }
+    }
+}
