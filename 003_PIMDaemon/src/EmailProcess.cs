@@ -7,14 +7,6 @@ using System.Net.Mail;
 
 namespace PIMDaemon
 {
-    [StructLayout(LayoutKind.Sequential)]
-    public struct tagCOPYDATASTRUCT
-    {
-        public IntPtr dwData;
-        public int cbData;
-        public IntPtr lpData;
-    }
-
     public static class EmailProcess
     {
         private static MailMessage msg = new MailMessage();

@@ -22,7 +22,8 @@ namespace OBTAFEN.Apps.Winforms.Main
         /// </summary>
         private protected static Task runningTask;
         /// <summary>
-        /// The thread running that task; it ends once the task has handed its last report to the handlers.
+        /// The thread running that task; it ends once the task has handed its last report to the
+        /// handlers.
         /// </summary>
         private protected static Thread runningWorker;
 
