@@ -1,5 +1,3 @@
-using System.Drawing;
-using System.Windows.Forms;
 using OBTAFEN.Apps.Winforms.Main;
 
 namespace OBTAFEN.Apps.Winforms.Inputpanels
@@ -7,40 +5,16 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
     /// <summary>
     /// The Help menu under the head button: about the program and the handbook.
     /// </summary>
-    public class FormHelp : FormListInputer
+    public class FormHelp : FormHeadMenu
     {
-        private const int ItemHeight = 36;
-
-        private FormMain frmMain;
-        // The item chosen when the menu is shown is not a user's choice.
-        private int FISRT;
-        private Panel pnlWork;
-        private TableLayoutPanel tlpWork;
-
         public FormHelp(int w, FormMain frmMain)
+            : base(w, frmMain, "About", "About", "Manual", "Manual")
         {
-            this.InitializeComponent();
-            this.frmMain = frmMain;
-            this.Width = w;
         }
 
-        protected override TableLayoutPanel itemContainer()
+        protected override void Choose(string tag)
         {
-            return this.tlpWork;
-        }
-
-        protected override void itemActiving(object sender)
-        {
-            if (this.FISRT == 0)
-            {
-                this.FISRT++;
-                return;
-            }
-            string name = (sender as Label).Tag.ToString();
-
-            this.Close();
-
-            switch (name)
+            switch (tag)
             {
                 case "About":
                     this.frmMain.AboutSetup(null, true);
@@ -49,65 +23,6 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
                     this.frmMain.ManualSetup(null, true);
                     break;
             }
-        }
-
-        protected override void OKMe()
-        {
-            this.itemClick(this.getActiveItem(), null);
-        }
-
-        private Label NewItem(string tag, string text)
-        {
-            Label lbl = new Label();
-            lbl.Dock = DockStyle.Fill;
-            lbl.ForeColor = Color.FromArgb(32, 32, 32);
-            lbl.Margin = new Padding(3);
-            lbl.Tag = tag;
-            lbl.Text = text;
-            lbl.TextAlign = ContentAlignment.MiddleCenter;
-            return lbl;
-        }
-
-        private void InitializeComponent()
-        {
-            this.pnlWork = new Panel();
-            this.tlpWork = new TableLayoutPanel();
-            this.pnlWork.SuspendLayout();
-            this.SuspendLayout();
-            // 
-            // tlpWork
-            // 
-            this.tlpWork.BackColor = Color.FromArgb(224, 224, 224);
-            this.tlpWork.ColumnCount = 1;
-            this.tlpWork.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
-            this.tlpWork.Controls.Add(this.NewItem("About", "About"), 0, 0);
-            this.tlpWork.Controls.Add(this.NewItem("Manual", "Manual"), 0, 1);
-            this.tlpWork.Dock = DockStyle.Fill;
-            this.tlpWork.Name = "tlpWork";
-            this.tlpWork.RowCount = 2;
-            for (int i = 0; i < this.tlpWork.RowCount; i++)
-                this.tlpWork.RowStyles.Add(new RowStyle(SizeType.Percent, 50F));
-            // 
-            // pnlWork
-            // 
-            this.pnlWork.BackColor = Color.FromArgb(32, 32, 32);
-            this.pnlWork.Controls.Add(this.tlpWork);
-            this.pnlWork.Dock = DockStyle.Fill;
-            this.pnlWork.Name = "pnlWork";
-            this.pnlWork.Padding = new Padding(2);
-            // 
-            // FormHelp
-            // 
-            this.BackColor = Color.FromArgb(224, 224, 224);
-            this.ClientSize = new Size(160, ItemHeight * this.tlpWork.RowCount + 4);
-            this.Controls.Add(this.pnlWork);
-            this.Font = new Font("Arial", 10F);
-            this.FormBorderStyle = FormBorderStyle.None;
-            this.Name = "FormHelp";
-            this.ShowInTaskbar = false;
-            this.StartPosition = FormStartPosition.Manual;
-            this.pnlWork.ResumeLayout(false);
-            this.ResumeLayout(false);
         }
     }
 }
