@@ -182,7 +182,7 @@ namespace OBTAFEN.Platform.Classes
                 reportInfo.PaUnit + ", Sweep Type:" + reportInfo.SweepTypeValue + System.Environment.NewLine);
             // fromstr must contain SweepTypeValue, or the lookup throws before anything is
             // written.
-            if ((SweepType)SweepTypeMap.fromstr[reportInfo.SweepTypeValue] == SweepType.PIM_FREQ)
+            if ((SweepType)SweepTypeMap.fromstr[reportInfo.SweepTypeValue] == SweepType.PIM_TIME)
             {
                 sb.Append("F1:" + reportInfo.F1Fixed + ", POWER:" + reportInfo.PA1Value + System.Environment.NewLine);
                 sb.Append("F2:" + reportInfo.F2Fixed + ", POWER:" + reportInfo.PA2Value + System.Environment.NewLine);
@@ -198,7 +198,7 @@ namespace OBTAFEN.Platform.Classes
             sb.Append("XBegin:" + DataPrecision2.num2str(reportInfo.XBegin, "0000.000") + ", XEnd:" + DataPrecision2.num2str(reportInfo.XEnd, "0000.000") +
                       ", YBegin:" + DataPrecision2.num2str(reportInfo.YBegin, "0000.000") + ", YEnd:" + DataPrecision2.num2str(reportInfo.YEnd, "0000.000") + System.Environment.NewLine);
 
-            if ((SweepType)SweepTypeMap.fromstr[reportInfo.SweepTypeValue] == SweepType.PIM_FREQ)
+            if ((SweepType)SweepTypeMap.fromstr[reportInfo.SweepTypeValue] == SweepType.PIM_TIME)
             {
                 if (reportInfo.upPIMPoints != null)
                 {
@@ -207,8 +207,8 @@ namespace OBTAFEN.Platform.Classes
                     sb.Append(System.Environment.NewLine + System.Environment.NewLine);
                     foreach (var p in reportInfo.upPIMPoints)
                     {
-                        // Frequency sweeps list only the up points, with X in "0000.000" format;
-                        // time sweeps below use "###0.0".
+                        // A time (2-tone) sweep has one list, with X in "0000.000" format;
+                        // frequency sweeps below list up and down points with "###0.0".
                         sb.Append(DataPrecision2.Freq2str(p.X, "0000.000", FreqUnits.none) + ", " + DataPrecision2.PIMLevel2str(p.Y, "###0.0", PowerUnits.none, false) + System.Environment.NewLine);
                     }
                 }
@@ -359,7 +359,7 @@ namespace OBTAFEN.Platform.Classes
             excelLines.Add("DUT Serial NO.:" + _rInfo.DUTSerialValue + "\t");
             line = "SweepSolution:" + _rInfo.SweepSolutionValue + ", PIMOrder:" + _rInfo.PIMOrderValue + ", UNIT:" + _rInfo.PaUnit + ", Sweep Type:" + _rInfo.SweepTypeValue;
             excelLines.Add(line + "\t");
-            if ((SweepType)SweepTypeMap.fromstr[_rInfo.SweepTypeValue] == SweepType.PIM_FREQ)
+            if ((SweepType)SweepTypeMap.fromstr[_rInfo.SweepTypeValue] == SweepType.PIM_TIME)
             {
                 line = "F1:" + _rInfo.F1Fixed + ", POWER:" + _rInfo.PA1Value;
                 excelLines.Add(line + "\t");

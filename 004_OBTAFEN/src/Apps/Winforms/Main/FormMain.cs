@@ -1903,7 +1903,7 @@ namespace OBTAFEN.Apps.Winforms.Main
 
             if (this.devConfig.MeasureModePara.DisplayMode == DisplayMode.ClearScreen)
             {
-                if (isFirstCycle)
+                if (isFirstCycle || !this.devConfig.MeasureModePara.HistoryCurve) //each cycle without history starts on a cleared chart (Starting)
                 {
                     this.mchSweep.append(dBmChIdx, points2dBm);
                     this.mchSweep.append(dBcChIdx, points2dBc);
@@ -2450,6 +2450,7 @@ namespace OBTAFEN.Apps.Winforms.Main
             string reportFormat = arg4RW.reportFormat;
             string comment = arg4RW.comment;
             string dutSerialNo = arg4RW.dutSerialNo;
+            Directory.CreateDirectory(this.appConfig.MeasDataPath);
 
             ReportInfo rf = this.PresaveReport(rptInfo, filePath, comment, dutSerialNo);
             string msg = "";

@@ -37,7 +37,11 @@ namespace OBTAFEN.Platform.ForwardAdapter.SetupFile
                 IsMergeReports = ParseBool((string)report.Attribute("Merge"), false);
                 NtmsOneRpt = ParseInt((string)report.Attribute("NtmsOneRpt"), 1);
                 ReportFormat = (string)report.Attribute("Format") ?? string.Empty;
-                MeasDataPath = (string)report.Attribute("DataPath") ?? string.Empty;
+                // A relative folder is taken from the current (start) folder: Mono's MONO_IOMAP maps a relative
+                // path joined with "\\" for opening files, but not for File.Exists, File.Delete,
+                // Directory.Exists and Directory.CreateDirectory.
+                string dataPath = (string)report.Attribute("DataPath");
+                MeasDataPath = string.IsNullOrEmpty(dataPath) ? string.Empty : System.IO.Path.GetFullPath(dataPath);
                 LogoUrl = (string)report.Attribute("Logo") ?? string.Empty;
                 ReportComment = (string)report.Attribute("Comment") ?? string.Empty;
                 DUTSerail = (string)report.Attribute("DUTSerial") ?? string.Empty;
