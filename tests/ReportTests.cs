@@ -150,6 +150,25 @@ namespace Tests
         }
 
         [Fact]
+        public void Report_Panel_Refuses_A_Name_Whose_Report_Exists()
+        {
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "rpt.txt"), "kept");
+            TestConfig.Sm.AppCfg.MeasDataPath = dir;
+            TestConfig.Sm.AppCfg.ReportFormat = "TXT,";
+            using (var panel = new FormReportSetup(100, false))
+            {
+                panel.Show(); // opens in export mode
+                Control Find(string name) => (Control)typeof(FormReportSetup).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel);
+                Find("cbxFileName").Text = "rpt";
+                ((Button)Find("btnFunc")).PerformClick();
+                Assert.Equal(Color.Red, Find("cbxFileName").BackColor);
+                Assert.False(Find("picProcessing").Visible); // no save started
+            }
+            Assert.Equal("kept", File.ReadAllText(Path.Combine(dir, "rpt.txt")));
+        }
+
+        [Fact]
         public void Imported_Report_Is_Drawn_Again_And_An_Edited_One_Is_Refused()
         {
             Open();

@@ -199,7 +199,7 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
                 // runs.
                 for (int i = 0; i < exts.Length - 1; i++)
                 {
-                    fileName = fileNameWithoutExt + "." + exts[i];
+                    fileName = fileNameWithoutExt + "." + exts[i].ToLower(); // the extension ExportReport writes
                     // Any one selected format that already exists on disk blocks the whole export,
                     // so no file is overwritten; the red background marks the name until the box
                     // is entered again.
