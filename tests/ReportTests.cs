@@ -50,6 +50,7 @@ namespace Tests
         {
             closer?.Dispose();
             main?.Dispose();
+            File.Delete(Path.Combine(Application.StartupPath, "PIMChart.JPG")); // the chart picture beside the test host
             mainField.SetValue(null, oldMain);
             DevicePool.Clear();
             TestConfig.Defaults();
