@@ -1903,7 +1903,7 @@ namespace OBTAFEN.Apps.Winforms.Main
 
             if (this.devConfig.MeasureModePara.DisplayMode == DisplayMode.ClearScreen)
             {
-                if (isFirstCycle || !this.devConfig.MeasureModePara.HistoryCurve) //each cycle without history starts on a cleared chart (Starting)
+                if (isFirstCycle)
                 {
                     this.mchSweep.append(dBmChIdx, points2dBm);
                     this.mchSweep.append(dBcChIdx, points2dBc);
