@@ -109,6 +109,10 @@ namespace InstallProcess
                 RunCmd(drvPath);
                 #endregion
 
+                // The user's work config keeps its settings and takes the new default's additions.
+                new UpdateConfigFile(rootPath + "\\Configs\\Config.xml") { DefaultFileName = rootPath + "\\Configs\\Default\\Config.xml" }.DoUpdateWorkConfigFile();
+                writer.WriteLine(DateTime.Now.ToString() + " Update Config File.");
+
                 #region Create Shortcut on Desktop
                 FormMPorts fmPorts = new FormMPorts();
 
