@@ -4,6 +4,8 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Net.Mail;
+using OBTAFEN.Apps.Winforms.utils;
+using OBTAFEN.Platform.ForwardAdapter.SetupFile;
 
 namespace PIMDaemon
 {
@@ -41,7 +43,7 @@ namespace PIMDaemon
             // The reply text is copied into unmanaged UTF-16 memory, and the receiving window
             // reads it through the pointer passed as lParam.
             IntPtr rspIntpt = Marshal.StringToHGlobalUni(rsp);
-            App_Msg.PostMessage(EmailProcess.hwnd, 1129u, 0u, rspIntpt.ToInt32());
+            App_Msg.PostMessage(EmailProcess.hwnd, 1129u, 0u, rspIntpt);
         }
 
         private static Action<string> addToRecipient = x => msg.To.Add(x);

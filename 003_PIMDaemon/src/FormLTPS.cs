@@ -12,6 +12,9 @@ using System.Diagnostics;
 using System.Xml.Linq;
 using System.Linq;
 using System.Security.Cryptography;
+using OBTAFEN.Apps.Winforms.Inputpanels;
+using OBTAFEN.Apps.Winforms.utils;
+using OBTAFEN.Platform.ForwardAdapter.SetupFile;
 
 namespace PIMDaemon
 {
@@ -628,7 +631,7 @@ namespace PIMDaemon
         private void Msg2UI(IntPtr hwnd, string text)
         {
             IntPtr hglobal = Marshal.StringToHGlobalUni(text);
-            App_Msg.PostMessage(hwnd, 1129, 0, hglobal.ToInt32() );
+            App_Msg.PostMessage(hwnd, 1129, 0, hglobal);
         }
         private bool CheckAndGetInputs()
         {

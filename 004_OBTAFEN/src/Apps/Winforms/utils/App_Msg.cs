@@ -29,10 +29,18 @@ namespace OBTAFEN.Apps.Winforms.utils
 
         public static bool PostMessage(IntPtr hWnd, uint msg, uint wParam, int lParam)
         {
+            return PostMessage(hWnd, msg, wParam, new IntPtr(lParam));
+        }
+
+        /// <summary>
+        /// A pointer (text in unmanaged memory) goes as IntPtr: an int would cut it in a 64-bit process.
+        /// </summary>
+        public static bool PostMessage(IntPtr hWnd, uint msg, uint wParam, IntPtr lParam)
+        {
             Control target = Control.FromHandle(hWnd);
             if (target == null)
                 return false;
-            Message m = Message.Create(hWnd, (int)msg, new IntPtr(wParam), new IntPtr(lParam));
+            Message m = Message.Create(hWnd, (int)msg, new IntPtr(wParam), lParam);
             target.BeginInvoke(new Action(() => target.WindowTarget.OnMessage(ref m)));
             return true;
         }

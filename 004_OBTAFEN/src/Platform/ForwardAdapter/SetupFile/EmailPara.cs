@@ -13,6 +13,7 @@ namespace OBTAFEN.Platform.ForwardAdapter.SetupFile
             this.Account = new MailAccount();
             this.Timeout = 10000;
             this.Display = "tormevelap-WELTEZO";
+            this.Body = string.Empty;
         }
 
         public MailAccount Account { get; set; }

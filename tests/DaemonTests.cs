@@ -1,0 +1,62 @@
+using System;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using netDumbster.smtp;
+using OBTAFEN.Platform.ForwardAdapter.SetupFile;
+using PIMDaemon;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>PIMDaemon's failure e-mail: the account, To and CC of the config's Email section (FillEmail), sent by EmailProcess.</summary>
+    public class DaemonTests
+    {
+        private const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+
+        /// <summary>Sends as the daemon does after repeated failures, to a fake SMTP server on a free port; returns what the daemon's log shows.</summary>
+        private static string SendFailureEmail(SimpleSmtpServer server, int port, string to, string cc)
+        {
+            XElement config = XElement.Load(TestConfig.File);
+            XElement email = config.Element("AppConfig").Element("Email");
+            email.Element("Account").SetElementValue("Port", port);
+            email.SetElementValue("To", to);
+            email.SetElementValue("CC", cc);
+            using (var form = new FormLTPS("Deamon_English"))
+            {
+                typeof(FormLTPS).GetField("docConfig", Private).SetValue(form, config);
+                typeof(FormLTPS).GetMethod("FillEmail", Private).Invoke(form, null);
+                EmailProcess.Send(form.Handle, (EmailPara)typeof(FormLTPS).GetField("para", Private).GetValue(form));
+                Control log = form.Controls["tbxLog"];
+                for (var until = DateTime.Now.AddSeconds(10); log.Text == "" && DateTime.Now < until;)
+                    Application.DoEvents();
+                return log.Text.Trim();
+            }
+        }
+
+        [Fact]
+        public void Failure_Email_Reaches_The_Server_With_To_And_CC()
+        {
+            int port = Analyser.FreePort();
+            using (var server = SimpleSmtpServer.Start(port))
+            {
+                Assert.Equal("send email successfully", SendFailureEmail(server, port, "ops@example.com;lab@example.com", "qa@example.com"));
+                SmtpMessage mail = Assert.Single(server.ReceivedEmail);
+                Assert.Contains("<pimdaemon@localhost>", mail.Headers["From"]);
+                Assert.Equal("ops@example.com, lab@example.com", mail.Headers["To"]);
+                Assert.Equal("qa@example.com", mail.Headers["Cc"]);
+            }
+        }
+
+        [Fact]
+        public void A_Doubled_Separator_In_The_Recipients_Is_Reported_As_Failed()
+        {
+            int port = Analyser.FreePort();
+            using (var server = SimpleSmtpServer.Start(port))
+            {
+                Assert.Equal("send email failed", SendFailureEmail(server, port, "ops@example.com;;lab@example.com", ""));
+                Assert.Empty(server.ReceivedEmail);
+            }
+        }
+    }
+}
