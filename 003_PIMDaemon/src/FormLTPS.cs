@@ -226,7 +226,7 @@ namespace PIMDaemon
                     ProcessStartInfo psi = new ProcessStartInfo();
                     psi.UseShellExecute = true;
                     psi.WorkingDirectory = Environment.CurrentDirectory;
-                    psi.FileName = Path.GetDirectoryName(Application.ExecutablePath) + "\\WELTEZO.exe";
+                    psi.FileName = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "WELTEZO.exe");
                     psi.Arguments = LTPS.DAEMONNAME;
 
                     lock (local2 = sweep) { sweep.pid = 0; sweep.hwnd = IntPtr.Zero; }
@@ -674,7 +674,7 @@ namespace PIMDaemon
             catch (FormatException ex) {
                 MessageBox.Show(ex.Message);
             }
-            catch (InvalidCastException ex) {
+            catch (OverflowException ex) {
                 MessageBox.Show(ex.Message);
             }
             return check;

@@ -783,7 +783,7 @@ namespace OBTAFEN.Apps.Winforms.Main
                 ProcessStartInfo daemon_si = new ProcessStartInfo();
                 daemon_si.UseShellExecute = true;
                 daemon_si.WorkingDirectory = Environment.CurrentDirectory;
-                daemon_si.FileName = Path.GetDirectoryName(Application.ExecutablePath) + "\\PIMDaemon.exe";
+                daemon_si.FileName = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "PIMDaemon.exe");
                 daemon_si.Arguments = this.fnGen.Next("Deamon%O%D%6") + "_" + this.appConfig.Language;
                 this.daemonPID = 0;
                 this.daemonHandling = false;
