@@ -15,7 +15,7 @@ namespace Tests
         private const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
 
         /// <summary>Sends as the daemon does after repeated failures, to a fake SMTP server on a free port; returns what the daemon's log shows.</summary>
-        private static string SendFailureEmail(SimpleSmtpServer server, int port, string to, string cc)
+        private static string SendFailureEmail(int port, string to, string cc)
         {
             XElement config = XElement.Load(TestConfig.File);
             XElement email = config.Element("AppConfig").Element("Email");
@@ -40,7 +40,7 @@ namespace Tests
             int port = Analyser.FreePort();
             using (var server = SimpleSmtpServer.Start(port))
             {
-                Assert.Equal("send email successfully", SendFailureEmail(server, port, "ops@example.com;lab@example.com", "qa@example.com"));
+                Assert.Equal("send email successfully", SendFailureEmail(port, "ops@example.com;lab@example.com", "qa@example.com"));
                 SmtpMessage mail = Assert.Single(server.ReceivedEmail);
                 Assert.Contains("<pimdaemon@localhost>", mail.Headers["From"]);
                 Assert.Equal("ops@example.com, lab@example.com", mail.Headers["To"]);
@@ -54,7 +54,7 @@ namespace Tests
             int port = Analyser.FreePort();
             using (var server = SimpleSmtpServer.Start(port))
             {
-                Assert.Equal("send email failed", SendFailureEmail(server, port, "ops@example.com;;lab@example.com", ""));
+                Assert.Equal("send email failed", SendFailureEmail(port, "ops@example.com;;lab@example.com", ""));
                 Assert.Empty(server.ReceivedEmail);
             }
         }
