@@ -12,6 +12,9 @@ using System.Diagnostics;
 using System.Xml.Linq;
 using System.Linq;
 using System.Security.Cryptography;
+using OBTAFEN.Apps.Winforms.Inputpanels;
+using OBTAFEN.Apps.Winforms.utils;
+using OBTAFEN.Platform.ForwardAdapter.SetupFile;
 
 namespace PIMDaemon
 {
@@ -223,7 +226,7 @@ namespace PIMDaemon
                     ProcessStartInfo psi = new ProcessStartInfo();
                     psi.UseShellExecute = true;
                     psi.WorkingDirectory = Environment.CurrentDirectory;
-                    psi.FileName = Path.GetDirectoryName(Application.ExecutablePath) + "\\WELTEZO.exe";
+                    psi.FileName = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "WELTEZO.exe");
                     psi.Arguments = LTPS.DAEMONNAME;
 
                     lock (local2 = sweep) { sweep.pid = 0; sweep.hwnd = IntPtr.Zero; }
@@ -628,7 +631,7 @@ namespace PIMDaemon
         private void Msg2UI(IntPtr hwnd, string text)
         {
             IntPtr hglobal = Marshal.StringToHGlobalUni(text);
-            App_Msg.PostMessage(hwnd, 1129, 0, hglobal.ToInt32() );
+            App_Msg.PostMessage(hwnd, 1129, 0, hglobal);
         }
         private bool CheckAndGetInputs()
         {
@@ -671,7 +674,7 @@ namespace PIMDaemon
             catch (FormatException ex) {
                 MessageBox.Show(ex.Message);
             }
-            catch (InvalidCastException ex) {
+            catch (OverflowException ex) {
                 MessageBox.Show(ex.Message);
             }
             return check;
