@@ -47,7 +47,7 @@ namespace IPIM
         private Dictionary<string, Func<string, string>> queries;
         private Dictionary<string, Func<string, Socket, string, string>> ctrls;
         private volatile bool parsing = false;
-        private volatile string workPort = "";
+        private volatile string workPort = NOPORT;
         private int sweepCount = 0;
         // The socket of the instruction being parsed; the sessions it queues report to it.
         private Socket client = null;
@@ -136,15 +136,15 @@ namespace IPIM
         protected void GenCtrls()
         {
             ctrls = new Dictionary<string, Func<string, Socket, string, string>>();
-            ctrls.Add(words[APISettings.DBCM], (a, s, i) => { pim.SetPIMUnit(a, s, i); return OK; });
-            ctrls.Add(words[APISettings.BAND], (a, s, i) => { pim.SetPIMBand(a, s, i); return OK; });
-            ctrls.Add(words[APISettings.SOLU], (a, s, i) => { pim.SetPIMSolution(a, s, i); return OK; });
+            ctrls.Add(words[APISettings.DBCM], (a, s, i) => { RequirePort(); pim.SetPIMUnit(a, s, i); return OK; });
+            ctrls.Add(words[APISettings.BAND], (a, s, i) => { RequirePort(); pim.SetPIMBand(a, s, i); return OK; });
+            ctrls.Add(words[APISettings.SOLU], (a, s, i) => { RequirePort(); pim.SetPIMSolution(a, s, i); return OK; });
             ctrls.Add(words[APISettings.COMB], (a, s, i) => { pim.SetCombiner(a); return OK; });
-            ctrls.Add(words[APISettings.ORDER], (a, s, i) => { pim.SetPIMOrder(a, s, i); return OK; });
-            ctrls.Add(words[APISettings.POWER], (a, s, i) => { pim.SetPowerStatus(a, s, i); return OK; });
-            ctrls.Add(words[APISettings.POWER1], (a, s, i) => { pim.SetPower1Status(a, s, i); return OK; });
-            ctrls.Add(words[APISettings.POWER2], (a, s, i) => { pim.SetPower2Status(a, s, i); return OK; });
-            ctrls.Add(words[APISettings.STYPE], (a, s, i) => { pim.SetSweepType(a, s, i); return OK; });
+            ctrls.Add(words[APISettings.ORDER], (a, s, i) => { RequirePort(); pim.SetPIMOrder(a, s, i); return OK; });
+            ctrls.Add(words[APISettings.POWER], (a, s, i) => { RequirePort(); pim.SetPowerStatus(a, s, i); return OK; });
+            ctrls.Add(words[APISettings.POWER1], (a, s, i) => { RequirePort(); pim.SetPower1Status(a, s, i); return OK; });
+            ctrls.Add(words[APISettings.POWER2], (a, s, i) => { RequirePort(); pim.SetPower2Status(a, s, i); return OK; });
+            ctrls.Add(words[APISettings.STYPE], (a, s, i) => { RequirePort(); pim.SetSweepType(a, s, i); return OK; });
             ctrls.Add(words[APISettings.STIME], (a, s, i) => { pim.SetSweepTime(Number(a)); return OK; });
             ctrls.Add(words[APISettings.SCOUNT], (a, s, i) => { pim.SetSweepCount(int.Parse(a, CultureInfo.InvariantCulture)); return OK; });
             ctrls.Add(words[APISettings.SAIP], (a, s, i) => { pim.SetSAIPAddr(a); return OK; });
@@ -461,7 +461,7 @@ namespace IPIM
 
         private string RequirePort()
         {
-            if (String.IsNullOrEmpty(workPort))
+            if (String.IsNullOrEmpty(workPort) || workPort == NOPORT)
             {
                 throw new InvalidOperationException("no work port");
             }

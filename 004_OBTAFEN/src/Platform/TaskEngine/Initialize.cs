@@ -132,14 +132,14 @@ namespace OBTAFEN.Platform.TaskEngine
                     isNotNotified = true;
                     List<OBTAFEN.Platform.Comm.Communication> listDevice = new List<Communication>();
 
-                    // A user-selected port limits this step to that one device; otherwise only
-                    // serial (COMCommunication) devices take part.
+                    // A user-selected port limits this step to that one device; otherwise every
+                    // PIM analyser (not the SA) takes part.
                     if (!string.IsNullOrEmpty(this.devConfig.ComPortFromUserInit))
                         listDevice.Add(DevicePool.Devices[this.devConfig.ComPortFromUserInit]);
                     else
                         foreach (OBTAFEN.Platform.Comm.Communication device in DevicePool.Devices.Values)
                         {
-                            if (device is COMCommunication)
+                            if (device.DevCateGory != DeviceCategory.SA)
                                 listDevice.Add(device);
                         }
                     #region Select BandwidthWithOrder,Must Be Firt Command
@@ -197,11 +197,11 @@ namespace OBTAFEN.Platform.TaskEngine
                     result.Message = "Initialize complete.";
                     result.TaskState = TaskState.None;
                     this.TaskDone(result);
-                    // Every serial device in the pool is marked initialized, even when only the
-                    // user-selected port was initialized.
+                    // Every PIM analyser in the pool (not the SA) is marked initialized, even when
+                    // only the user-selected port was initialized.
                     foreach (OBTAFEN.Platform.Comm.Communication device in DevicePool.Devices.Values)
                     {
-                        if (device is COMCommunication)
+                        if (device.DevCateGory != DeviceCategory.SA)
                             DevicePool.GetPIMDevice(device.Address).HaveInitialize = true;
                     }
                     return;

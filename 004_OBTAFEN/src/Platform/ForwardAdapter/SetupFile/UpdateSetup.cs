@@ -21,6 +21,7 @@ namespace OBTAFEN.Platform.ForwardAdapter.SetupFile
             deviceInfo.Pa1Actived= cer.Pa1Actived;
             deviceInfo.Pa2Actived= cer.Pa2Actived;
             deviceInfo.OpeartionMode = cer.OperationMode;
+            deviceInfo.SweepType = cer.SweepType;
             deviceInfo.MeasureSolution = cer.MeasureSolution;
             deviceInfo.FuctionSelector = cer.MeasureTaskType;
             
@@ -70,10 +71,10 @@ namespace OBTAFEN.Platform.ForwardAdapter.SetupFile
                     deviceInfo.FuctionSelector = FuctionSelector.VSWR;
                     break;
                 case "SMREF":
-                    cfg.MeasureSolution = MeasureSolution.REFLECT;
+                    deviceInfo.MeasureSolution = cfg.MeasureSolution = MeasureSolution.REFLECT;
                     break;
                 case "SMTRA":
-                    cfg.MeasureSolution = MeasureSolution.TRANS;
+                    deviceInfo.MeasureSolution = cfg.MeasureSolution = MeasureSolution.TRANS;
                     break;
                 case "M2T":
                     if (runVal == "1")
@@ -94,7 +95,7 @@ namespace OBTAFEN.Platform.ForwardAdapter.SetupFile
                     deviceInfo.PimOrder = (PIMOrder)int.Parse(runVal);
                     break;
                 case "RECUT":
-                    cfg.PowerUnit = runVal == "1" ? PowerUnits.dBm : PowerUnits.W;
+                    deviceInfo.PowerUnit = cfg.PowerUnit = runVal == "1" ? PowerUnits.dBm : PowerUnits.W;
                     break;
                 case "PORT":
                     // Each RF port the device accepts is listed once, in the order asked.
