@@ -161,8 +161,6 @@ namespace Tests
         public void Remote_Order_Is_Set_On_The_Work_Port_And_Read_Back()
         {
             ScanAndInitialize();
-            // Initialize marks serial devices only; the remote client may pick this one once it counts as initialised.
-            DevicePool.GetPIMDevice(analyser.Address).HaveInitialize = true;
             using (var remote = new RemoteClient())
             {
                 string port = analyser.Address;

@@ -683,6 +683,7 @@ namespace OBTAFEN.API
             {
                 result.Status = false;
                 result.Message = "IP addr is invalid!";
+                throw new ArgumentException(result.Message);
             }
             
         }

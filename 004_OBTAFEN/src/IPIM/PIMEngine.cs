@@ -137,10 +137,10 @@ namespace IPIM
         {
             ctrls = new Dictionary<string, Func<string, Socket, string, string>>();
             ctrls.Add(words[APISettings.DBCM], (a, s, i) => { RequirePort(); pim.SetPIMUnit(a, s, i); return OK; });
-            ctrls.Add(words[APISettings.BAND], (a, s, i) => { RequirePort(); pim.SetPIMBand(a, s, i); return OK; });
+            ctrls.Add(words[APISettings.BAND], (a, s, i) => { RequirePort(); pim.SetPIMBand(Listed(pim.GetBands(), a), s, i); return OK; });
             ctrls.Add(words[APISettings.SOLU], (a, s, i) => { RequirePort(); pim.SetPIMSolution(a, s, i); return OK; });
             ctrls.Add(words[APISettings.COMB], (a, s, i) => { pim.SetCombiner(a); return OK; });
-            ctrls.Add(words[APISettings.ORDER], (a, s, i) => { RequirePort(); pim.SetPIMOrder(a, s, i); return OK; });
+            ctrls.Add(words[APISettings.ORDER], (a, s, i) => { RequirePort(); pim.SetPIMOrder(Listed(pim.GetOrders(), a), s, i); return OK; });
             ctrls.Add(words[APISettings.POWER], (a, s, i) => { RequirePort(); pim.SetPowerStatus(a, s, i); return OK; });
             ctrls.Add(words[APISettings.POWER1], (a, s, i) => { RequirePort(); pim.SetPower1Status(a, s, i); return OK; });
             ctrls.Add(words[APISettings.POWER2], (a, s, i) => { RequirePort(); pim.SetPower2Status(a, s, i); return OK; });
@@ -167,13 +167,7 @@ namespace IPIM
                 if (!pim.SetWorkPort(DevicePort(a), out msg)) throw new ArgumentException(msg);
                 return OK;
             });
-            ctrls.Add("pim:msweep", (a, s, i) =>
-            {
-                string name = pim.GetMSweeps().Split(',').Select(x => x.Trim()).FirstOrDefault(x => string.Equals(x, a, StringComparison.OrdinalIgnoreCase));
-                if (name == null) throw new ArgumentException(a + " is invalid!");
-                pim.SetMSweep(name);
-                return OK;
-            });
+            ctrls.Add("pim:msweep", (a, s, i) => { pim.SetMSweep(Listed(pim.GetMSweeps(), a)); return OK; });
             ctrls.Add("sweep:2tone", (a, s, i) => { Run2ToneSweep(RequirePort() == MSWEEP); return null; });
             ctrls.Add("sweep:freq", (a, s, i) => { RunFreqSweep(RequirePort() == MSWEEP); return null; });
             ctrls.Add("sweep:noise", (a, s, i) => { RunNoiseSweep(RequirePort() == MSWEEP); return null; });
@@ -479,6 +473,17 @@ namespace IPIM
                 if (port != "" && string.Equals(port, name, StringComparison.OrdinalIgnoreCase)) return port;
             }
             return string.Equals(name, MSWEEP, StringComparison.OrdinalIgnoreCase) ? MSWEEP : name;
+        }
+
+        /// <summary>
+        /// The item of a comma-separated list that a lower-cased name stands for; a name the list
+        /// lacks is refused.
+        /// </summary>
+        private static string Listed(string list, string name)
+        {
+            string item = list.Split(',').Select(x => x.Trim()).FirstOrDefault(x => x != "" && string.Equals(x, name, StringComparison.OrdinalIgnoreCase));
+            if (item == null) throw new ArgumentException(name + " is invalid!");
+            return item;
         }
 
         private static string Quote(string value)
