@@ -111,9 +111,9 @@ namespace IPIM
             queries.Add("dev:type?", a => Quote(pim.GetDevType()));
             queries.Add("dev:ver?", a => Quote(pim.GetDevFirmware()));
             queries.Add("port?", a => Quote(pim.GetWorkPort()));
-            queries.Add("state?", a => Quote(pim.GetStates()));
+            queries.Add("state?", a => { RequirePort(); return Quote(pim.GetStates()); });
             queries.Add("dim?", a => Quote(pim.GetDim()));
-            queries.Add("range?", a => Quote(pim.GetRange()));
+            queries.Add("range?", a => { RequirePort(); return Quote(pim.GetRange()); });
             queries.Add("sa?", a => Quote(pim.GetSA()));
             queries.Add("pim?", a => Quote(pim.GetPIMParas()));
             queries.Add("pim:bands?", a => Quote(a == "" ? pim.GetBands() : pim.GetBands(DevicePort(a))));
@@ -122,7 +122,7 @@ namespace IPIM
             queries.Add("pim:combs?", a => Quote(pim.GetCombiners()));
             queries.Add("pim:msweeps?", a => Quote(pim.GetMSweeps()));
             // CheckPIM answers "ok" or its messages, each already quoted.
-            queries.Add("pim:check?", a => pim.CheckPIM());
+            queries.Add("pim:check?", a => { RequirePort(); return pim.CheckPIM(); });
             queries.Add("sweep?", a => Quote(pim.GetSweep()));
             queries.Add("sweep:types?", a => Quote(pim.GetSweepTypes()));
             queries.Add("sweep:scale?", a => Quote(a == "" ? pim.GetSweepScale() : pim.GetScale(a)));

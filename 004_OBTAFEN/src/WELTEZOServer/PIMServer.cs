@@ -191,16 +191,20 @@ namespace WELTEZOServer
 
         private void CloseConn(Socket s)
         {
-            int idx = clients.IndexOf(s);
-            if (idx >= 0)
+            // Stop closes the clients under the lock; their pending receives end here after it.
+            lock (lockObject)
             {
-                clients[idx].Shutdown(SocketShutdown.Both);
-                clients[idx].Close();
-                clients[idx] = null;
-            }
-            if (ccount < MAXCONNS)
-            {
-                ccount++;
+                int idx = clients.IndexOf(s);
+                if (idx >= 0)
+                {
+                    clients[idx].Shutdown(SocketShutdown.Both);
+                    clients[idx].Close();
+                    clients[idx] = null;
+                }
+                if (ccount < MAXCONNS)
+                {
+                    ccount++;
+                }
             }
         }
 
