@@ -47,7 +47,7 @@ namespace IPIM
         private Dictionary<string, Func<string, string>> queries;
         private Dictionary<string, Func<string, Socket, string, string>> ctrls;
         private volatile bool parsing = false;
-        private volatile string workPort = "";
+        private volatile string workPort = NOPORT;
         private int sweepCount = 0;
         // The socket of the instruction being parsed; the sessions it queues report to it.
         private Socket client = null;
@@ -111,9 +111,9 @@ namespace IPIM
             queries.Add("dev:type?", a => Quote(pim.GetDevType()));
             queries.Add("dev:ver?", a => Quote(pim.GetDevFirmware()));
             queries.Add("port?", a => Quote(pim.GetWorkPort()));
-            queries.Add("state?", a => Quote(pim.GetStates()));
+            queries.Add("state?", a => { RequirePort(); return Quote(pim.GetStates()); });
             queries.Add("dim?", a => Quote(pim.GetDim()));
-            queries.Add("range?", a => Quote(pim.GetRange()));
+            queries.Add("range?", a => { RequirePort(); return Quote(pim.GetRange()); });
             queries.Add("sa?", a => Quote(pim.GetSA()));
             queries.Add("pim?", a => Quote(pim.GetPIMParas()));
             queries.Add("pim:bands?", a => Quote(a == "" ? pim.GetBands() : pim.GetBands(DevicePort(a))));
@@ -122,7 +122,7 @@ namespace IPIM
             queries.Add("pim:combs?", a => Quote(pim.GetCombiners()));
             queries.Add("pim:msweeps?", a => Quote(pim.GetMSweeps()));
             // CheckPIM answers "ok" or its messages, each already quoted.
-            queries.Add("pim:check?", a => pim.CheckPIM());
+            queries.Add("pim:check?", a => { RequirePort(); return pim.CheckPIM(); });
             queries.Add("sweep?", a => Quote(pim.GetSweep()));
             queries.Add("sweep:types?", a => Quote(pim.GetSweepTypes()));
             queries.Add("sweep:scale?", a => Quote(a == "" ? pim.GetSweepScale() : pim.GetScale(a)));
@@ -136,15 +136,15 @@ namespace IPIM
         protected void GenCtrls()
         {
             ctrls = new Dictionary<string, Func<string, Socket, string, string>>();
-            ctrls.Add(words[APISettings.DBCM], (a, s, i) => { pim.SetPIMUnit(a, s, i); return OK; });
-            ctrls.Add(words[APISettings.BAND], (a, s, i) => { pim.SetPIMBand(a, s, i); return OK; });
-            ctrls.Add(words[APISettings.SOLU], (a, s, i) => { pim.SetPIMSolution(a, s, i); return OK; });
+            ctrls.Add(words[APISettings.DBCM], (a, s, i) => { RequirePort(); pim.SetPIMUnit(a, s, i); return OK; });
+            ctrls.Add(words[APISettings.BAND], (a, s, i) => { RequirePort(); pim.SetPIMBand(Listed(pim.GetBands(), a), s, i); return OK; });
+            ctrls.Add(words[APISettings.SOLU], (a, s, i) => { RequirePort(); pim.SetPIMSolution(a, s, i); return OK; });
             ctrls.Add(words[APISettings.COMB], (a, s, i) => { pim.SetCombiner(a); return OK; });
-            ctrls.Add(words[APISettings.ORDER], (a, s, i) => { pim.SetPIMOrder(a, s, i); return OK; });
-            ctrls.Add(words[APISettings.POWER], (a, s, i) => { pim.SetPowerStatus(a, s, i); return OK; });
-            ctrls.Add(words[APISettings.POWER1], (a, s, i) => { pim.SetPower1Status(a, s, i); return OK; });
-            ctrls.Add(words[APISettings.POWER2], (a, s, i) => { pim.SetPower2Status(a, s, i); return OK; });
-            ctrls.Add(words[APISettings.STYPE], (a, s, i) => { pim.SetSweepType(a, s, i); return OK; });
+            ctrls.Add(words[APISettings.ORDER], (a, s, i) => { RequirePort(); pim.SetPIMOrder(Listed(pim.GetOrders(), a), s, i); return OK; });
+            ctrls.Add(words[APISettings.POWER], (a, s, i) => { RequirePort(); pim.SetPowerStatus(a, s, i); return OK; });
+            ctrls.Add(words[APISettings.POWER1], (a, s, i) => { RequirePort(); pim.SetPower1Status(a, s, i); return OK; });
+            ctrls.Add(words[APISettings.POWER2], (a, s, i) => { RequirePort(); pim.SetPower2Status(a, s, i); return OK; });
+            ctrls.Add(words[APISettings.STYPE], (a, s, i) => { RequirePort(); pim.SetSweepType(a, s, i); return OK; });
             ctrls.Add(words[APISettings.STIME], (a, s, i) => { pim.SetSweepTime(Number(a)); return OK; });
             ctrls.Add(words[APISettings.SCOUNT], (a, s, i) => { pim.SetSweepCount(int.Parse(a, CultureInfo.InvariantCulture)); return OK; });
             ctrls.Add(words[APISettings.SAIP], (a, s, i) => { pim.SetSAIPAddr(a); return OK; });
@@ -167,13 +167,7 @@ namespace IPIM
                 if (!pim.SetWorkPort(DevicePort(a), out msg)) throw new ArgumentException(msg);
                 return OK;
             });
-            ctrls.Add("pim:msweep", (a, s, i) =>
-            {
-                string name = pim.GetMSweeps().Split(',').Select(x => x.Trim()).FirstOrDefault(x => string.Equals(x, a, StringComparison.OrdinalIgnoreCase));
-                if (name == null) throw new ArgumentException(a + " is invalid!");
-                pim.SetMSweep(name);
-                return OK;
-            });
+            ctrls.Add("pim:msweep", (a, s, i) => { pim.SetMSweep(Listed(pim.GetMSweeps(), a)); return OK; });
             ctrls.Add("sweep:2tone", (a, s, i) => { Run2ToneSweep(RequirePort() == MSWEEP); return null; });
             ctrls.Add("sweep:freq", (a, s, i) => { RunFreqSweep(RequirePort() == MSWEEP); return null; });
             ctrls.Add("sweep:noise", (a, s, i) => { RunNoiseSweep(RequirePort() == MSWEEP); return null; });
@@ -461,7 +455,7 @@ namespace IPIM
 
         private string RequirePort()
         {
-            if (String.IsNullOrEmpty(workPort))
+            if (String.IsNullOrEmpty(workPort) || workPort == NOPORT)
             {
                 throw new InvalidOperationException("no work port");
             }
@@ -479,6 +473,17 @@ namespace IPIM
                 if (port != "" && string.Equals(port, name, StringComparison.OrdinalIgnoreCase)) return port;
             }
             return string.Equals(name, MSWEEP, StringComparison.OrdinalIgnoreCase) ? MSWEEP : name;
+        }
+
+        /// <summary>
+        /// The item of a comma-separated list that a lower-cased name stands for; a name the list
+        /// lacks is refused.
+        /// </summary>
+        private static string Listed(string list, string name)
+        {
+            string item = list.Split(',').Select(x => x.Trim()).FirstOrDefault(x => x != "" && string.Equals(x, name, StringComparison.OrdinalIgnoreCase));
+            if (item == null) throw new ArgumentException(name + " is invalid!");
+            return item;
         }
 
         private static string Quote(string value)
