@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using OBTAFEN.Apps.Winforms.Main;
@@ -5,8 +6,9 @@ using OBTAFEN.Apps.Winforms.Main;
 namespace OBTAFEN.Apps.Winforms.Inputpanels
 {
     /// <summary>
-    /// A drop-down menu under a head button: one item per (tag, text) pair; choosing an item
-    /// closes the menu and hands its tag to Choose.
+    /// A drop-down menu under a head button: one item per tag, its text from the resources of
+    /// the menu's class ("lbl" and the tag); choosing an item closes the menu and hands its tag
+    /// to Choose.
     /// </summary>
     public abstract class FormHeadMenu : FormListInputer
     {
@@ -18,9 +20,9 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
         private Panel pnlWork;
         private TableLayoutPanel tlpWork;
 
-        protected FormHeadMenu(int w, FormMain frmMain, params string[] tagsAndTexts)
+        protected FormHeadMenu(int w, FormMain frmMain, params string[] tags)
         {
-            this.InitializeComponent(tagsAndTexts);
+            this.InitializeComponent(tags);
             this.frmMain = frmMain;
             this.Width = w;
         }
@@ -50,20 +52,22 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
             this.itemClick(this.getActiveItem(), null);
         }
 
-        private Label NewItem(string tag, string text)
+        private Label NewItem(string tag, ComponentResourceManager resources)
         {
             Label lbl = new Label();
+            lbl.Name = "lbl" + tag;
             lbl.Dock = DockStyle.Fill;
             lbl.ForeColor = Color.FromArgb(32, 32, 32);
             lbl.Margin = new Padding(3);
             lbl.Tag = tag;
-            lbl.Text = text;
+            resources.ApplyResources(lbl, lbl.Name);
             lbl.TextAlign = ContentAlignment.MiddleCenter;
             return lbl;
         }
 
-        private void InitializeComponent(string[] tagsAndTexts)
+        private void InitializeComponent(string[] tags)
         {
+            ComponentResourceManager resources = new ComponentResourceManager(this.GetType());
             this.pnlWork = new Panel();
             this.tlpWork = new TableLayoutPanel();
             this.pnlWork.SuspendLayout();
@@ -74,10 +78,10 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
             this.tlpWork.BackColor = Color.FromArgb(224, 224, 224);
             this.tlpWork.ColumnCount = 1;
             this.tlpWork.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
-            this.tlpWork.RowCount = tagsAndTexts.Length / 2;
+            this.tlpWork.RowCount = tags.Length;
             for (int i = 0; i < this.tlpWork.RowCount; i++)
             {
-                this.tlpWork.Controls.Add(this.NewItem(tagsAndTexts[2 * i], tagsAndTexts[2 * i + 1]), 0, i);
+                this.tlpWork.Controls.Add(this.NewItem(tags[i], resources), 0, i);
                 this.tlpWork.RowStyles.Add(new RowStyle(SizeType.Percent, 100F / this.tlpWork.RowCount));
             }
             this.tlpWork.Dock = DockStyle.Fill;

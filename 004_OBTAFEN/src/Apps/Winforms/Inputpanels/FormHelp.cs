@@ -8,7 +8,7 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
     public class FormHelp : FormHeadMenu
     {
         public FormHelp(int w, FormMain frmMain)
-            : base(w, frmMain, "About", "About", "Manual", "Manual")
+            : base(w, frmMain, "About", "Manual")
         {
         }
 

@@ -70,6 +70,11 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
 
         protected virtual void itemLeave(object sender, EventArgs e)
         {
+            // Mono raises MouseLeave and MouseEnter again when the border changes under the
+            // pointer, endlessly, and no click gets through; the item keeps its border then.
+            Label lbl = sender as System.Windows.Forms.Label;
+            if (lbl.ClientRectangle.Contains(lbl.PointToClient(Control.MousePosition)))
+                return;
             (sender as System.Windows.Forms.Label).BorderStyle = BorderStyle.None;
         }
 

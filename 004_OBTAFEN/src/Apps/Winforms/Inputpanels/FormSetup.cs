@@ -9,7 +9,7 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
     public class FormSetup : FormHeadMenu
     {
         public FormSetup(int w, FormMain frmMain)
-            : base(w, frmMain, "Config", "Settings", "MSweep", "Multi-Sweep", "Device", "Rescan", "DUT", "DUT S/N")
+            : base(w, frmMain, "Config", "MSweep", "Device", "DUT")
         {
         }
 

@@ -252,6 +252,7 @@ namespace OBTAFEN.Apps.Winforms.Main
             this.btnMode.Text = ResFromStr(EquipCatalogTR.getKeyFrom(this.devConfig.EquipCatalog, this.devConfig.MeasureSolution, this.devConfig.IsMSweep));
 
             this.tbxSN.Text = this.appConfig.DUTSerail;
+            this.UpdatePortNOVisible(this.appConfig.SweepByPortNo);
             UpdateUserLogin();
 
             if (this.svr == null)
@@ -1028,7 +1029,8 @@ namespace OBTAFEN.Apps.Winforms.Main
                 this.BringToFront();
                 this.processForm.Close();
                 this.processForm.DialogResult = DialogResult.OK;
-                this.processForm.Dispose();
+                // Not disposed while its ShowDialog runs: Mono's modal loop then waits for ever
+                // and leaves the main window disabled.
             }
         }
 
