@@ -67,7 +67,7 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
             this.tbxYSpan.Text = (appConfig.YAxisRangeMax - appConfig.YAxisRangeMin).ToString("0.0", CultureInfo.InvariantCulture);
             this.tbxScreenTimeSpan.Text = appConfig.ScreenTimeSpan.ToString(CultureInfo.InvariantCulture);
             // The chart's colours: 0 for the screen, 1 for printing.
-            this.cbxImageFormat.Items.AddRange(new object[] { "Screen", "Printer" });
+            this.cbxImageFormat.Items.AddRange(new object[] { ResFromStr("Screen"), ResFromStr("Printer") });
             this.cbxImageFormat.SelectedIndex = appConfig.ColorForPrinter ? 1 : 0;
             this.chkPassFail.Checked = appConfig.AlarmStampStatus == RFSwitch.ON;
             this.chkAlarmSound.Checked = appConfig.IsAlarmSoundEnable;
@@ -98,8 +98,9 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
                 msg = ParasCheck.InRange(tbx.Text.Trim(), item);
             if (!msg.Success)
             {
-                tbx.BackColor = Color.Red;
+                // Focus first: entering a box clears its colour and the tip.
                 tbx.Focus();
+                tbx.BackColor = Color.Red;
                 this.lblTips.Text = msg.Message;
             }
             return msg.Success;
@@ -269,37 +270,38 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
             this.grpMeasure.Location = new Point(12, 8);
             this.grpMeasure.Size = new Size(344, 396);
             this.grpMeasure.Tag = 0;
-            this.grpMeasure.Text = "Measurement and display";
+            this.grpMeasure.Text = ResFromStr("Measure");
             this.tbxCycles = this.AddRow(this.grpMeasure, ResFromStr("Cycles"), new TextBox());
             this.tbxSweepTime = this.AddRow(this.grpMeasure, ResFromStr("SweepTime"), new TextBox());
             this.tbxInterval = this.AddRow(this.grpMeasure, ResFromStr("TimeBetweenSweep"), new TextBox());
-            this.chkHistory = this.AddRow(this.grpMeasure, null, this.NewCheckBox("History curves"));
+            this.chkHistory = this.AddRow(this.grpMeasure, null, this.NewCheckBox(ResFromStr("History")));
             this.tbxYRef = this.AddRow(this.grpMeasure, ResFromStr("YRef"), new TextBox());
             this.tbxYSpan = this.AddRow(this.grpMeasure, ResFromStr("YSpan"), new TextBox());
             this.tbxScreenTimeSpan = this.AddRow(this.grpMeasure, ResFromStr("ScreenTimeSpan"), new TextBox());
             this.cbxImageFormat = this.AddRow(this.grpMeasure, ResFromStr("ImageFormat"), this.NewComboBox());
-            this.chkPassFail = this.AddRow(this.grpMeasure, null, this.NewCheckBox("Pass/fail stamp"));
-            this.chkAlarmSound = this.AddRow(this.grpMeasure, null, this.NewCheckBox("Alarm sound"));
-            this.cbxLanguage = this.AddRow(this.grpMeasure, "Language", this.NewComboBox());
+            this.chkPassFail = this.AddRow(this.grpMeasure, null, this.NewCheckBox(ResFromStr("PassFail")));
+            this.chkAlarmSound = this.AddRow(this.grpMeasure, null, this.NewCheckBox(ResFromStr("AlarmSound")));
+            this.cbxLanguage = this.AddRow(this.grpMeasure, ResFromStr("Language"), this.NewComboBox());
             // 
             // grpReport
             // 
             this.grpReport.Location = new Point(368, 8);
             this.grpReport.Size = new Size(344, 396);
             this.grpReport.Tag = 0;
-            this.grpReport.Text = "Reports and instruments";
-            this.chkAutoSave = this.AddRow(this.grpReport, null, this.NewCheckBox("Save reports automatically"));
-            this.chkMerge = this.AddRow(this.grpReport, null, this.NewCheckBox("Merge the reports of a run"));
-            this.tbxNtmsOneRpt = this.AddRow(this.grpReport, "Sweeps per report", new TextBox());
-            this.chkOnlyPass = this.AddRow(this.grpReport, null, this.NewCheckBox("Only passed tests"));
+            this.grpReport.Text = ResFromStr("Report");
+            this.chkAutoSave = this.AddRow(this.grpReport, null, this.NewCheckBox(ResFromStr("AutoSave")));
+            this.chkMerge = this.AddRow(this.grpReport, null, this.NewCheckBox(ResFromStr("Merge")));
+            this.tbxNtmsOneRpt = this.AddRow(this.grpReport, ResFromStr("NtmsOneRpt"), new TextBox());
+            this.chkOnlyPass = this.AddRow(this.grpReport, null, this.NewCheckBox(ResFromStr("OnlyPass")));
             this.tbxRules = this.AddRow(this.grpReport, ResFromStr("Rules"), new TextBox());
-            this.chkByPortNo = this.AddRow(this.grpReport, null, this.NewCheckBox("Ask DUT and port before a test"));
-            this.chkDaemon = this.AddRow(this.grpReport, null, this.NewCheckBox("Long-term test (PIMDaemon)"));
-            this.chkExternalSA = this.AddRow(this.grpReport, null, this.NewCheckBox("External spectrum analyser"));
+            this.chkByPortNo = this.AddRow(this.grpReport, null, this.NewCheckBox(ResFromStr("ByPortNo")));
+            this.chkDaemon = this.AddRow(this.grpReport, null, this.NewCheckBox(ResFromStr("Daemon")));
+            this.chkExternalSA = this.AddRow(this.grpReport, null, this.NewCheckBox(ResFromStr("ExternalSA")));
             this.btnSASetup = this.AddRow(this.grpReport, "", new Button());
-            this.btnSASetup.Text = "Analyser setup...";
+            this.btnSASetup.Text = ResFromStr("SASetup");
+            this.btnSASetup.Height = 28;
             this.btnSASetup.Click += new EventHandler(this.btnSASetup_Click);
-            this.chkMSweep = this.AddRow(this.grpReport, null, this.NewCheckBox("Multi-sweep"));
+            this.chkMSweep = this.AddRow(this.grpReport, null, this.NewCheckBox(ResFromStr("MSweep")));
             this.chkMSweep.CheckedChanged += new EventHandler(this.chkMSweep_CheckedChanged);
             this.cbxMSweep = this.AddRow(this.grpReport, "", this.NewComboBox());
             this.cbxMSweep.Enabled = false;
@@ -317,7 +319,7 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
             this.btnOK = new Button();
             this.btnOK.Location = new Point(516, 412);
             this.btnOK.Size = new Size(90, 32);
-            this.btnOK.Text = "OK";
+            this.btnOK.Text = ResStr("MsgBox_OK");
             this.btnOK.UseVisualStyleBackColor = true;
             this.btnOK.Click += new EventHandler(this.btnOK_Click);
             // 
@@ -326,7 +328,7 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
             this.btnCancel = new Button();
             this.btnCancel.Location = new Point(620, 412);
             this.btnCancel.Size = new Size(90, 32);
-            this.btnCancel.Text = "Cancel";
+            this.btnCancel.Text = ResStr("MsgBox_Cancel");
             this.btnCancel.UseVisualStyleBackColor = true;
             this.btnCancel.Click += new EventHandler(this.btnCancel_Click);
             // 

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using OBTAFEN.Apps.Winforms.Main;
@@ -43,6 +44,7 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
 
         private void InitializeComponent()
         {
+            ComponentResourceManager resources = new ComponentResourceManager(typeof(FormDUTSN));
             this.pnlWork = new Panel();
             this.lblDUT = new Label();
             this.tbxDUT = new TextBox();
@@ -58,7 +60,7 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
             this.lblDUT.Location = new Point(12, 16);
             this.lblDUT.Name = "lblDUT";
             this.lblDUT.Size = new Size(110, 26);
-            this.lblDUT.Text = "DUT S/N:";
+            resources.ApplyResources(this.lblDUT, "lblDUT");
             this.lblDUT.TextAlign = ContentAlignment.MiddleLeft;
             // 
             // tbxDUT
@@ -72,7 +74,7 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
             this.lblPort.Location = new Point(12, 54);
             this.lblPort.Name = "lblPort";
             this.lblPort.Size = new Size(110, 26);
-            this.lblPort.Text = "Port No.:";
+            resources.ApplyResources(this.lblPort, "lblPort");
             this.lblPort.TextAlign = ContentAlignment.MiddleLeft;
             // 
             // tbxPort
@@ -86,7 +88,7 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
             this.btnOK.Location = new Point(150, 96);
             this.btnOK.Name = "btnOK";
             this.btnOK.Size = new Size(90, 32);
-            this.btnOK.Text = "OK";
+            resources.ApplyResources(this.btnOK, "btnOK");
             this.btnOK.UseVisualStyleBackColor = true;
             this.btnOK.Click += new EventHandler(this.btnOK_Click);
             // 
@@ -96,7 +98,7 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
             this.btnCancel.Location = new Point(254, 96);
             this.btnCancel.Name = "btnCancel";
             this.btnCancel.Size = new Size(90, 32);
-            this.btnCancel.Text = "Cancel";
+            resources.ApplyResources(this.btnCancel, "btnCancel");
             this.btnCancel.UseVisualStyleBackColor = true;
             // 
             // pnlWork

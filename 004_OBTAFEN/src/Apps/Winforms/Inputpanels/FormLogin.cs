@@ -237,33 +237,33 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
             this.grpRights.SuspendLayout();
             this.SuspendLayout();
 
-            this.lblUser = this.NewLabel("User:", 14);
+            this.lblUser = this.NewLabel(ResFromStr("User"), 14);
             this.tbxUser = this.NewTextBox(12, false);
             this.tbxUser.TextChanged += new EventHandler(this.tbxUser_TextChanged);
-            this.lblPassword = this.NewLabel("Password:", 48);
+            this.lblPassword = this.NewLabel(ResFromStr("Password"), 48);
             this.tbxPassword = this.NewTextBox(46, true);
-            this.lblNewPassword = this.NewLabel("New password:", 82);
+            this.lblNewPassword = this.NewLabel(ResFromStr("NewPassword"), 82);
             this.tbxNewPassword = this.NewTextBox(80, true);
             // 
             // grpRights
             // 
             this.grpRights.Location = new Point(12, 116);
             this.grpRights.Size = new Size(370, 144);
-            this.grpRights.Text = "Rights";
-            this.chkIMOrder = this.NewRight("IM order", 0, 0);
-            this.chkFreq = this.NewRight("Frequencies", 1, 0);
-            this.chkBand = this.NewRight("Band", 0, 1);
-            this.chkTXOutput = this.NewRight("TX power", 1, 1);
-            this.chkTXOffset = this.NewRight("TX offset", 0, 2);
-            this.chkRXOffset = this.NewRight("RX offset", 1, 2);
-            this.chkLoadReport = this.NewRight("Load reports", 0, 3);
-            this.chkSaveReport = this.NewRight("Save reports", 1, 3);
+            this.grpRights.Text = ResFromStr("Rights");
+            this.chkIMOrder = this.NewRight(ResFromStr("IMOrder"), 0, 0);
+            this.chkFreq = this.NewRight(ResFromStr("Freq"), 1, 0);
+            this.chkBand = this.NewRight(ResFromStr("Band"), 0, 1);
+            this.chkTXOutput = this.NewRight(ResFromStr("TXOutput"), 1, 1);
+            this.chkTXOffset = this.NewRight(ResFromStr("TXOffset"), 0, 2);
+            this.chkRXOffset = this.NewRight(ResFromStr("RXOffset"), 1, 2);
+            this.chkLoadReport = this.NewRight(ResFromStr("LoadReport"), 0, 3);
+            this.chkSaveReport = this.NewRight(ResFromStr("SaveReport"), 1, 3);
 
-            this.btnLogin = this.NewButton("Login", 12, 270, new EventHandler(this.btnLogin_Click));
-            this.btnChangePasswd = this.NewButton("Change password", 206, 270, new EventHandler(this.btnChangePasswd_Click));
-            this.btnAdd = this.NewButton("Add user", 12, 308, new EventHandler(this.btnAdd_Click));
-            this.btnRemove = this.NewButton("Remove user", 206, 308, new EventHandler(this.btnRemove_Click));
-            this.btnUpdate = this.NewButton("Update rights", 12, 346, new EventHandler(this.btnUpdate_Click));
+            this.btnLogin = this.NewButton(ResFromStr("Login"), 12, 270, new EventHandler(this.btnLogin_Click));
+            this.btnChangePasswd = this.NewButton(ResFromStr("ChangePasswd"), 206, 270, new EventHandler(this.btnChangePasswd_Click));
+            this.btnAdd = this.NewButton(ResFromStr("AddUser"), 12, 308, new EventHandler(this.btnAdd_Click));
+            this.btnRemove = this.NewButton(ResFromStr("RmvUser"), 206, 308, new EventHandler(this.btnRemove_Click));
+            this.btnUpdate = this.NewButton(ResFromStr("UpdateUser"), 12, 346, new EventHandler(this.btnUpdate_Click));
             // 
             // lblTips
             // 

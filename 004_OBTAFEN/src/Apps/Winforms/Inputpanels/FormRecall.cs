@@ -118,7 +118,7 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
             this.btnRecall.Location = new Point(280, 12);
             this.btnRecall.Name = "btnRecall";
             this.btnRecall.Size = new Size(96, 32);
-            this.btnRecall.Text = "Recall";
+            this.btnRecall.Text = ResFromStr("Recall");
             this.btnRecall.UseVisualStyleBackColor = true;
             this.btnRecall.Click += new EventHandler(this.btnRecall_Click);
             // 
@@ -127,7 +127,7 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
             this.btnDelete.Location = new Point(280, 56);
             this.btnDelete.Name = "btnDelete";
             this.btnDelete.Size = new Size(96, 32);
-            this.btnDelete.Text = "Delete";
+            this.btnDelete.Text = ResFromStr("Delete");
             this.btnDelete.UseVisualStyleBackColor = true;
             this.btnDelete.Click += new EventHandler(this.btnDelete_Click);
             // 

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using OBTAFEN.Apps.Winforms.Main;
@@ -41,6 +42,7 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
 
         private void InitializeComponent()
         {
+            ComponentResourceManager resources = new ComponentResourceManager(typeof(FormReset));
             this.pnlWork = new Panel();
             this.lblQuestion = new Label();
             this.btnYes = new Button();
@@ -53,7 +55,7 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
             this.lblQuestion.Location = new Point(12, 12);
             this.lblQuestion.Name = "lblQuestion";
             this.lblQuestion.Size = new Size(336, 56);
-            this.lblQuestion.Text = "Reset all settings to the factory defaults?";
+            resources.ApplyResources(this.lblQuestion, "lblQuestion");
             this.lblQuestion.TextAlign = ContentAlignment.MiddleCenter;
             // 
             // btnYes
@@ -61,7 +63,7 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
             this.btnYes.Location = new Point(84, 80);
             this.btnYes.Name = "btnYes";
             this.btnYes.Size = new Size(90, 32);
-            this.btnYes.Text = "Yes";
+            resources.ApplyResources(this.btnYes, "btnYes");
             this.btnYes.UseVisualStyleBackColor = true;
             this.btnYes.Click += new EventHandler(this.btnYes_Click);
             // 
@@ -70,7 +72,7 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
             this.btnNo.Location = new Point(186, 80);
             this.btnNo.Name = "btnNo";
             this.btnNo.Size = new Size(90, 32);
-            this.btnNo.Text = "No";
+            resources.ApplyResources(this.btnNo, "btnNo");
             this.btnNo.UseVisualStyleBackColor = true;
             this.btnNo.Click += new EventHandler(this.btnNo_Click);
             // 
