@@ -1371,7 +1371,7 @@ namespace OBTAFEN.Apps.Winforms.Main
             {
                 return;
             }
-            string key = this.btnPIMdevs.Text.Split(new char[] { ':' })[0].Trim();
+            string key = this.btnPIMdevs.Text.Substring(0, this.btnPIMdevs.Text.LastIndexOf(':')).Trim();
             SetupManager.PIMDevice dev = this.devConfig.GetDeviceInfo(key);
             if (dev == null) 
                 return;
@@ -2024,7 +2024,7 @@ namespace OBTAFEN.Apps.Winforms.Main
                         if (this.prs == null)
                             this.prs = new List<PortRect>();
                         this.prs.Clear();
-                        var pimDev = this.devConfig.GetDeviceInfo(this.activeDevName.Split(':')[0].Trim());
+                        var pimDev = this.devConfig.GetDeviceInfo(this.activeDevName.Substring(0, this.activeDevName.LastIndexOf(':')).Trim());
                         if (pimDev != null)
                         {
                             foreach (string port in pimDev.RFPorts)
