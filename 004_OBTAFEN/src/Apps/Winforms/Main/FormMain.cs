@@ -311,6 +311,7 @@ namespace OBTAFEN.Apps.Winforms.Main
             {
                 MSweepItem item = this.devConfig.MSweeps.Single(x => x.MSweepName == this.devConfig.ActiveMSweep).MSweepItems[0];//only on MSweep item
                 this.devConfig.MPIMOrder = item.PIMOrder;
+                this.devConfig.BandPairName = item.BandPairName;
                 this.currentBandSweepPara = this.sm.GetBandSweepPara(item.BandPairName);
             }
             else
