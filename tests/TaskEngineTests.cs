@@ -26,13 +26,16 @@ namespace Tests
     {
         private readonly Process process;
 
-        public Analyser()
+        public Analyser() : this("") { }
+
+        /// <summary>With more stand-in options, e.g. "--rf-ports 4".</summary>
+        internal Analyser(string options)
         {
             Port = FreePort();
             // tests/bin/<Configuration>/net48 -> stubs/PimAnalyser/bin/<Configuration>/net48
             var bin = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\'));
             string exe = Path.Combine(bin.Parent.Parent.Parent.Parent.FullName, "stubs/PimAnalyser/bin", bin.Parent.Name, "net48/PimAnalyser.exe");
-            process = Process.Start(new ProcessStartInfo("mono", $"\"{exe}\" --port {Port} --imp-delay 0 --imp -120,-100")
+            process = Process.Start(new ProcessStartInfo("mono", $"\"{exe}\" --port {Port} --imp-delay 0 --imp -120,-100 {options}")
             { UseShellExecute = false, RedirectStandardOutput = true });
             process.BeginOutputReadLine(); // its log of the exchanges is dropped
             for (var until = DateTime.Now.AddSeconds(20); !Answers() && DateTime.Now < until;)
