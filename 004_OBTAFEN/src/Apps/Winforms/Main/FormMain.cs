@@ -312,6 +312,7 @@ namespace OBTAFEN.Apps.Winforms.Main
             {
                 MSweepItem item = this.devConfig.MSweeps.Single(x => x.MSweepName == this.devConfig.ActiveMSweep).MSweepItems[0];//only on MSweep item
                 this.devConfig.MPIMOrder = item.PIMOrder;
+                this.devConfig.BandPairName = item.BandPairName;
                 this.currentBandSweepPara = this.sm.GetBandSweepPara(item.BandPairName);
             }
             else
@@ -1373,7 +1374,7 @@ namespace OBTAFEN.Apps.Winforms.Main
             {
                 return;
             }
-            string key = this.btnPIMdevs.Text.Split(new char[] { ':' })[0].Trim();
+            string key = this.btnPIMdevs.Text.Substring(0, this.btnPIMdevs.Text.LastIndexOf(':')).Trim();
             SetupManager.PIMDevice dev = this.devConfig.GetDeviceInfo(key);
             if (dev == null) 
                 return;
@@ -2026,7 +2027,7 @@ namespace OBTAFEN.Apps.Winforms.Main
                         if (this.prs == null)
                             this.prs = new List<PortRect>();
                         this.prs.Clear();
-                        var pimDev = this.devConfig.GetDeviceInfo(this.activeDevName.Split(':')[0].Trim());
+                        var pimDev = this.devConfig.GetDeviceInfo(this.activeDevName.Substring(0, this.activeDevName.LastIndexOf(':')).Trim());
                         if (pimDev != null)
                         {
                             foreach (string port in pimDev.RFPorts)
