@@ -81,7 +81,7 @@ namespace Tests
                 frm.OnTaskExecuted(Run(new Initialize(Cfg.ComPortFromUserInit)));
 
                 Assert.Equal(new[] { "1", "2", "3", "4" }, Cfg.GetDeviceInfo(second.Address).RFPorts);
-                Assert.Empty(Cfg.GetDeviceInfo(first.Address).RFPorts);
+                Assert.Equal(new[] { "1" }, Cfg.GetDeviceInfo(first.Address).RFPorts); // scanned at start
                 var button = (Button)frm.Controls.Find("btnPIMdevs", true).Single();
                 Assert.Equal(chosen, button.Text);
                 Assert.Equal(40, button.Padding.Bottom); // room for the port buttons under the name
