@@ -260,7 +260,7 @@ namespace OBTAFEN.Platform.Classes
         /// <param name="precision"></param>
         /// <param name="u"></param>
         /// <returns></returns>
-        public static string Freq2str(double v, string precision = "###0.0", FreqUnits u = FreqUnits.MHz)
+        public static string Freq2str(double v, string precision = "###0.0", FreqUnits u = FreqUnits.none)
         {
             if (u == FreqUnits.none)
                 return v.ToString(precision);
@@ -281,7 +281,7 @@ namespace OBTAFEN.Platform.Classes
         }
         #endregion
         #region[3.DB:.0]
-        public static string dB2str(double v, string precision = "###0.0", PowerUnits u = PowerUnits.dB)
+        public static string dB2str(double v, string precision = "###0.0", PowerUnits u = PowerUnits.none)
         {
             if (u == PowerUnits.none)
                 return v.ToString(precision);
@@ -313,7 +313,7 @@ namespace OBTAFEN.Platform.Classes
         }
         #endregion
         #region[7.Time:.0]
-        public static string time2str(double v, string precision = "###0.0", TimeUnits u=TimeUnits.sec)
+        public static string time2str(double v, string precision = "###0.0", TimeUnits u=TimeUnits.none)
         {
             if (u == TimeUnits.none)
                 return v.ToString(precision);
