@@ -114,7 +114,7 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
             this.lblTips.Dock = DockStyle.Bottom;
             this.lblTips.Font = new Font("Arial", 9F);
             this.lblTips.ForeColor = Color.Red;
-            this.lblTips.Height = 32;
+            this.lblTips.Height = 48;
             this.lblTips.Name = "lblTips";
             // 
             // pnlWork
@@ -130,7 +130,7 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
             // FormNumberInputer
             // 
             this.BackColor = Color.FromArgb(32, 32, 32);
-            this.ClientSize = new Size(140, 100);
+            this.ClientSize = new Size(140, 116);
             this.Controls.Add(this.pnlWork);
             this.Font = new Font("Arial", 12F);
             this.FormBorderStyle = FormBorderStyle.None;

@@ -2282,11 +2282,11 @@ namespace OBTAFEN.Apps.Winforms.Main
                 if (!this.devConfig.MeasureModePara.HistoryCurve)
                 {
                     if (eventArgs.ExecutedTimes <= eventArgs.RepeatTimes && this.devConfig.MeasureModePara.DisplayMode == DisplayMode.ClearScreen)
-                    { this.mchSweep.clear(); }
+                    { this.mchSweep.clear(); this.isFirstCycle = true; }
 
                     if (this.devConfig.MeasureModePara.SweepTimes == 0 || this.devConfig.SweepType == SweepType.PIM_NOISE)
                         if (this.devConfig.MeasureModePara.DisplayMode == DisplayMode.ClearScreen)
-                        { this.mchSweep.clear(); }
+                        { this.mchSweep.clear(); this.isFirstCycle = true; }
                 }
                 this.StopAlarmSound();
             }
