@@ -340,6 +340,9 @@ namespace OBTAFEN.Platform.TaskEngine
         /// </summary>
         internal void TaskDone(TaskExecRes res)
         {
+            // The handlers get the result as it is now: a sweep goes on changing the one it
+            // reported (its Starting becomes its Once) while a window has yet to read it.
+            res = this.CopyOf(res, res.TaskState);
             res.TaskID = this.ID;
             res.RunPort = this.f1Comm == null ? null : this.f1Comm.Address;
             if (res.TaskState != TaskState.Finished)
