@@ -126,7 +126,7 @@ namespace OBTAFEN.Apps.Winforms.Main
                 if (this.ShowDeviceForm())
                 {
                     this.StartTask(TaskType.Initialize, OnTaskExecuted, OnCommandExecuted, true);
-                    this.ShowProcessDialog(ResFromStr("initDev"));
+                    this.ShowProcessDialog(ResFromStr("InitDev"));
                 }
             }
             else
@@ -940,7 +940,7 @@ namespace OBTAFEN.Apps.Winforms.Main
             this.activeDevName = "";
             this.btnPIMdevs.Visible = false;
             this.StartTask(TaskType.ScanDevice, OnTaskExecuted, OnCommandExecuted, false);
-            this.ShowProcessDialog(ResFromStr("reinitDev"));
+            this.ShowProcessDialog(ResFromStr("ReinitDev"));
         }
 
         internal void InputDUT(Button sender, bool show, BarCodeHook.BarCodes barCode = default(BarCodeHook.BarCodes))
@@ -2233,7 +2233,7 @@ namespace OBTAFEN.Apps.Winforms.Main
         {
             devConfig.ComPortFromUserInit = comPortName;
             StartTask(TaskType.Initialize, OnTaskExecuted, OnCommandExecuted, true);
-            ShowProcessDialog(ResFromStr("initDev"));
+            ShowProcessDialog(ResFromStr("InitDev"));
         }
         private void UpdateOnTaskOfPIMSweep(TaskExecRes eventArgs)
         {
