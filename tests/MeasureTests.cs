@@ -126,6 +126,8 @@ namespace Tests
             Assert.InRange(imps.Last().Capture, 2, 10);
             Assert.NotEmpty(main.dataset[0].points);
             Assert.All(main.dataset[0].points, p => Assert.InRange(p.X, 0, 2));
+            // the fIM shown is that of the tones, not a reading's seconds
+            Assert.Contains("1730.0", main.Controls.Find("lblFIM", true).Single().Text);
         }
 
         [Fact]

@@ -35,8 +35,8 @@ namespace PimAnalyser
             "SSTYPE", "SSINDEX", "PORT"
         };
 
-        // Sweep types by the number SSTYPE carries (SweepType: None, PIM_TIME, PIM_FREQ, PIM_NOISE).
-        const int SweepTime = 1, SweepFreq = 2;
+        // Sweep types by the number SSTYPE carries (SweepType: PIM_TIME, PIM_FREQ, PIM_NOISE, None).
+        const int SweepTime = 0, SweepFreq = 1;
 
         readonly string type, serialNo, firmware;
         readonly int rfPorts, impDelay;

@@ -21,14 +21,16 @@ namespace OBTAFEN.Platform.Classes
     }
 
     /// <summary>
-    /// The number goes to the analyser as SSTYPE; None (0) means no sweep type set.
+    /// The number goes to the analyser as SSTYPE; as in its status bit, TIME is 0 and FREQ 1
+    /// (FormMain.UpdatePIM shows the capture as fIM for every sweep but the time one, "!= 0").
+    /// None means no sweep type set.
     /// </summary>
     public enum SweepType
     {
-        None = 0,
-        PIM_TIME = 1,
-        PIM_FREQ = 2,
-        PIM_NOISE = 3
+        PIM_TIME = 0,
+        PIM_FREQ = 1,
+        PIM_NOISE = 2,
+        None = 3
     }
 
     public enum TaskType
