@@ -74,7 +74,7 @@ namespace Tests
     {
         private readonly Analyser analyser;
         private readonly List<TaskExecRes> reports = new List<TaskExecRes>();
-        private readonly List<TaskState> states = new List<TaskState>(); // as reported: a sweep reuses its result object
+        private readonly List<TaskState> states = new List<TaskState>(); // as reported
         private readonly List<Protocol.CmdExecRes> commands = new List<Protocol.CmdExecRes>();
 
         public AnalyserTests(Analyser analyser)
