@@ -95,7 +95,7 @@ namespace Tests
         }
 
         /// <summary>Two lines, as FormMSweepSetup makes them: each a pair of virtual bands inside one band of the IM-1822.</summary>
-        private static MSweep TwoLines()
+        internal static MSweep TwoLines()
         {
             Cfg.IsMSweep = true;
             TestConfig.Sm.BandSetup(true);

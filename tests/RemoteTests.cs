@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -8,6 +9,7 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using System.Xml.Linq;
 using IPIM;
+using OBTAFEN.Apps.Winforms;
 using OBTAFEN.Platform.Classes;
 using OBTAFEN.Platform.Comm;
 using OBTAFEN.Platform.ForwardAdapter.SetupTask;
@@ -75,6 +77,44 @@ namespace Tests
                     client.Shutdown(SocketShutdown.Both);
                 }
                 Thread.Sleep(500); // the server closes its end
+            }
+            finally
+            {
+                server.Stop();
+                File.Delete(ini);
+            }
+        }
+
+        [Fact]
+        public void MultiSweep_Started_Through_The_Server_Runs_Each_Line_The_Window_Lets_Go_On()
+        {
+            int port = Analyser.FreePort();
+            string ini = Path.Combine(Environment.CurrentDirectory, "robtafen.ini");
+            File.WriteAllText(ini, "[weltezo]\r\nPort=" + port + "\r\n");
+            TestConfig.MainForm();
+            var lines = DeviceTests.TwoLines();
+            lines.MSweepItems.Reverse(); // ends in DCS1800, where the other tests find the shared stand-in
+            var checkedLines = new List<string>();
+            // FormMain's line check answered Yes: the window lets its task go on
+            var server = new PIMServer(r => { if (r.TaskState == TaskState.Wait) { checkedLines.Add(r.Para.Band); Program.MainForm.task.Continute(); } }, (c, t) => { });
+            try
+            {
+                server.Start();
+                using (var client = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp) { ReceiveTimeout = 60000 })
+                {
+                    client.Connect("127.0.0.1", port);
+                    Assert.Equal("[MSweep, \"port msweep\", ok]", Ask(client, "port MSweep", "]"));
+                    Assert.Equal("[MSweep, \"pim:msweep ms\", ok]", Ask(client, "pim:msweep MS", "]"));
+                    string replies = Ask(client, "sweep:freq", "\"run\"");
+
+                    var nodes = new TaskParameter().GenerateMSweepParamOfPIM(lines).SelectMany(p => p.PimNodes);
+                    var readings = Regex.Matches(replies, @"\[MSweep, ""#IMP\?"", [^\]]*Capture:([-.0-9]+), ").Cast<Match>();
+                    Assert.Equal(nodes.Select(n => n.FCapture), readings.Select(m => double.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture)));
+                    Assert.Equal(new[] { "P2", "P1" }, checkedLines);
+                    Assert.EndsWith("[MSweep, \"run\", \"Task complete.\"]", replies);
+                    client.Shutdown(SocketShutdown.Both);
+                }
+                Thread.Sleep(500);
             }
             finally
             {

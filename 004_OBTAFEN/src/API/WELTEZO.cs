@@ -856,7 +856,7 @@ namespace OBTAFEN.API
             TaskExecRes task = new TaskExecRes();
             SetupManager.PIMDevice pim = DevicePool.GetPIMDevice(portName);
 
-            if (pim == null || sm == null)
+            if ((pim == null && portName != "MSweep") || sm == null)
             {
                 result = false;
                 msg = portName + " is invalid!";
@@ -1123,8 +1123,9 @@ namespace OBTAFEN.API
                 t.ID = taskID;
                 RegisterTaskEvent(t, new TaskEventHandler(TaskRisen), new CommandEventHandler(CmdRisen));
                 // The stopper is handed out before Process runs, so the session can stop the task
-                // while it executes.
+                // while it executes. The window's multi-sweep line check continues it.
                 stopper = new RPIAPIMTask(t);
+                Apps.Winforms.Main.FormBase.runningTask = t;
                 t.Process();
             }
         }

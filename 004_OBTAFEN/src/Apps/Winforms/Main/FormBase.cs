@@ -18,9 +18,10 @@ namespace OBTAFEN.Apps.Winforms.Main
     public class FormBase : Form
     {
         /// <summary>
-        /// The task started last, from whichever window; a new one starts only when it is idle.
+        /// The task started last, from whichever window or by the remote control (a sweep); a new
+        /// one starts only when it is idle.
         /// </summary>
-        private protected static Task runningTask;
+        internal static Task runningTask;
         /// <summary>
         /// The thread running that task; it ends once the task has handed its last report to the
         /// handlers.
