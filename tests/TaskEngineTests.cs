@@ -26,13 +26,16 @@ namespace Tests
     {
         private readonly Process process;
 
-        public Analyser()
+        public Analyser() : this("") { }
+
+        /// <summary>With more stand-in options, e.g. "--rf-ports 4".</summary>
+        internal Analyser(string options)
         {
             Port = FreePort();
             // tests/bin/<Configuration>/net48 -> stubs/PimAnalyser/bin/<Configuration>/net48
             var bin = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\'));
             string exe = Path.Combine(bin.Parent.Parent.Parent.Parent.FullName, "stubs/PimAnalyser/bin", bin.Parent.Name, "net48/PimAnalyser.exe");
-            process = Process.Start(new ProcessStartInfo("mono", $"\"{exe}\" --port {Port} --imp-delay 0 --imp -120,-100")
+            process = Process.Start(new ProcessStartInfo("mono", $"\"{exe}\" --port {Port} --imp-delay 0 --imp -120,-100 {options}")
             { UseShellExecute = false, RedirectStandardOutput = true });
             process.BeginOutputReadLine(); // its log of the exchanges is dropped
             for (var until = DateTime.Now.AddSeconds(20); !Answers() && DateTime.Now < until;)
@@ -71,7 +74,7 @@ namespace Tests
     {
         private readonly Analyser analyser;
         private readonly List<TaskExecRes> reports = new List<TaskExecRes>();
-        private readonly List<TaskState> states = new List<TaskState>(); // as reported: a sweep reuses its result object
+        private readonly List<TaskState> states = new List<TaskState>(); // as reported
         private readonly List<Protocol.CmdExecRes> commands = new List<Protocol.CmdExecRes>();
 
         public AnalyserTests(Analyser analyser)
@@ -161,8 +164,6 @@ namespace Tests
         public void Remote_Order_Is_Set_On_The_Work_Port_And_Read_Back()
         {
             ScanAndInitialize();
-            // Initialize marks serial devices only; the remote client may pick this one once it counts as initialised.
-            DevicePool.GetPIMDevice(analyser.Address).HaveInitialize = true;
             using (var remote = new RemoteClient())
             {
                 string port = analyser.Address;

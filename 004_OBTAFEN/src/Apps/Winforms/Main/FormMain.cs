@@ -126,7 +126,7 @@ namespace OBTAFEN.Apps.Winforms.Main
                 if (this.ShowDeviceForm())
                 {
                     this.StartTask(TaskType.Initialize, OnTaskExecuted, OnCommandExecuted, true);
-                    this.ShowProcessDialog(ResFromStr("initDev"));
+                    this.ShowProcessDialog(ResFromStr("InitDev"));
                 }
             }
             else
@@ -252,6 +252,7 @@ namespace OBTAFEN.Apps.Winforms.Main
             this.btnMode.Text = ResFromStr(EquipCatalogTR.getKeyFrom(this.devConfig.EquipCatalog, this.devConfig.MeasureSolution, this.devConfig.IsMSweep));
 
             this.tbxSN.Text = this.appConfig.DUTSerail;
+            this.UpdatePortNOVisible(this.appConfig.SweepByPortNo);
             UpdateUserLogin();
 
             if (this.svr == null)
@@ -311,6 +312,7 @@ namespace OBTAFEN.Apps.Winforms.Main
             {
                 MSweepItem item = this.devConfig.MSweeps.Single(x => x.MSweepName == this.devConfig.ActiveMSweep).MSweepItems[0];//only on MSweep item
                 this.devConfig.MPIMOrder = item.PIMOrder;
+                this.devConfig.BandPairName = item.BandPairName;
                 this.currentBandSweepPara = this.sm.GetBandSweepPara(item.BandPairName);
             }
             else
@@ -783,7 +785,7 @@ namespace OBTAFEN.Apps.Winforms.Main
                 ProcessStartInfo daemon_si = new ProcessStartInfo();
                 daemon_si.UseShellExecute = true;
                 daemon_si.WorkingDirectory = Environment.CurrentDirectory;
-                daemon_si.FileName = Path.GetDirectoryName(Application.ExecutablePath) + "\\PIMDaemon.exe";
+                daemon_si.FileName = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "PIMDaemon.exe");
                 daemon_si.Arguments = this.fnGen.Next("Deamon%O%D%6") + "_" + this.appConfig.Language;
                 this.daemonPID = 0;
                 this.daemonHandling = false;
@@ -938,7 +940,7 @@ namespace OBTAFEN.Apps.Winforms.Main
             this.activeDevName = "";
             this.btnPIMdevs.Visible = false;
             this.StartTask(TaskType.ScanDevice, OnTaskExecuted, OnCommandExecuted, false);
-            this.ShowProcessDialog(ResFromStr("reinitDev"));
+            this.ShowProcessDialog(ResFromStr("ReinitDev"));
         }
 
         internal void InputDUT(Button sender, bool show, BarCodeHook.BarCodes barCode = default(BarCodeHook.BarCodes))
@@ -1028,7 +1030,8 @@ namespace OBTAFEN.Apps.Winforms.Main
                 this.BringToFront();
                 this.processForm.Close();
                 this.processForm.DialogResult = DialogResult.OK;
-                this.processForm.Dispose();
+                // Not disposed while its ShowDialog runs: Mono's modal loop then waits for ever
+                // and leaves the main window disabled.
             }
         }
 
@@ -1371,7 +1374,7 @@ namespace OBTAFEN.Apps.Winforms.Main
             {
                 return;
             }
-            string key = this.btnPIMdevs.Text.Split(new char[] { ':' })[0].Trim();
+            string key = this.btnPIMdevs.Text.Substring(0, this.btnPIMdevs.Text.LastIndexOf(':')).Trim();
             SetupManager.PIMDevice dev = this.devConfig.GetDeviceInfo(key);
             if (dev == null) 
                 return;
@@ -2024,7 +2027,7 @@ namespace OBTAFEN.Apps.Winforms.Main
                         if (this.prs == null)
                             this.prs = new List<PortRect>();
                         this.prs.Clear();
-                        var pimDev = this.devConfig.GetDeviceInfo(this.activeDevName.Split(':')[0].Trim());
+                        var pimDev = this.devConfig.GetDeviceInfo(this.activeDevName.Substring(0, this.activeDevName.LastIndexOf(':')).Trim());
                         if (pimDev != null)
                         {
                             foreach (string port in pimDev.RFPorts)
@@ -2230,7 +2233,7 @@ namespace OBTAFEN.Apps.Winforms.Main
         {
             devConfig.ComPortFromUserInit = comPortName;
             StartTask(TaskType.Initialize, OnTaskExecuted, OnCommandExecuted, true);
-            ShowProcessDialog(ResFromStr("initDev"));
+            ShowProcessDialog(ResFromStr("InitDev"));
         }
         private void UpdateOnTaskOfPIMSweep(TaskExecRes eventArgs)
         {
@@ -2282,11 +2285,11 @@ namespace OBTAFEN.Apps.Winforms.Main
                 if (!this.devConfig.MeasureModePara.HistoryCurve)
                 {
                     if (eventArgs.ExecutedTimes <= eventArgs.RepeatTimes && this.devConfig.MeasureModePara.DisplayMode == DisplayMode.ClearScreen)
-                    { this.mchSweep.clear(); }
+                    { this.mchSweep.clear(); this.isFirstCycle = true; }
 
                     if (this.devConfig.MeasureModePara.SweepTimes == 0 || this.devConfig.SweepType == SweepType.PIM_NOISE)
                         if (this.devConfig.MeasureModePara.DisplayMode == DisplayMode.ClearScreen)
-                        { this.mchSweep.clear(); }
+                        { this.mchSweep.clear(); this.isFirstCycle = true; }
                 }
                 this.StopAlarmSound();
             }
