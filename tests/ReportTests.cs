@@ -190,7 +190,7 @@ namespace Tests
             Assert.Equal(second, UpPoints());
 
             main.LoadReport(name + ".txt");
-            Assert.Equal(first.Select(p => (p.X, Math.Round(p.Y, 1))), UpPoints().Select(p => (p.X, Math.Round(p.Y, 1))));
+            Assert.Equal(first.Select(p => (p.X, Math.Round(p.Y, 1, MidpointRounding.AwayFromZero))), UpPoints().Select(p => (p.X, Math.Round(p.Y, 1, MidpointRounding.AwayFromZero))));
             var chart = (MChart.MChart)typeof(FormMain).GetField("mchSweep", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
             Assert.EndsWith("rpt.txt", chart.getMemos().Last());
         }
