@@ -127,7 +127,8 @@ namespace Tests
             Assert.NotEmpty(main.dataset[0].points);
             Assert.All(main.dataset[0].points, p => Assert.InRange(p.X, 0, 2));
             // the fIM shown is that of the tones, not a reading's seconds
-            Assert.Contains("1730.0", main.Controls.Find("lblFIM", true).Single().Text);
+            double fim = CalculateFim.Fim(tones.PimOrder, tones.TimeF1Fixed, tones.TimeF2Fixed, TestConfig.Sm.DevCfg.F1Band);
+            Assert.Contains(fim.ToString("0.0", CultureInfo.InvariantCulture), main.Controls.Find("lblFIM", true).Single().Text);
         }
 
         [Fact]
