@@ -43,7 +43,8 @@ namespace Tests
             TestConfig.Defaults();
         }
 
-        private static void Run(Task task)
+        /// <summary>Runs a task on a worker thread, as FormBase.StartTask does, to its end.</summary>
+        internal static void Run(Task task)
         {
             var worker = new Thread(task.Process) { CurrentCulture = CultureInfo.InvariantCulture };
             worker.Start();

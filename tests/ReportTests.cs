@@ -56,13 +56,6 @@ namespace Tests
             TestConfig.Defaults();
         }
 
-        private static void Run(Task task)
-        {
-            var worker = new Thread(task.Process) { CurrentCulture = CultureInfo.InvariantCulture };
-            worker.Start();
-            Assert.True(worker.Join(60000));
-        }
-
         /// <summary>The stand-in found and initialised on the configuration loaded last, then the main window set up as
         /// the program does once it is; message boxes are closed as they come.</summary>
         private void Open(Action<XDocument> edit = null)
@@ -73,9 +66,9 @@ namespace Tests
             doc.Save(TestConfig.File);
             TestConfig.Sm.LoadCfg();
             var cfg = TestConfig.Sm.DevCfg;
-            Run(new ScanDevice());
+            RemoteTests.Run(new ScanDevice());
             cfg.F1ComPortId = cfg.F2ComPortId = cfg.RXComPortId = analyser.Address;
-            Run(new Initialize(cfg.ComPortFromUserInit));
+            RemoteTests.Run(new Initialize(cfg.ComPortFromUserInit));
 
             closer = new System.Windows.Forms.Timer { Interval = 200 };
             closer.Tick += (s, e) =>
