@@ -170,6 +170,19 @@ namespace Tests
         }
 
         [Fact]
+        public void Unit_Set_Remotely_Is_The_Unit_Of_The_Window()
+        {
+            using (var remote = new RemoteClient())
+            {
+                string port = analyser.Address;
+                remote.Ask("port " + port);
+                Assert.Equal("[" + port + ", \"pim:dim dbc\", ok]", remote.Ask("pim:dim dbc"));
+                Assert.Equal("[" + port + ", \"pim:dim?\", \"dBc\"]", remote.Ask("pim:dim?"));
+            }
+            Assert.Equal(PowerUnits.dBc, TestConfig.Sm.DevCfg.PowerUnit);
+        }
+
+        [Fact]
         public void Value_The_Program_Does_Not_Know_Is_Denied_And_Changes_Nothing()
         {
             using (var remote = new RemoteClient())

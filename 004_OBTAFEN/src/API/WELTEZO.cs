@@ -1054,6 +1054,14 @@ namespace OBTAFEN.API
             }
 
             Task t = new SetupDevice(taskType, portName, value);
+            if (taskType == TaskType.SetUnit)
+            {
+                // The analyser's answer to RECUT 1 sets dBm, for dBc as well. The unit asked is set,
+                // as the window's dBm button sets it, once the analyser has answered (before the
+                // window hears of a change) and again when the task ends.
+                PowerUnits unit = (PowerUnits)Enum.Parse(typeof(PowerUnits), value);
+                t.RegisterTaskEvent(r => sm.DevCfg.PowerUnit = DevicePool.GetPIMDevice(portName).PowerUnit = unit, (c, k) => sm.DevCfg.PowerUnit = DevicePool.GetPIMDevice(portName).PowerUnit = unit);
+            }
             RegisterTaskEvent(t, new TaskEventHandler(TaskRisenForSetupTask), new CommandEventHandler(CmdRisenForSetupTask));
 
             // The result slot is keyed by the current work port, not by portName. The callbacks

@@ -86,9 +86,9 @@ namespace OBTAFEN.Platform.TaskEngine
                     AddCommand("PORT", this.setingDevConfig.RFPortID.ToString(), Protocol.CommandType.Control, false, f1Comm);
                     break;
                 case TaskType.SetUnit:
-                    // RECUT 1 reads dBm (dBc is worked out from it), anything else watts. As in
-                    // Initialize, the window converts its values only when the unit was not dBm.
-                    AddCommand("RECUT", value == PowerUnits.W.ToString() ? "0" : "1", Protocol.CommandType.Control, devConfig.PowerUnit != PowerUnits.dBm, f1Comm);
+                    // RECUT 1 reads dBm (dBc is worked out from it), anything else watts. The window
+                    // converts its values only when the unit changes.
+                    AddCommand("RECUT", value == PowerUnits.W.ToString() ? "0" : "1", Protocol.CommandType.Control, devConfig.PowerUnit.ToString() != value, f1Comm);
                     break;
                 case TaskType.SetPASwitch:
                     AddCommand("SPA", value == RFSwitch.ON.ToString() ? "1" : "0", Protocol.CommandType.Control, true, f1Comm);
