@@ -124,6 +124,49 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void Clients_Sending_At_The_Same_Moment_Get_Their_Own_Replies()
+        {
+            Serve(c =>
+            {
+                for (int i = 0; i < 20; i++)
+                {
+                    var other = System.Threading.Tasks.Task.Run(() => Ask(c[1], "port?", "]"));
+                    Assert.StartsWith("[NOPORT, \"devs?\", ", Ask(c[0], "devs?", "]"));
+                    Assert.Equal("[NOPORT, \"port?\", \"NOPORT\"]", other.Result);
+                }
+            }, 2);
+        }
+
+        /// <summary>Serves remote control through PIMServer on a free port, as the window starts it, to the given number
+        /// of connected clients.</summary>
+        private static void Serve(Action<Socket[]> use, int clients = 1)
+        {
+            int port = Analyser.FreePort();
+            string ini = Path.Combine(Environment.CurrentDirectory, "robtafen.ini");
+            File.WriteAllText(ini, "[weltezo]\r\nPort=" + port + "\r\n");
+            TestConfig.MainForm();
+            var server = new PIMServer(r => { }, (c, t) => { });
+            var sockets = Enumerable.Range(0, clients).Select(i => new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp) { ReceiveTimeout = 60000 }).ToArray();
+            try
+            {
+                server.Start();
+                foreach (var client in sockets)
+                    client.Connect("127.0.0.1", port);
+                use(sockets);
+                foreach (var client in sockets)
+                    client.Shutdown(SocketShutdown.Both);
+                Thread.Sleep(500); // the server closes its end
+            }
+            finally
+            {
+                foreach (var client in sockets)
+                    client.Close();
+                server.Stop();
+                File.Delete(ini);
+            }
+        }
+
         /// <summary>Sends a line and returns what arrives until the text holds the end mark.</summary>
         private static string Ask(Socket client, string line, string end)
         {

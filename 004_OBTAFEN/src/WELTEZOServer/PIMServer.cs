@@ -15,7 +15,6 @@ namespace WELTEZOServer
     {
         private object lockObject = new object();
         public IPIM.LocalRemote LR { get { return pim == null ? null : pim.LR(); } }
-        private byte[] data = null;
         private IPIMSessionEngine pim = null;
         private Socket listener = null;
         private readonly int MAXCONNS;
@@ -29,7 +28,6 @@ namespace WELTEZOServer
             PORT = int.Parse(Ini_File.ReadString("weltezo", "Port", "5025"));
             int n = int.Parse(Ini_File.ReadString("weltezo", "MaxConns", "4"));
             MAXCONNS = n <= 8 && n >= 1 ? n : 4;
-            data = new byte[1024];
             clients = new List<Socket>();
             pim = new WELTEZOEngine(null,
                 null,
@@ -66,7 +64,10 @@ namespace WELTEZOServer
             }
         }
 
-        private void OnReceive(IAsyncResult ar)
+        /// <summary>
+        /// Each client receives into its own buffer, handed on from one receive to the next.
+        /// </summary>
+        private void OnReceive(IAsyncResult ar, byte[] data)
         {
             byte[] eb = null;
             Socket socket = null;
@@ -93,15 +94,14 @@ namespace WELTEZOServer
                 int n = socket.EndReceive(ar, out serrid);
                 if (n > 0 && n < data.Length)
                 {
-                    txt = Encoding.ASCII.GetString(data).TrimEnd('\0').Trim();
-                    for (var i = 0; i < data.Length; i++) data[i] = (byte)'\0';
+                    txt = Encoding.ASCII.GetString(data, 0, n).TrimEnd('\0').Trim();
 
                     if (txt != "")
                     {
                         pim.LR().ToRemote();
                         pim.InstructionParser(socket, txt.ToLower());
                     }
-                    socket.BeginReceive(data, 0, data.Length, SocketFlags.None, OnReceive, socket);
+                    socket.BeginReceive(data, 0, data.Length, SocketFlags.None, r => OnReceive(r, data), socket);
                 }
                 else
                 {
@@ -111,7 +111,7 @@ namespace WELTEZOServer
             catch (SetupTaskException st)
             {
                 SaveException2File(st, SocketError.Success);
-                socket.BeginReceive(data, 0, data.Length, SocketFlags.None, OnReceive, socket);
+                socket.BeginReceive(data, 0, data.Length, SocketFlags.None, r => OnReceive(r, data), socket);
             }
             catch (SocketException se)
             {
@@ -140,7 +140,8 @@ namespace WELTEZOServer
                         {
                             ccount--;
                             clients.Add(socket);
-                            socket.BeginReceive(data, 0, data.Length, SocketFlags.None, OnReceive, socket);
+                            byte[] data = new byte[1024];
+                            socket.BeginReceive(data, 0, data.Length, SocketFlags.None, r => OnReceive(r, data), socket);
                         }
                         else
                         {
