@@ -125,6 +125,22 @@ namespace Tests
         }
 
         [Fact]
+        public void Frequency_Sweep_Asked_After_The_Time_Sweep_Was_Set_Sweeps_The_Band()
+        {
+            Serve(c =>
+            {
+                string dev = analyser.Address;
+                Ask(c[0], "port " + dev, "]");
+                Assert.Equal("[" + dev + ", \"sweep:type 2tone\", ok]", Ask(c[0], "sweep:type 2tone", "]"));
+                string replies = Ask(c[0], "sweep:freq", "\"run\"");
+
+                var nodes = new TaskParameter().CalPimFreqNodes(TestConfig.Sm.GetCurrentSweepPara(), TestConfig.Sm.DevCfg.F1Band);
+                var readings = Regex.Matches(replies, @"""#IMP\?"", [^\]]*Capture:([-.0-9]+), ").Cast<Match>();
+                Assert.Equal(nodes.Select(n => n.FCapture), readings.Select(m => double.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture)));
+            });
+        }
+
+        [Fact]
         public void Clients_Sending_At_The_Same_Moment_Get_Their_Own_Replies()
         {
             Serve(c =>

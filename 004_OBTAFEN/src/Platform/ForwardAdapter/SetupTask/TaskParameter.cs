@@ -40,7 +40,7 @@ namespace OBTAFEN.Platform.ForwardAdapter.SetupTask
                         ParamOfPIM paramOfPIM = new ParamOfPIM();
                         BandSweepPara bandSweepPara = devConfig.CurrentBandSweepParas.Single(x => x.Band == item.BandPairName);
                         SweepParameter p = bandSweepPara.SweepParas.Single(s => s.PimOrder == item.PIMOrder);
-                        List<PIMNode> pimNodes = GeneratePimNodes(p, item.BandPairName);
+                        List<PIMNode> pimNodes = GeneratePimNodes(p, item.BandPairName, devConfig.SweepType);
                         // Nodes whose captured frequency came out as zero are dropped before they
                         // reach the sweep.
                         pimNodes.RemoveAll(x => x.FCapture == 0);
@@ -99,11 +99,13 @@ namespace OBTAFEN.Platform.ForwardAdapter.SetupTask
         /// <summary>
         /// Returns an empty list when no F1 band is set. Otherwise it returns exactly one
         /// ParamOfPIM, and frequency points are attached only for frequency, noise and time tasks.
+        /// A sweep task gets the points and settings of its own sweep type, whatever type is set.
         /// </summary>
         public List<ParamOfPIM> GenerateParamOfPIM(SweepParameter pimPara, TaskType taskType, BandSweepPara bandSweepPara)
         {
             List<ParamOfPIM> paramOfPims = new List<ParamOfPIM>();
             ParamOfPIM onePIM = new ParamOfPIM();
+            SweepType sweepType = SweepTypeMap.toTaskType.Where(x => x.Value == taskType).Select(x => x.Key).DefaultIfEmpty(devConfig.SweepType).First();
             if (devConfig.F1Band == string.Empty)
             {
                 return paramOfPims;
@@ -111,7 +113,7 @@ namespace OBTAFEN.Platform.ForwardAdapter.SetupTask
 
             if (taskType == TaskType.PIM_FREQ || taskType == TaskType.PIM_NOISE || taskType == TaskType.PIM_TIME)
             {
-                List<PIMNode> pimNodes = GeneratePimNodes(pimPara, devConfig.F1Band);
+                List<PIMNode> pimNodes = GeneratePimNodes(pimPara, devConfig.F1Band, sweepType);
                 onePIM.PimNodes = pimNodes;
             }
             // Initialize and ScanDevice tasks leave the band and band ID unset.
@@ -125,7 +127,7 @@ namespace OBTAFEN.Platform.ForwardAdapter.SetupTask
             onePIM.P1 = pimPara.P1;
             onePIM.P2 = pimPara.P2;
             // A noise sweep gets a SweepCount of 0, and every other sweep type takes SweepTimes.
-            if (devConfig.SweepType == SweepType.PIM_NOISE)
+            if (sweepType == SweepType.PIM_NOISE)
             {
                 onePIM.SweepCount = 0;
             }
@@ -139,7 +141,7 @@ namespace OBTAFEN.Platform.ForwardAdapter.SetupTask
             onePIM.PA2Active = devConfig.Pa2Actived;
             onePIM.OrderOfPIM = devConfig.PIMOrder;
 
-            onePIM.SweepType = devConfig.SweepType;
+            onePIM.SweepType = sweepType;
             onePIM.SweepSolution = devConfig.MeasureSolution;
             onePIM.P1Offset = bandSweepPara.Port1CableLoss;
             onePIM.P2Offset = bandSweepPara.Port2CableLoss;
@@ -187,14 +189,14 @@ namespace OBTAFEN.Platform.ForwardAdapter.SetupTask
         #endregion
 
         /// <summary>
-        /// Which node list comes back depends on the configured sweep type, not on the task type.
-        /// Any other sweep type gives an empty list.
+        /// Which node list comes back depends on the sweep type given. Any other sweep type gives
+        /// an empty list.
         /// </summary>
-        public List<PIMNode> GeneratePimNodes(SweepParameter pimPara, string band)
+        public List<PIMNode> GeneratePimNodes(SweepParameter pimPara, string band, SweepType sweepType)
         {
             List<PIMNode> pimNodes = new List<PIMNode>();
             List<PIMNode> squares = new List<PIMNode>();
-            switch (devConfig.SweepType)
+            switch (sweepType)
             {
                 case SweepType.PIM_FREQ:
                     pimNodes = CalPimFreqNodes(pimPara, band);
