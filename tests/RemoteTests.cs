@@ -242,6 +242,16 @@ namespace Tests
         }
 
         [Fact]
+        public void State_Of_The_MultiSweep_Port_Is_Answered()
+        {
+            using (var remote = new RemoteClient())
+            {
+                remote.Ask("port MSweep");
+                Assert.Equal("[MSweep, \"state?\", \"\"]", remote.Ask("state?"));
+            }
+        }
+
+        [Fact]
         public void Value_The_Program_Does_Not_Know_Is_Denied_And_Changes_Nothing()
         {
             using (var remote = new RemoteClient())

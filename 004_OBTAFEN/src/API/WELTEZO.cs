@@ -470,7 +470,9 @@ namespace OBTAFEN.API
             string portName = GetWorkPort();
             string sDev = GetDev();
             // GetDev returns "id:X, port:…". The text between the first ':' and the next ',' is
-            // the device ID. When there is no comma, everything after the ':' is used.
+            // the device ID. When there is no comma, everything after the ':' is used. The MSweep
+            // port has no analyser of its own, so GetDev and the state are "".
+            if (String.IsNullOrEmpty(sDev)) return "";
             int i1 = sDev.IndexOf(':', 0);
             int i2 = sDev.IndexOf(',', i1);
             if (i2 < i1) i2 = sDev.Length;
