@@ -7,6 +7,7 @@ using System.Text;
 using OBTAFEN.API;
 using IPIM;
 using OBTAFEN.Platform;
+using OBTAFEN.Platform.Utils;
 using TaskEngine = OBTAFEN.Platform.TaskEngine;
 
 namespace WELTEZOServer
@@ -15,6 +16,7 @@ namespace WELTEZOServer
     {
         private object lockObject = new object();
         public IPIM.LocalRemote LR { get { return pim == null ? null : pim.LR(); } }
+        private OBTAFENLog log = new OBTAFENLog("PIMServer");
         private IPIMSessionEngine pim = null;
         private Socket listener = null;
         private readonly int MAXCONNS;
@@ -211,13 +213,7 @@ namespace WELTEZOServer
 
         private void SaveException2File(Exception e, SocketError serr, int serrid = -1)
         {
-            string folder = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "log");
-            lock (lockObject)
-            {
-                System.IO.Directory.CreateDirectory(folder);
-                System.IO.File.AppendAllText(System.IO.Path.Combine(folder, "PIMServer_" + DateTime.Now.ToString("yyyy-MM-dd") + ".log"),
-                    DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff") + " " + serr + " " + serrid + " " + e + Environment.NewLine);
-            }
+            log.Error(serr + " " + serrid + " " + e);
         }
     }
 }
