@@ -185,9 +185,9 @@ namespace PimAnalyser
     /// <summary>
     /// SCPI: one line holds commands parted by ";", each "HEADER value" or "HEADER?"; headers are
     /// matched by their short form (FREQuency:CENTer = FREQ:CENT), so long and short forms both work.
-    /// Settings are kept and read back; the marker level query gives a fresh reading at the centre
-    /// frequency last set, the marker X query that frequency. Only queries are answered, on one
-    /// line ended by LF.
+    /// Settings are kept and read back; a sweep (INIT) takes the sweep time, the marker level query
+    /// gives a fresh reading at the centre frequency last set, the marker X query that frequency.
+    /// Only queries are answered, on one line ended by LF, after the line's sweeps.
     /// </summary>
     class SpectrumAnalyser
     {
@@ -196,15 +196,17 @@ namespace PimAnalyser
 
         readonly string identity;
         readonly double levelMin, levelMax;
+        readonly int sweepTime;
         readonly Dictionary<string, string> settings = new Dictionary<string, string>();
         readonly Random random = new Random();
         double centreHz;
 
-        public SpectrumAnalyser(string serialNo, string firmware, double[] level)
+        public SpectrumAnalyser(string serialNo, string firmware, double[] level, int sweepTime)
         {
             identity = "PimAnalyser,Spectrum Analyser," + serialNo + "," + firmware;
             levelMin = level[0];
             levelMax = level[1];
+            this.sweepTime = sweepTime;
         }
 
         public string Answer(string line)
@@ -236,6 +238,11 @@ namespace PimAnalyser
             {
                 settings.Clear();
                 centreHz = 0;
+                return null;
+            }
+            if (key == "INIT" || key == "INIT:IMM")
+            {
+                Thread.Sleep(sweepTime);
                 return null;
             }
             if (!query)

@@ -29,7 +29,8 @@ namespace PimAnalyser
             "  --firmware   up to 5 characters (default 6.26)\n" +
             "  --bands      active band IDs 0..15, the first is the current band (default 0,1,...,15)\n" +
             "  --rf-ports   RF ports that PORT n accepts, 1..N (default 1)\n" +
-            "  --imp-delay  milliseconds taken by each IMP reading (default 100)";
+            "  --imp-delay  milliseconds taken by each IMP reading and each sweep (:INIT) of the\n" +
+            "               spectrum analyser (default 100)";
 
         static int Main(string[] args)
         {
@@ -65,7 +66,8 @@ namespace PimAnalyser
                 {
                     saPort = ParsePort(options["--sa-port"]);
                     sa = new SpectrumAnalyser(options["--sn"], options["--firmware"],
-                        options["--sa-imp"] == null ? imp : ParseRange(options["--sa-imp"]));
+                        options["--sa-imp"] == null ? imp : ParseRange(options["--sa-imp"]),
+                        int.Parse(options["--imp-delay"]));
                 }
             }
             catch (Exception e) when (e is ArgumentException || e is FormatException || e is OverflowException)
