@@ -19,13 +19,27 @@ namespace OBTAFEN.Apps.Winforms.utils
     /// <summary>
     /// Window messages to the windows of this process, delivered to the target window's WndProc
     /// on the thread that owns it: a post returns at once, a send waits for the window to handle
-    /// it. A handle that is no window of this process (another program's, or zero) cannot be
-    /// reached: nothing is delivered and a post returns false, a send 0.
+    /// it. A handle that is no window of this process (another program's) goes to user32 on
+    /// Windows; elsewhere (Mono on Linux, whose libMonoSupportW only prints some of these calls)
+    /// nothing is delivered and a post returns false, a send 0.
     /// </summary>
     public static class App_Msg
     {
         private static readonly IntPtr HWND_TOPMOST = new IntPtr(-1);
         private const uint SWP_SHOWWINDOW = 0x40;
+        private static readonly bool HasUser32 = Environment.OSVersion.Platform == PlatformID.Win32NT;
+
+        private static class User32
+        {
+            [DllImport("user32.dll")]
+            internal static extern bool PostMessage(IntPtr hWnd, uint msg, IntPtr wParam, IntPtr lParam);
+            [DllImport("user32.dll")]
+            internal static extern IntPtr SendMessage(IntPtr hWnd, uint msg, IntPtr wParam, IntPtr lParam);
+            [DllImport("user32.dll")]
+            internal static extern IntPtr SendMessage(IntPtr hWnd, uint msg, IntPtr wParam, ref tagCOPYDATASTRUCT lParam);
+            [DllImport("user32.dll")]
+            internal static extern bool SetWindowPos(IntPtr hWnd, IntPtr hWndInsertAfter, int X, int Y, int cx, int cy, uint uFlags);
+        }
 
         public static bool PostMessage(IntPtr hWnd, uint msg, uint wParam, int lParam)
         {
@@ -39,7 +53,7 @@ namespace OBTAFEN.Apps.Winforms.utils
         {
             Control target = Control.FromHandle(hWnd);
             if (target == null)
-                return false;
+                return HasUser32 && User32.PostMessage(hWnd, msg, new IntPtr(wParam), lParam);
             Message m = Message.Create(hWnd, (int)msg, new IntPtr(wParam), lParam);
             target.BeginInvoke(new Action(() => target.WindowTarget.OnMessage(ref m)));
             return true;
@@ -49,7 +63,7 @@ namespace OBTAFEN.Apps.Winforms.utils
         {
             Control target = Control.FromHandle(hWnd);
             if (target == null)
-                return 0;
+                return HasUser32 ? User32.SendMessage(hWnd, msg, new IntPtr(wParam), new IntPtr(lParam)).ToInt32() : 0;
             Message m = Message.Create(hWnd, (int)msg, new IntPtr(wParam), new IntPtr(lParam));
             target.Invoke(new Action(() => target.WindowTarget.OnMessage(ref m)));
             return m.Result.ToInt32();
@@ -63,7 +77,7 @@ namespace OBTAFEN.Apps.Winforms.utils
         {
             Control target = Control.FromHandle(hWnd);
             if (target == null)
-                return 0;
+                return HasUser32 ? User32.SendMessage(hWnd, msg, new IntPtr(wParam), ref lParam).ToInt32() : 0;
             IntPtr data = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(tagCOPYDATASTRUCT)));
             try
             {
@@ -86,7 +100,7 @@ namespace OBTAFEN.Apps.Winforms.utils
         {
             Control target = Control.FromHandle(hWnd);
             if (target == null)
-                return false;
+                return HasUser32 && User32.SetWindowPos(hWnd, hWndInsertAfter, X, Y, cx, cy, uFlags);
             target.Invoke(new Action(() =>
             {
                 target.Bounds = new Rectangle(X, Y, cx, cy);
