@@ -3,7 +3,6 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using netDumbster.smtp;
-using OBTAFEN.Platform.ForwardAdapter.SetupFile;
 using PIMDaemon;
 using Xunit;
 
@@ -14,23 +13,25 @@ namespace Tests
     {
         private const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
 
-        /// <summary>Sends as the daemon does after repeated failures, to a fake SMTP server on a free port; returns what the daemon's log shows.</summary>
-        private static string SendFailureEmail(int port, string to, string cc)
+        /// <summary>Sends as the daemon does after repeated failures, its log holding the lines given, to a fake SMTP server on a
+        /// free port; returns what the daemon's log shows then.</summary>
+        private static string SendFailureEmail(int port, string to, string cc, string logged = "")
         {
             XElement config = XElement.Load(TestConfig.File);
             XElement email = config.Element("AppConfig").Element("Email");
             email.Element("Account").SetElementValue("Port", port);
             email.SetElementValue("To", to);
             email.SetElementValue("CC", cc);
-            using (var form = new FormLTPS("Deamon_English"))
+            using (var form = new FormLTPS("Deamon2026-12-14_000001_English"))
             {
+                Control log = form.Controls["tbxLog"];
+                log.Text = logged;
                 typeof(FormLTPS).GetField("docConfig", Private).SetValue(form, config);
                 typeof(FormLTPS).GetMethod("FillEmail", Private).Invoke(form, null);
-                EmailProcess.Send(form.Handle, (EmailPara)typeof(FormLTPS).GetField("para", Private).GetValue(form));
-                Control log = form.Controls["tbxLog"];
-                for (var until = DateTime.Now.AddSeconds(10); log.Text == "" && DateTime.Now < until;)
+                typeof(FormLTPS).GetMethod("SendFailureEmail", Private).Invoke(form, null);
+                for (var until = DateTime.Now.AddSeconds(10); log.Text == logged && DateTime.Now < until;)
                     Application.DoEvents();
-                return log.Text.Trim();
+                return log.Text.Substring(logged.Length).Trim();
             }
         }
 
@@ -56,6 +57,19 @@ namespace Tests
             {
                 Assert.Equal("send email failed", SendFailureEmail(port, "ops@example.com;;lab@example.com", ""));
                 Assert.Empty(server.ReceivedEmail);
+            }
+        }
+
+        [Fact]
+        public void Failure_Email_Tells_The_Run_And_What_The_Daemon_Logged()
+        {
+            int port = Analyser.FreePort();
+            using (var server = SimpleSmtpServer.Start(port))
+            {
+                Assert.Equal("send email successfully", SendFailureEmail(port, "ops@example.com", "", "detect WELTEZO exceptions\r\nkill WELTEZO 4242\r\n"));
+                SmtpMessage mail = Assert.Single(server.ReceivedEmail);
+                Assert.Contains("Deamon2026-12-14_000001", mail.Subject);
+                Assert.Contains("kill WELTEZO 4242", mail.MessageParts[0].BodyData);
             }
         }
     }

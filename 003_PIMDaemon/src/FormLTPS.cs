@@ -304,7 +304,7 @@ namespace PIMDaemon
             }
             if (times == 3)
             {
-                EmailProcess.Send(sweep.handle, para);
+                SendFailureEmail();
             }
 
             App_Msg.PostMessage(sweep.handle, 1229, 0, 1);
@@ -404,11 +404,13 @@ namespace PIMDaemon
         private LTPS sweep;
         private EmailPara para;
         internal string langTag;
+        private string runName;
 
         public FormLTPS(string langTag)
         {
             InitializeComponent();
             this.langTag = uiLangs[langTag.Substring(langTag.Length - 7, 7)];
+            this.runName = langTag.Substring(0, langTag.Length - 7).TrimEnd('_');
 
             // initialization
             sweep = new LTPS();
@@ -692,6 +694,13 @@ namespace PIMDaemon
 
             para.To = elemt.Parent.Element("To").Value;
             para.CC = elemt.Parent.Element("CC").Value;
+        }
+        /// <summary>After the third failed round: the run's name and the lines the daemon has logged, read on its window's thread.</summary>
+        private void SendFailureEmail()
+        {
+            para.Subject = runName + ": PIM Daemon stopped after 3 failed rounds";
+            para.Body = (string)Invoke(new Func<string>(() => tbxLog.Text));
+            EmailProcess.Send(sweep.handle, para);
         }
 
         internal void UpdateLanguae()
