@@ -44,7 +44,7 @@ namespace Tests
         }
 
         /// <summary>Runs the window's messages (the task reports it takes by Invoke/BeginInvoke) until the condition holds.</summary>
-        private static void Pump(Func<bool> until)
+        internal static void Pump(Func<bool> until)
         {
             for (var end = DateTime.Now.AddSeconds(60); !until(); Thread.Sleep(10))
             {

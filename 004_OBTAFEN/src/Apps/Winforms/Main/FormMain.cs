@@ -773,7 +773,8 @@ namespace OBTAFEN.Apps.Winforms.Main
                 this.btnRun.BackColor = Color.Red;
             }
 
-            if (this.appConfig.IsDaemon && !this.devConfig.IsMSweep && this.daemon == null)
+            // a WELTEZO that the daemon (re)started goes on with that daemon: it starts none of its own
+            if (this.appConfig.IsDaemon && !this.devConfig.IsMSweep && this.daemon == null && !Program.IsStartedByDaemon)
             {
                 this.appConfig.NtmsOneRpt = 0;
                 this.appConfig.IsMergeReports = false;
