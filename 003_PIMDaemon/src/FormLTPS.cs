@@ -600,6 +600,7 @@ namespace PIMDaemon
             StreamWriter writerLog = null;
             try
             {
+                Directory.CreateDirectory(@".\log");
                 if (File.Exists(LTPS.logfile)){
                     FileInfo log = new FileInfo(LTPS.logfile);
                     if (log.Length > LTPS.SZ10MB){
