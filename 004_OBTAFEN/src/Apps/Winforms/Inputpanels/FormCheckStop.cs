@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -22,6 +23,7 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
 
         private void InitializeComponent()
         {
+            ComponentResourceManager resources = new ComponentResourceManager(typeof(FormCheckStop));
             this.pnlWork = new Panel();
             this.lblQuestion = new Label();
             this.btnYes = new Button();
@@ -34,7 +36,7 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
             this.lblQuestion.Location = new Point(12, 12);
             this.lblQuestion.Name = "lblQuestion";
             this.lblQuestion.Size = new Size(336, 56);
-            this.lblQuestion.Text = "The test is running. Close anyway?";
+            resources.ApplyResources(this.lblQuestion, "lblQuestion");
             this.lblQuestion.TextAlign = ContentAlignment.MiddleCenter;
             // 
             // btnYes
@@ -43,7 +45,7 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
             this.btnYes.Location = new Point(84, 80);
             this.btnYes.Name = "btnYes";
             this.btnYes.Size = new Size(90, 32);
-            this.btnYes.Text = "Yes";
+            resources.ApplyResources(this.btnYes, "btnYes");
             this.btnYes.UseVisualStyleBackColor = true;
             // 
             // btnNo
@@ -52,7 +54,7 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
             this.btnNo.Location = new Point(186, 80);
             this.btnNo.Name = "btnNo";
             this.btnNo.Size = new Size(90, 32);
-            this.btnNo.Text = "No";
+            resources.ApplyResources(this.btnNo, "btnNo");
             this.btnNo.UseVisualStyleBackColor = true;
             // 
             // pnlWork
