@@ -3,34 +3,42 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using netDumbster.smtp;
-using OBTAFEN.Platform.ForwardAdapter.SetupFile;
+using OBTAFEN.Apps.Winforms;
+using OBTAFEN.Apps.Winforms.Main;
+using OBTAFEN.Apps.Winforms.utils;
+using OBTAFEN.Platform.Classes;
+using OBTAFEN.Platform.Comm;
+using OBTAFEN.Platform.VDevices;
 using PIMDaemon;
 using Xunit;
 
 namespace Tests
 {
-    /// <summary>PIMDaemon's failure e-mail: the account, To and CC of the config's Email section (FillEmail), sent by EmailProcess.</summary>
+    /// <summary>PIMDaemon's failure e-mail: the account, To and CC of the config's Email section (FillEmail), sent by EmailProcess;
+    /// and a WELTEZO that the daemon restarted.</summary>
     public class DaemonTests
     {
         private const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
 
-        /// <summary>Sends as the daemon does after repeated failures, to a fake SMTP server on a free port; returns what the daemon's log shows.</summary>
-        private static string SendFailureEmail(int port, string to, string cc)
+        /// <summary>Sends as the daemon does after repeated failures, its log holding the lines given, to a fake SMTP server on a
+        /// free port; returns what the daemon's log shows then.</summary>
+        private static string SendFailureEmail(int port, string to, string cc, string logged = "")
         {
             XElement config = XElement.Load(TestConfig.File);
             XElement email = config.Element("AppConfig").Element("Email");
             email.Element("Account").SetElementValue("Port", port);
             email.SetElementValue("To", to);
             email.SetElementValue("CC", cc);
-            using (var form = new FormLTPS("Deamon_English"))
+            using (var form = new FormLTPS("Deamon2026-12-14_000001_English"))
             {
+                Control log = form.Controls["tbxLog"];
+                log.Text = logged;
                 typeof(FormLTPS).GetField("docConfig", Private).SetValue(form, config);
                 typeof(FormLTPS).GetMethod("FillEmail", Private).Invoke(form, null);
-                EmailProcess.Send(form.Handle, (EmailPara)typeof(FormLTPS).GetField("para", Private).GetValue(form));
-                Control log = form.Controls["tbxLog"];
-                for (var until = DateTime.Now.AddSeconds(10); log.Text == "" && DateTime.Now < until;)
+                typeof(FormLTPS).GetMethod("SendFailureEmail", Private).Invoke(form, null);
+                for (var until = DateTime.Now.AddSeconds(10); log.Text == logged && DateTime.Now < until;)
                     Application.DoEvents();
-                return log.Text.Trim();
+                return log.Text.Substring(logged.Length).Trim();
             }
         }
 
@@ -56,6 +64,60 @@ namespace Tests
             {
                 Assert.Equal("send email failed", SendFailureEmail(port, "ops@example.com;;lab@example.com", ""));
                 Assert.Empty(server.ReceivedEmail);
+            }
+        }
+
+        [Fact]
+        public void Failure_Email_Tells_The_Run_And_What_The_Daemon_Logged()
+        {
+            int port = Analyser.FreePort();
+            using (var server = SimpleSmtpServer.Start(port))
+            {
+                Assert.Equal("send email successfully", SendFailureEmail(port, "ops@example.com", "", "detect WELTEZO exceptions\r\nkill WELTEZO 4242\r\n"));
+                SmtpMessage mail = Assert.Single(server.ReceivedEmail);
+                Assert.Contains("Deamon2026-12-14_000001", mail.Subject);
+                Assert.Contains("kill WELTEZO 4242", mail.MessageParts[0].BodyData);
+            }
+        }
+
+        /// <summary>WELTEZO restarted by the daemon (argument __LTPS_DAEMON_ISME__, Daemon="True"): the daemon's window
+        /// announces itself, then Start (the Space key's way) measures for that daemon and starts no second one.</summary>
+        [Fact]
+        public void A_WELTEZO_The_Daemon_Restarted_Starts_No_Second_Daemon()
+        {
+            FieldInfo daemonName = typeof(Program).GetField("daemonName", BindingFlags.NonPublic | BindingFlags.Static);
+            using (var analyser = new Analyser())
+            using (var daemonWindow = new FormLTPS("Deamon_English"))
+            {
+                Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+                VDeviceController.LoadVDeviceCfg();
+                TestConfig.Defaults();
+                TestConfig.Load(dev => dev.Element("PPLDevices").Add(new XElement("Device", analyser.Address)));
+                TestConfig.MainForm();
+                TestConfig.Sm.AppCfg.IsDaemon = true;
+                daemonName.SetValue(null, "__LTPS_DAEMON_ISME__");
+                var main = new FormMain(IntPtr.Zero);
+                try
+                {
+                    main.ScaningDeviceWhenLoad();
+                    MeasureTests.Pump(() => main.DeviceConnected && main.task.Type == TaskType.Initialize && !main.task.IsBusy);
+                    App_Msg.PostMessage(main.Handle, 1119, 0x5050, daemonWindow.Handle.ToInt32()); // ANNOUNCE_PROCESS_HANDLE
+                    MeasureTests.Pump(() => daemonWindow.Controls["tbxLog"].Text.Contains("WELTEZO pid is"));
+
+                    typeof(FormMain).GetMethod("ButtonClick", Private).Invoke(main, new object[] { main.Controls.Find("btnRun", true)[0], null });
+                    Assert.Null(typeof(FormMain).GetField("daemon", Private).GetValue(main));
+                    Assert.Equal(daemonWindow.Handle, typeof(FormMain).GetField("daemonHandle", Private).GetValue(main));
+                }
+                finally
+                {
+                    daemonName.SetValue(null, null);
+                    main.task.NotifyTaskContinute();
+                    main.task.Stop();
+                    MeasureTests.Pump(() => !main.task.IsBusy);
+                    main.Dispose();
+                    DevicePool.Clear();
+                    TestConfig.Defaults();
+                }
             }
         }
     }
