@@ -32,7 +32,10 @@ namespace Tests
             using (var form = new FormLTPS("Deamon2026-12-14_000001_English"))
             {
                 Control log = form.Controls["tbxLog"];
-                log.Text = logged;
+                foreach (string line in logged.Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries))
+                    typeof(FormLTPS).GetMethod("Msg2UI", Private).Invoke(form, new object[] { form.Handle, line });
+                for (var until = DateTime.Now.AddSeconds(10); log.Text != logged && DateTime.Now < until;)
+                    Application.DoEvents();
                 typeof(FormLTPS).GetField("docConfig", Private).SetValue(form, config);
                 typeof(FormLTPS).GetMethod("FillEmail", Private).Invoke(form, null);
                 typeof(FormLTPS).GetMethod("SendFailureEmail", Private).Invoke(form, null);

@@ -405,6 +405,7 @@ namespace PIMDaemon
         private EmailPara para;
         internal string langTag;
         private string runName;
+        private readonly StringBuilder logged = new StringBuilder(); // what Msg2UI has logged, for the failure e-mail
 
         public FormLTPS(string langTag)
         {
@@ -633,6 +634,7 @@ namespace PIMDaemon
         }
         private void Msg2UI(IntPtr hwnd, string text)
         {
+            logged.AppendLine(text);
             IntPtr hglobal = Marshal.StringToHGlobalUni(text);
             App_Msg.PostMessage(hwnd, 1129, 0, hglobal);
         }
@@ -696,11 +698,11 @@ namespace PIMDaemon
             para.To = elemt.Parent.Element("To").Value;
             para.CC = elemt.Parent.Element("CC").Value;
         }
-        /// <summary>After the third failed round: the run's name and the lines the daemon has logged, read on its window's thread.</summary>
+        /// <summary>After the third failed round: the run's name and the lines the daemon has logged.</summary>
         private void SendFailureEmail()
         {
             para.Subject = runName + ": PIM Daemon stopped after 3 failed rounds";
-            para.Body = (string)Invoke(new Func<string>(() => tbxLog.Text));
+            para.Body = logged.ToString();
             EmailProcess.Send(sweep.handle, para);
         }
 
