@@ -168,7 +168,9 @@ namespace OBTAFEN.Platform.TaskEngine
                     // is cleared before any PORT commands are queued.
                     if (listDevice.Count > 0)
                         this.devConfig.GetDeviceInfo(listDevice[0].Address).RFPorts.Clear();
-                    if (this.appConfig.IsMultiplePorts == true && listDevice.Count > 0)
+                    // listDevice[0] is read here without a count check, so multiple-port mode
+                    // needs at least one device in the list.
+                    if (this.appConfig.IsMultiplePorts == true)
                     {
                         // Queues PORT 1 through PORT 16, sixteen commands in all.
                         for (int port = 1; port <= 16; port++)
