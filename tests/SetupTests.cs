@@ -183,15 +183,6 @@ namespace Tests
         }
 
         [Fact]
-        public void Missing_Config_Is_Written_From_The_Shipped_One()
-        {
-            File.Delete(TestConfig.File);
-            sm.LoadCfg();
-            Assert.True(File.Exists(TestConfig.File));
-            Assert.Equal("DCS1800", sm.DevCfg.F1Band);
-        }
-
-        [Fact]
         public void Save_Writes_The_Changes_And_Keeps_What_No_Class_Reads()
         {
             sm.DevCfg.F1Band = "GSM900";

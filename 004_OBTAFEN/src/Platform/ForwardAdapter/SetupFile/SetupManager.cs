@@ -16,8 +16,8 @@ namespace OBTAFEN.Platform.ForwardAdapter.SetupFile
     /// values back into the document that was read, so parts no class models (Email,
     /// MeasureTaskType, MSweepVisible, ...) keep what the file holds. Profiles are whole
     /// configuration files under Configs\Profiles. The shipped defaults are the Config.xml built
-    /// into the exe as the resource OBTAFEN.Configs.Config.xml: the first start writes them out when
-    /// Configs\Config.xml is missing, ResetConfig returns to them and GetDefaultBandPara reads them.
+    /// into the exe as the resource OBTAFEN.Configs.Config.xml: ResetConfig returns to them and
+    /// GetDefaultBandPara reads them.
     /// </summary>
     internal partial class SetupManager
     {
@@ -63,17 +63,13 @@ namespace OBTAFEN.Platform.ForwardAdapter.SetupFile
 
         #region Load, save, profiles
         /// <summary>
-        /// Reads Configs\Config.xml, writing the shipped defaults there first when it is missing, and
-        /// makes sure the profile folder exists. Run it before Protocol is first used: Protocol reads
-        /// the analyser's marker command and both timeouts from DevCfg once.
+        /// Reads Configs\Config.xml and makes sure the profile folder exists. Run it before Protocol
+        /// is first used: Protocol reads the analyser's marker command and both timeouts from DevCfg
+        /// once.
         /// </summary>
         public void LoadCfg()
         {
             Directory.CreateDirectory(PROFILESROOT);
-            if (!File.Exists(configFile))
-            {
-                DefaultDocument().Save(configFile);
-            }
             Apply(Read(configFile));
         }
 
