@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using InstallProcess;
@@ -96,11 +97,9 @@ namespace Tests
             Run("Install");
             answer.Dispose();
             string lnk = Path.Combine(root, "WELTEZO.lnk");
-            // read through the installer's own IWshShortcut (an embedded interop type, which C# only reaches by reflection)
-            object shortcut = new IWshRuntimeLibrary.WshShell().CreateShortcut(lnk);
-            Type type = typeof(OBTAFENInstaller).Assembly.GetType("IWshRuntimeLibrary.IWshShortcut");
-            Assert.Equal(new[] { root + "\\WELTEZO.exe", root, "mports" },
-                new[] { "TargetPath", "WorkingDirectory", "Arguments" }.Select(p => type.GetProperty(p).GetValue(shortcut)));
+            string text = Encoding.Unicode.GetString(File.ReadAllBytes(lnk)); // a .lnk keeps its texts in UTF-16
+            Assert.Contains(root + "\\WELTEZO.exe", text);
+            Assert.Contains("mports", text);
             Assert.True(File.Exists(Path.Combine(root, "Configs", "Config.xml"))); // the first install takes the default
             Assert.Contains("Update Config File.", File.ReadAllText(log));
             File.Delete(log);

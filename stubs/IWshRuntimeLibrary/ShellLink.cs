@@ -2,7 +2,8 @@
 // shortcut file itself. Windows' shell link format (.lnk, [MS-SHLLINK]) is written and read here:
 // the header carries the icon index and window style; the description, working directory,
 // arguments and icon file are Unicode strings; the target path sits in an environment-variable
-// data block. Reading also takes the target from a link-info block, as links made by Windows have.
+// data block. Reading takes the strings back, past the ID list and link-info block that links made
+// by Windows have.
 using System;
 using System.IO;
 using System.Text;
@@ -108,11 +109,7 @@ namespace IWshRuntimeLibrary
                 }
                 if ((flags & HasLinkInfo) != 0)
                 {
-                    int size = r.ReadInt32();
-                    byte[] info = new byte[size];
-                    BitConverter.GetBytes(size).CopyTo(info, 0);
-                    r.ReadBytes(size - 4).CopyTo(info, 4);
-                    link.Target = LinkInfoPath(info);
+                    r.ReadBytes(r.ReadInt32() - 4);
                 }
                 bool unicode = (flags & IsUnicode) != 0;
                 if ((flags & HasName) != 0) link.Description = ReadString(r, unicode);
@@ -120,18 +117,6 @@ namespace IWshRuntimeLibrary
                 if ((flags & HasWorkingDir) != 0) link.WorkingDirectory = ReadString(r, unicode);
                 if ((flags & HasArguments) != 0) link.Arguments = ReadString(r, unicode);
                 if ((flags & HasIconLocation) != 0) link.IconPath = ReadString(r, unicode);
-                while (r.BaseStream.Length - r.BaseStream.Position >= 8)
-                {
-                    int size = r.ReadInt32();
-                    if (size < 8) break;
-                    uint signature = r.ReadUInt32();
-                    byte[] block = r.ReadBytes(size - 8);
-                    if (signature == EnvironmentVariableDataBlock && (flags & HasExpString) != 0 && block.Length >= MaxPath * 3)
-                    {
-                        string target = Encoding.Unicode.GetString(block, MaxPath, MaxPath * 2).TrimEnd('\0');
-                        if (target.Length > 0) link.Target = target;
-                    }
-                }
             }
             return link;
         }
@@ -140,31 +125,6 @@ namespace IWshRuntimeLibrary
         {
             int count = r.ReadUInt16();
             return unicode ? Encoding.Unicode.GetString(r.ReadBytes(count * 2)) : Encoding.Default.GetString(r.ReadBytes(count));
-        }
-
-        /// <summary>The local path of a link-info block (base path plus suffix), or "" when it has none.</summary>
-        private static string LinkInfoPath(byte[] info)
-        {
-            int headerSize = BitConverter.ToInt32(info, 4), infoFlags = BitConverter.ToInt32(info, 8);
-            if ((infoFlags & 1) == 0) return "";
-            if (headerSize >= 0x24)
-            {
-                return UnicodeZ(info, BitConverter.ToInt32(info, 28)) + UnicodeZ(info, BitConverter.ToInt32(info, 32));
-            }
-            return AnsiZ(info, BitConverter.ToInt32(info, 16)) + AnsiZ(info, BitConverter.ToInt32(info, 24));
-        }
-
-        private static string AnsiZ(byte[] b, int at)
-        {
-            int end = Array.IndexOf(b, (byte)0, at);
-            return Encoding.Default.GetString(b, at, (end < 0 ? b.Length : end) - at);
-        }
-
-        private static string UnicodeZ(byte[] b, int at)
-        {
-            int end = at;
-            while (end + 1 < b.Length && (b[end] != 0 || b[end + 1] != 0)) end += 2;
-            return Encoding.Unicode.GetString(b, at, end - at);
         }
     }
 }

@@ -2,6 +2,7 @@
 // IWshRuntimeLibrary), of which the installer uses CreateShortcut. The shortcut object it returns
 // is reached the way COM reaches it: the caller casts it to its own declaration of IWshShortcut
 // (an interface identified by its GUID) and each call arrives by the DispId of that declaration.
+// The installer sets the shortcut's fields and reads back only its Description.
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
@@ -64,23 +65,23 @@ namespace IWshRuntimeLibrary
             {
                 switch (dispId == null ? 0 : dispId.Value)
                 {
-                    case DispArguments:
-                        if (set) link.Arguments = (string)value; else result = link.Arguments;
+                    case DispArguments when set:
+                        link.Arguments = (string)value;
                         break;
                     case DispDescription:
                         if (set) link.Description = (string)value; else result = link.Description;
                         break;
-                    case DispIconLocation:
-                        if (set) link.SetIconLocation((string)value); else result = link.IconPath + "," + link.IconIndex;
+                    case DispIconLocation when set:
+                        link.SetIconLocation((string)value);
                         break;
-                    case DispTargetPath:
-                        if (set) link.Target = (string)value; else result = link.Target;
+                    case DispTargetPath when set:
+                        link.Target = (string)value;
                         break;
-                    case DispWindowStyle:
-                        if (set) link.ShowCommand = (int)value; else result = link.ShowCommand;
+                    case DispWindowStyle when set:
+                        link.ShowCommand = (int)value;
                         break;
-                    case DispWorkingDirectory:
-                        if (set) link.WorkingDirectory = (string)value; else result = link.WorkingDirectory;
+                    case DispWorkingDirectory when set:
+                        link.WorkingDirectory = (string)value;
                         break;
                     case DispSave:
                         link.Write(fullName);

@@ -1,7 +1,7 @@
 // Stand-in for Microsoft Excel's automation objects (COM interop assembly
 // Microsoft.Office.Interop.Excel): the application and its workbook collection. Excel is a host
-// program that cannot run here; these objects keep workbooks in memory and read and write .xls
-// files through NPOI (HSSF).
+// program that does not run on Linux and Mono; these objects keep workbooks in memory and read
+// and write .xls files through NPOI (HSSF).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -51,14 +51,14 @@ namespace Microsoft.Office.Interop.Excel
             {
                 throw new ArgumentException("Only a blank workbook can be added.", nameof(Template));
             }
-            Workbook wb = new Workbook(this, null);
+            Workbook wb = new Workbook(this);
             wb.AddSheet(0);
             items.Add(wb);
             return wb;
         }
 
         /// <summary>
-        /// Reads an .xls workbook (sheets, cell values and column widths). Only Filename is
+        /// Reads an .xls workbook (sheets and cell values). Only Filename is
         /// honoured; the other arguments choose Excel features (links, passwords, text import,
         /// repair) that have no counterpart here.
         /// </summary>
@@ -70,7 +70,7 @@ namespace Microsoft.Office.Interop.Excel
             {
                 hwb = new HSSFWorkbook(fs);
             }
-            Workbook wb = new Workbook(this, path);
+            Workbook wb = new Workbook(this);
             wb.Load(hwb);
             items.Add(wb);
             return wb;

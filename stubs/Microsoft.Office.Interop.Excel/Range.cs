@@ -40,24 +40,10 @@ namespace Microsoft.Office.Interop.Excel
             }
         }
 
-        /// <summary>
-        /// A single cell's value (double, string, bool, or null when empty); for a larger range an
-        /// array of them indexed from 1, as Excel gives.
-        /// </summary>
+        /// <summary>A single cell's value (double, string, or null when empty); the program reads one cell at a time.</summary>
         public object Value
         {
-            get
-            {
-                if (rows == 1 && cols == 1)
-                {
-                    return sheet.GetValue(row, col);
-                }
-                object[,] values = (object[,])Array.CreateInstance(typeof(object), new[] { rows, cols }, new[] { 1, 1 });
-                for (int r = 0; r < rows; r++)
-                    for (int c = 0; c < cols; c++)
-                        values[r + 1, c + 1] = sheet.GetValue(row + r, col + c);
-                return values;
-            }
+            get { return sheet.GetValue(row, col); }
         }
 
         public Range Rows

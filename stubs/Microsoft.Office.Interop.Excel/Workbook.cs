@@ -23,18 +23,16 @@ namespace Microsoft.Office.Interop.Excel
         void Close(object SaveChanges, object Filename, object RouteWorkbook);
     }
 
-    /// <summary>An open workbook: its sheets in order, the active one, and the file it came from.</summary>
+    /// <summary>An open workbook: its sheets in order and the active one.</summary>
     public class Workbook : _Workbook
     {
         private readonly Workbooks owner;
-        private string fullName;
         internal readonly List<Worksheet> SheetList = new List<Worksheet>();
         internal Worksheet ActiveSheet;
 
-        internal Workbook(Workbooks owner, string fullName)
+        internal Workbook(Workbooks owner)
         {
             this.owner = owner;
-            this.fullName = fullName;
             Worksheets = new Sheets(this);
         }
 
@@ -57,7 +55,6 @@ namespace Microsoft.Office.Interop.Excel
                     IRow row = sheet.GetRow(r - 1) ?? sheet.CreateRow(r - 1);
                     ICell hc = row.CreateCell(c - 1);
                     if (cell.Value is double d) hc.SetCellValue(d);
-                    else if (cell.Value is bool b) hc.SetCellValue(b);
                     else hc.SetCellValue(Convert.ToString(cell.Value));
                 }
                 foreach (KeyValuePair<int, int> width in ws.ColumnWidths)
@@ -71,25 +68,14 @@ namespace Microsoft.Office.Interop.Excel
             {
                 hwb.Write(fs);
             }
-            fullName = path;
         }
 
         /// <summary>
-        /// Closes the workbook. With SaveChanges true it is saved first, to Filename when given,
-        /// else to the file it was opened from or last saved to; otherwise changes are dropped.
-        /// RouteWorkbook (routing slips) has no counterpart here.
+        /// Closes the workbook; changes not written by SaveAs are dropped. The program saves with
+        /// SaveAs and passes no arguments here.
         /// </summary>
         public void Close(object SaveChanges, object Filename, object RouteWorkbook)
         {
-            if (Com.Given(SaveChanges) && Convert.ToBoolean(SaveChanges))
-            {
-                object target = Com.Given(Filename) ? Filename : fullName;
-                if (target == null)
-                {
-                    throw Com.Failed("Close method of Workbook class");
-                }
-                SaveAs(target, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, XlSaveAsAccessMode.xlNoChange, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
-            }
             owner.items.Remove(this);
         }
 
@@ -107,7 +93,7 @@ namespace Microsoft.Office.Interop.Excel
             return ws;
         }
 
-        /// <summary>Copies the sheets of an .xls workbook in: names, cell values, column widths.</summary>
+        /// <summary>Copies the sheets of an .xls workbook in: names and cell values.</summary>
         internal void Load(HSSFWorkbook hwb)
         {
             for (int i = 0; i < hwb.NumberOfSheets; i++)
@@ -115,40 +101,28 @@ namespace Microsoft.Office.Interop.Excel
                 ISheet sheet = hwb.GetSheetAt(i);
                 Worksheet ws = new Worksheet(this, sheet.SheetName);
                 SheetList.Add(ws);
-                int lastCol = 0;
                 for (int r = sheet.FirstRowNum; r <= sheet.LastRowNum; r++)
                 {
                     IRow row = sheet.GetRow(r);
                     if (row == null) continue;
                     foreach (ICell cell in row)
                     {
-                        object value = ValueOf(cell, cell.CellType);
+                        object value = ValueOf(cell);
                         if (value != null) ws.SetValue(r + 1, cell.ColumnIndex + 1, value);
-                        lastCol = Math.Max(lastCol, cell.ColumnIndex + 1);
-                    }
-                }
-                for (int c = 0; c < lastCol; c++)
-                {
-                    int width = (int)sheet.GetColumnWidth(c);
-                    if (width != sheet.DefaultColumnWidth * 256)
-                    {
-                        ws.ColumnWidths[c + 1] = width;
                     }
                 }
             }
             ActiveSheet = SheetList[hwb.ActiveSheetIndex];
         }
 
-        /// <summary>A cell's value as Excel hands it out: double, string, bool, or null when blank.</summary>
-        private static object ValueOf(ICell cell, CellType type)
+        /// <summary>A cell's value as Excel hands it out: double, string, or null when blank. The
+        /// program reads back only the .xls files it wrote, which hold numbers and texts.</summary>
+        private static object ValueOf(ICell cell)
         {
-            switch (type)
+            switch (cell.CellType)
             {
                 case CellType.Numeric: return cell.NumericCellValue;
                 case CellType.String: return cell.StringCellValue;
-                case CellType.Boolean: return cell.BooleanCellValue;
-                case CellType.Formula: return ValueOf(cell, cell.CachedFormulaResultType);
-                case CellType.Error: return FormulaError.ForInt(cell.ErrorCellValue).String;
                 default: return null;
             }
         }
@@ -169,38 +143,24 @@ namespace Microsoft.Office.Interop.Excel
             get { return book.SheetList.Count; }
         }
 
-        /// <summary>A sheet by its 1-based number or by its name.</summary>
+        /// <summary>A sheet by its 1-based number.</summary>
         public object this[object Index]
         {
-            get
-            {
-                if (Index is string name)
-                {
-                    Worksheet found = book.SheetList.Find(s => string.Equals(s.Name, name, StringComparison.OrdinalIgnoreCase));
-                    if (found == null) throw new ArgumentException("No sheet is named " + name + ".", nameof(Index));
-                    return found;
-                }
-                return book.SheetList[Convert.ToInt32(Index) - 1];
-            }
+            get { return book.SheetList[Convert.ToInt32(Index) - 1]; }
         }
 
         /// <summary>
-        /// Adds a new sheet before Before or after After (each a sheet of this workbook); with
-        /// neither, before the active sheet. The new sheet becomes the active one.
+        /// Adds a new sheet after After, a sheet of this workbook (the program passes no Before).
+        /// The new sheet becomes the active one.
         /// </summary>
         public object Add(object Before, object After)
         {
-            Worksheet anchor = (Worksheet)(Com.Given(Before) ? Before : Com.Given(After) ? After : book.ActiveSheet);
-            int index = book.SheetList.IndexOf(anchor);
+            int index = book.SheetList.IndexOf((Worksheet)After);
             if (index < 0)
             {
                 throw Com.Failed("Add method of Sheets class");
             }
-            if (!Com.Given(Before) && Com.Given(After))
-            {
-                index++;
-            }
-            return book.AddSheet(index);
+            return book.AddSheet(index + 1);
         }
     }
 }

@@ -135,12 +135,8 @@ namespace Microsoft.Reporting.WinForms
         {
             switch (outputFormat.ToUpperInvariant())
             {
-                case "JPEG":
                 case "JPG": return ImageFormat.Jpeg;
                 case "GIF": return ImageFormat.Gif;
-                case "PNG": return ImageFormat.Png;
-                case "BMP": return ImageFormat.Bmp;
-                case "TIFF": return ImageFormat.Tiff;
                 default: throw new NotSupportedException("No image output format is named " + outputFormat + ".");
             }
         }

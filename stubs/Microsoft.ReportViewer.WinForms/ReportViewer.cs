@@ -2,7 +2,7 @@
 // viewer, its LocalReport, report data sources and report parameters, as the program uses them to
 // export a report without showing it. LocalReport.Render writes the report's parameters and the
 // rows of its data sources into the format asked for: "PDF", or "Image" with the DeviceInfo's
-// OutputFormat (JPEG or JPG, GIF, PNG, BMP, TIFF).
+// OutputFormat (JPG or GIF).
 using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
@@ -27,7 +27,7 @@ namespace Microsoft.Reporting.WinForms
         }
     }
 
-    /// <summary>A report processed and rendered on this machine.</summary>
+    /// <summary>A report processed and rendered by the program itself, not by a report server.</summary>
     public sealed class LocalReport : IDisposable
     {
         private readonly List<ReportParameter> parameters = new List<ReportParameter>();
@@ -53,7 +53,7 @@ namespace Microsoft.Reporting.WinForms
 
         /// <summary>
         /// Renders the report: format "PDF", or "Image" with deviceInfo such as
-        /// &lt;DeviceInfo&gt;&lt;OutputFormat&gt;JPEG&lt;/OutputFormat&gt;&lt;/DeviceInfo&gt; (TIFF when none is named).
+        /// &lt;DeviceInfo&gt;&lt;OutputFormat&gt;JPG&lt;/OutputFormat&gt;&lt;/DeviceInfo&gt;.
         /// </summary>
         public byte[] Render(string format, string deviceInfo)
         {
@@ -61,11 +61,7 @@ namespace Microsoft.Reporting.WinForms
             {
                 throw new ObjectDisposedException(nameof(LocalReport));
             }
-            string outputFormat = null;
-            if (!string.IsNullOrEmpty(deviceInfo))
-            {
-                outputFormat = (string)XElement.Parse(deviceInfo).Element("OutputFormat");
-            }
+            string outputFormat = (string)XElement.Parse(deviceInfo).Element("OutputFormat");
             bool pdf = string.Equals(format, "PDF", StringComparison.OrdinalIgnoreCase);
             if (!pdf && !string.Equals(format, "Image", StringComparison.OrdinalIgnoreCase))
             {
@@ -73,7 +69,7 @@ namespace Microsoft.Reporting.WinForms
             }
             using (ReportContent content = new ReportContent(Title(), parameters, DataSources, EnableExternalImages))
             {
-                return pdf ? PdfPainter.Paint(content) : ImagePainter.Paint(content, outputFormat ?? "TIFF");
+                return pdf ? PdfPainter.Paint(content) : ImagePainter.Paint(content, outputFormat);
             }
         }
 

@@ -1,6 +1,6 @@
 // Stand-in for National Instruments' NI-488.2 .NET driver (NationalInstruments.NI4882.Device),
-// which is a device driver that cannot be had here. There is no GPIB hardware on this machine, so
-// no instrument ever listens: every bus operation reports that, as the real driver does on a bus
+// a device driver that Linux and Mono do not have. Without it no GPIB bus is reached, so no
+// instrument ever listens: every bus operation reports that, as the real driver does on a bus
 // with no listeners (error ENOL), and the callers take their "instrument not found" path.
 using System;
 
@@ -11,20 +11,16 @@ namespace NationalInstruments.NI4882
     /// </summary>
     public class Device : IDisposable
     {
+        private readonly int boardNumber;
+        private readonly byte primaryAddress, secondaryAddress;
         private bool disposed;
 
         public Device(int boardNumber, byte primaryAddress, byte secondaryAddress)
         {
-            BoardNumber = boardNumber;
-            PrimaryAddress = primaryAddress;
-            SecondaryAddress = secondaryAddress;
+            this.boardNumber = boardNumber;
+            this.primaryAddress = primaryAddress;
+            this.secondaryAddress = secondaryAddress;
         }
-
-        public int BoardNumber { get; private set; }
-
-        public byte PrimaryAddress { get; private set; }
-
-        public byte SecondaryAddress { get; private set; }
 
         /// <summary>
         /// Selected device clear.
@@ -54,7 +50,7 @@ namespace NationalInstruments.NI4882
             if (disposed)
                 return new ObjectDisposedException(GetType().Name);
             return new GpibException(string.Format("No listeners on the GPIB: no instrument answers at {0}:{1}:{2} (ENOL).",
-                BoardNumber, PrimaryAddress, SecondaryAddress));
+                boardNumber, primaryAddress, secondaryAddress));
         }
     }
 }
