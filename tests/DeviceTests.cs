@@ -25,12 +25,7 @@ namespace Tests
         private readonly List<TaskExecRes> reports = new List<TaskExecRes>();
         private readonly List<Protocol.CmdExecRes> commands = new List<Protocol.CmdExecRes>();
 
-        public DeviceTests()
-        {
-            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
-            VDeviceController.LoadVDeviceCfg();
-            TestConfig.Defaults();
-        }
+        public DeviceTests() => TestSetup.Start();
 
         public void Dispose()
         {
@@ -41,22 +36,14 @@ namespace Tests
 
         private static SetupManager.DevConfig Cfg => TestConfig.Sm.DevCfg;
 
-        /// <summary>Runs the task; answer sees each report on the task's thread, as FormMain's handler does.</summary>
+        /// <summary>Runs the task as TestSetup.Run does, keeping its reports and commands; answer sees each report on the
+        /// task's thread, as FormMain's handler does.</summary>
         private TaskExecRes Run(Task task, Action<TaskExecRes> answer = null)
         {
             reports.Clear();
             commands.Clear();
-            task.RegisterTaskEvent(r => { reports.Add(r); answer?.Invoke(r); }, (c, t) => commands.Add(c));
-            var worker = new Thread(task.Process) { CurrentCulture = CultureInfo.InvariantCulture };
-            worker.Start();
-            Assert.True(worker.Join(60000));
-            Assert.Equal(TaskState.Finished, reports.Last().TaskState);
-            return reports.Last();
+            return TestSetup.Run(task, r => { reports.Add(r); answer?.Invoke(r); }, (c, t) => commands.Add(c));
         }
-
-        /// <summary>The analysers in PPLDevices, loaded as at the start (the settings objects are new after it).</summary>
-        private static void Load(params Analyser[] analysers) =>
-            TestConfig.Load(dev => dev.Element("PPLDevices").Add(analysers.Select(a => new XElement("Device", a.Address))));
 
         [Fact]
         public void Analyser_Chosen_With_The_Device_Button_Is_Initialised_And_Shows_Its_RF_Ports()
@@ -64,7 +51,7 @@ namespace Tests
             using (var first = new Analyser())
             using (var second = new Analyser("--rf-ports 4"))
             {
-                Load(first, second);
+                TestSetup.Start(first, second);
                 TestConfig.Sm.AppCfg.IsMultiplePorts = true; // started with "mports"
                 var frm = new FormMain(IntPtr.Zero);
                 TaskExecRes scan = Run(new ScanDevice());
@@ -117,7 +104,7 @@ namespace Tests
         {
             using (var analyser = new Analyser())
             {
-                Load(analyser);
+                TestSetup.Start(analyser);
                 MSweep lines = TwoLines();
                 Run(new ScanDevice());
                 Run(new Initialize(Cfg.ComPortFromUserInit));
@@ -146,7 +133,7 @@ namespace Tests
         {
             using (var analyser = new Analyser())
             {
-                Load(analyser);
+                TestSetup.Start(analyser);
                 MSweep lines = TwoLines();
                 Run(new ScanDevice());
                 Run(new Initialize(Cfg.ComPortFromUserInit));
@@ -172,7 +159,7 @@ namespace Tests
         {
             using (var analyser = new Analyser())
             {
-                Load(analyser);
+                TestSetup.Start(analyser);
                 TwoLines();
                 var frm = new FormMain(IntPtr.Zero);
                 typeof(FormMain).GetField("IsLoading", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(frm, true); // ScaningDeviceWhenLoad

@@ -4,14 +4,12 @@ using System.Globalization;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
-using System.Xml.Linq;
 using OBTAFEN.Apps.Winforms.Inputpanels;
 using OBTAFEN.Apps.Winforms.Main;
 using OBTAFEN.Platform.BackwardAdapter.Protocols;
 using OBTAFEN.Platform.Classes;
 using OBTAFEN.Platform.Comm;
 using OBTAFEN.Platform.TaskEngine;
-using OBTAFEN.Platform.VDevices;
 using Xunit;
 
 namespace Tests
@@ -29,10 +27,7 @@ namespace Tests
         public MeasureTests(Analyser analyser)
         {
             this.analyser = analyser;
-            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
-            VDeviceController.LoadVDeviceCfg();
-            TestConfig.Defaults();
-            TestConfig.Load(dev => dev.Element("PPLDevices").Add(new XElement("Device", analyser.Address)));
+            TestSetup.Start(analyser);
             TestConfig.MainForm();
         }
 

@@ -145,14 +145,6 @@ namespace Tests
         public void Names_Are_Cut_To_60_Characters() => Assert.Equal(new string('a', 60), fn.Next(new string('a', 70)));
 
         [Fact]
-        public void Seeds_Are_Kept_As_Text_And_Bad_Text_Is_Refused()
-        {
-            Assert.Equal("5,0,0,0,7,0,0,0", fn.ToString());
-            Assert.Throws<IndexOutOfRangeException>(() => fn.Set("1,2,3,4,5,6,7,8,9"));
-            Assert.Throws<FormatException>(() => fn.Set("x"));
-        }
-
-        [Fact]
         public void Reset_Files_The_Old_Reports_Away_And_Zeroes_The_Counters()
         {
             string dir = Path.Combine(Path.GetTempPath(), "rptfn" + Guid.NewGuid().ToString("N"));

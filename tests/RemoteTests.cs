@@ -7,14 +7,12 @@ using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
-using System.Xml.Linq;
 using IPIM;
 using OBTAFEN.Apps.Winforms;
 using OBTAFEN.Platform.Classes;
 using OBTAFEN.Platform.Comm;
 using OBTAFEN.Platform.ForwardAdapter.SetupTask;
 using OBTAFEN.Platform.TaskEngine;
-using OBTAFEN.Platform.VDevices;
 using WELTEZOServer;
 using Xunit;
 
@@ -29,26 +27,15 @@ namespace Tests
         public RemoteTests(Analyser analyser)
         {
             this.analyser = analyser;
-            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
-            VDeviceController.LoadVDeviceCfg();
-            TestConfig.Defaults();
-            TestConfig.Load(dev => dev.Element("PPLDevices").Add(new XElement("Device", analyser.Address)));
-            Run(new ScanDevice());
-            Run(new Initialize(TestConfig.Sm.DevCfg.ComPortFromUserInit));
+            TestSetup.Start(analyser);
+            TestSetup.Run(new ScanDevice());
+            TestSetup.Run(new Initialize(TestConfig.Sm.DevCfg.ComPortFromUserInit));
         }
 
         public void Dispose()
         {
             DevicePool.Clear();
             TestConfig.Defaults();
-        }
-
-        /// <summary>Runs a task on a worker thread, as FormBase.StartTask does, to its end.</summary>
-        internal static void Run(Task task)
-        {
-            var worker = new Thread(task.Process) { CurrentCulture = CultureInfo.InvariantCulture };
-            worker.Start();
-            Assert.True(worker.Join(60000));
         }
 
         [Fact]

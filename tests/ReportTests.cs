@@ -16,7 +16,6 @@ using OBTAFEN.Apps.Winforms.Main;
 using OBTAFEN.Platform.Classes;
 using OBTAFEN.Platform.Comm;
 using OBTAFEN.Platform.TaskEngine;
-using OBTAFEN.Platform.VDevices;
 using PdfSharp.Pdf.IO;
 using Xunit;
 
@@ -38,12 +37,10 @@ namespace Tests
 
         public ReportTests(Analyser analyser)
         {
-            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
-            VDeviceController.LoadVDeviceCfg();
             if (Directory.Exists(dir))
                 Directory.Delete(dir, true);
             this.analyser = analyser;
-            TestConfig.Defaults();
+            TestSetup.Start();
         }
 
         public void Dispose()
@@ -66,9 +63,9 @@ namespace Tests
             doc.Save(TestConfig.File);
             TestConfig.Sm.LoadCfg();
             var cfg = TestConfig.Sm.DevCfg;
-            RemoteTests.Run(new ScanDevice());
+            TestSetup.Run(new ScanDevice());
             cfg.F1ComPortId = cfg.F2ComPortId = cfg.RXComPortId = analyser.Address;
-            RemoteTests.Run(new Initialize(cfg.ComPortFromUserInit));
+            TestSetup.Run(new Initialize(cfg.ComPortFromUserInit));
 
             closer = new System.Windows.Forms.Timer { Interval = 200 };
             closer.Tick += (s, e) =>

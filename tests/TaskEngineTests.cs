@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.Globalization;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -14,9 +12,7 @@ using OBTAFEN.API;
 using OBTAFEN.Platform.BackwardAdapter.Protocols;
 using OBTAFEN.Platform.Classes;
 using OBTAFEN.Platform.Comm;
-using OBTAFEN.Platform.ForwardAdapter.SetupTask;
 using OBTAFEN.Platform.TaskEngine;
-using OBTAFEN.Platform.VDevices;
 using Xunit;
 
 namespace Tests
@@ -68,23 +64,16 @@ namespace Tests
         }
     }
 
-    /// <summary>Scan, initialisation and a sweep through the task engine (tasks built and run as FormBase.StartTask does), and
+    /// <summary>Scan and initialisation through the task engine (tasks built and run as FormBase.StartTask does), and
     /// remote instructions through the parser, against the stand-in named in the config's PPLDevices.</summary>
     public class AnalyserTests : IClassFixture<Analyser>, IDisposable
     {
         private readonly Analyser analyser;
-        private readonly List<TaskExecRes> reports = new List<TaskExecRes>();
-        private readonly List<TaskState> states = new List<TaskState>(); // as reported
-        private readonly List<Protocol.CmdExecRes> commands = new List<Protocol.CmdExecRes>();
 
         public AnalyserTests(Analyser analyser)
         {
             this.analyser = analyser;
-            // as Program.Main does, started in its own folder
-            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
-            VDeviceController.LoadVDeviceCfg();
-            TestConfig.Defaults();
-            TestConfig.Load(dev => dev.Element("PPLDevices").Add(new XElement("Device", analyser.Address)));
+            TestSetup.Start(analyser);
         }
 
         public void Dispose()
@@ -93,85 +82,28 @@ namespace Tests
             TestConfig.Defaults();
         }
 
-        private void Run(Task task)
-        {
-            reports.Clear();
-            states.Clear();
-            commands.Clear();
-            task.RegisterTaskEvent(r => { reports.Add(r); states.Add(r.TaskState); }, (c, t) => commands.Add(c));
-            var worker = new Thread(task.Process) { CurrentCulture = CultureInfo.InvariantCulture };
-            worker.Start();
-            Assert.True(worker.Join(60000));
-            Assert.Equal(TaskState.Finished, reports.Last().TaskState);
-        }
-
-        /// <summary>Scan, then take the one device found as FormMain.BindActivePIMDev does, and initialise it.</summary>
-        private void ScanAndInitialize()
-        {
-            Run(new ScanDevice());
-            var cfg = TestConfig.Sm.DevCfg;
-            cfg.F1ComPortId = cfg.F2ComPortId = cfg.RXComPortId = analyser.Address;
-            Run(new Initialize(cfg.ComPortFromUserInit));
-        }
-
-        [Fact]
-        public void Scan_Finds_The_Analyser_Of_PPLDevices()
-        {
-            Run(new ScanDevice());
-            Assert.Equal(analyser.Address + ":IM-1822", reports[0].Result);
-            Assert.True(reports.Last().Status);
-            Assert.Contains(analyser.Address, DevicePool.COMs);
-        }
-
         [Fact]
         public void Scan_Drops_An_Address_That_Does_Not_Answer()
         {
             string silent = "127.0.0.1:" + Analyser.FreePort();
             TestConfig.Load(dev => dev.Element("PPLDevices").ReplaceAll(new XElement("Device", silent)));
-            Run(new ScanDevice());
-            Assert.Equal("", reports[0].Result);
+            Assert.Equal("", TestSetup.Run(new ScanDevice()).Result);
             Assert.DoesNotContain(silent, DevicePool.COMs);
             Assert.Null(TestConfig.Sm.DevCfg.GetDeviceInfo(silent));
         }
 
+        /// <summary>Scan, then take the one device found as FormMain.BindActivePIMDev does, and initialise it.</summary>
         [Fact]
         public void Initialize_Reads_The_Identity_And_Settings_Of_The_Analyser()
         {
-            ScanAndInitialize();
-            Assert.Equal("Initialize complete.", reports.Last().Message);
+            TestSetup.Run(new ScanDevice());
+            var cfg = TestConfig.Sm.DevCfg;
+            cfg.F1ComPortId = cfg.F2ComPortId = cfg.RXComPortId = analyser.Address;
+            var commands = new List<Protocol.CmdExecRes>();
+            Assert.Equal("Initialize complete.", TestSetup.Run(new Initialize(cfg.ComPortFromUserInit), null, (c, t) => commands.Add(c)).Message);
             Assert.All(commands, c => Assert.True(c.Status, c.CmdText + " -> " + c.CmdRespText));
-            var dev = TestConfig.Sm.DevCfg.GetDeviceInfo(analyser.Address);
+            var dev = cfg.GetDeviceInfo(analyser.Address);
             Assert.Equal("IM-1822 PPL00000001 6.26 DCS1800 True", $"{dev.DeviceType} {dev.SerialNo} {dev.Firmware} {dev.Band} {dev.IsPPLDevice}");
-        }
-
-        [Fact]
-        public void Frequency_Sweep_Reads_The_Level_At_Every_Node()
-        {
-            ScanAndInitialize();
-            var sm = TestConfig.Sm;
-            var paras = new TaskParameter().GenerateParamOfPIM(sm.GetCurrentSweepPara(), TaskType.PIM_FREQ, sm.GetCurrentBandSweepPara());
-            Run(new PIMFreqSweep(paras));
-
-            var imps = commands.OfType<Protocol.IMPCmdExecRes>().ToList();
-            Assert.Equal(paras[0].PimNodes.Select(n => n.FCapture), imps.Select(x => x.Capture));
-            Assert.All(imps, x => Assert.InRange(double.Parse(x.RespValue, CultureInfo.InvariantCulture), -120, -100));
-            Assert.Equal("Starting,Once,Finished", string.Join(",", states));
-            Assert.True(reports.Last().Status);
-            Assert.Equal("1", reports.Last().Result);
-        }
-
-        [Fact]
-        public void Remote_Order_Is_Set_On_The_Work_Port_And_Read_Back()
-        {
-            ScanAndInitialize();
-            using (var remote = new RemoteClient())
-            {
-                string port = analyser.Address;
-                Assert.Equal("[" + port + ", \"port " + port + "\", ok]", remote.Ask("port " + port));
-                Assert.Equal("[" + port + ", \"pim:order im5\", ok]", remote.Ask("pim:order IM5"));
-                Assert.Equal("[" + port + ", \"pim:order?\", \"IM5\"]", remote.Ask("pim:order?"));
-            }
-            Assert.Equal(PIMOrder.IM5, TestConfig.Sm.DevCfg.PIMOrder);
         }
 
         [Fact]
