@@ -1,4 +1,4 @@
-// Stand-in for NI-488.2's GpibException (National Instruments' GPIB driver, not available here):
+// Stand-in for NI-488.2's GpibException (National Instruments' GPIB driver, which Linux and Mono do not have):
 // the error a bus operation raises.
 using System;
 
