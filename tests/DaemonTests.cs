@@ -92,10 +92,7 @@ namespace Tests
             using (var analyser = new Analyser())
             using (var daemonWindow = new FormLTPS("Deamon_English"))
             {
-                Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
-                VDeviceController.LoadVDeviceCfg();
-                TestConfig.Defaults();
-                TestConfig.Load(dev => dev.Element("PPLDevices").Add(new XElement("Device", analyser.Address)));
+                TestSetup.Start(analyser);
                 TestConfig.MainForm();
                 TestConfig.Sm.AppCfg.IsDaemon = true;
                 daemonName.SetValue(null, "__LTPS_DAEMON_ISME__");

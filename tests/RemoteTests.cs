@@ -7,14 +7,12 @@ using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
-using System.Xml.Linq;
 using IPIM;
 using OBTAFEN.Apps.Winforms;
 using OBTAFEN.Platform.Classes;
 using OBTAFEN.Platform.Comm;
 using OBTAFEN.Platform.ForwardAdapter.SetupTask;
 using OBTAFEN.Platform.TaskEngine;
-using OBTAFEN.Platform.VDevices;
 using WELTEZOServer;
 using Xunit;
 
@@ -29,12 +27,9 @@ namespace Tests
         public RemoteTests(Analyser analyser)
         {
             this.analyser = analyser;
-            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
-            VDeviceController.LoadVDeviceCfg();
-            TestConfig.Defaults();
-            TestConfig.Load(dev => dev.Element("PPLDevices").Add(new XElement("Device", analyser.Address)));
-            Run(new ScanDevice());
-            Run(new Initialize(TestConfig.Sm.DevCfg.ComPortFromUserInit));
+            TestSetup.Start(analyser);
+            TestSetup.Run(new ScanDevice());
+            TestSetup.Run(new Initialize(TestConfig.Sm.DevCfg.ComPortFromUserInit));
         }
 
         public void Dispose()
@@ -43,47 +38,22 @@ namespace Tests
             TestConfig.Defaults();
         }
 
-        /// <summary>Runs a task on a worker thread, as FormBase.StartTask does, to its end.</summary>
-        internal static void Run(Task task)
-        {
-            var worker = new Thread(task.Process) { CurrentCulture = CultureInfo.InvariantCulture };
-            worker.Start();
-            Assert.True(worker.Join(60000));
-        }
-
         [Fact]
         public void Frequency_Sweep_Started_Through_The_Server_Sends_Back_Every_Reading()
         {
-            int port = Analyser.FreePort();
-            string ini = Path.Combine(Environment.CurrentDirectory, "robtafen.ini");
-            File.WriteAllText(ini, "[weltezo]\r\nPort=" + port + "\r\n");
-            TestConfig.MainForm(); // the window that LocalRemote tells of the remote client
-            var server = new PIMServer(r => { }, (c, t) => { });
-            try
+            Serve(c =>
             {
-                server.Start();
-                using (var client = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp) { ReceiveTimeout = 60000 })
-                {
-                    client.Connect("127.0.0.1", port);
-                    string dev = analyser.Address;
-                    Assert.Equal("[" + dev + ", \"port " + dev + "\", ok]", Ask(client, "port " + dev, "]"));
-                    string replies = Ask(client, "sweep:freq", "\"run\"");
+                string dev = analyser.Address;
+                Assert.Equal("[" + dev + ", \"port " + dev + "\", ok]", Ask(c[0], "port " + dev, "]"));
+                string replies = Ask(c[0], "sweep:freq", "\"run\"");
 
-                    var sm = TestConfig.Sm;
-                    var nodes = new TaskParameter().GenerateParamOfPIM(sm.GetCurrentSweepPara(), TaskType.PIM_FREQ, sm.GetCurrentBandSweepPara())[0].PimNodes;
-                    var readings = Regex.Matches(replies, @"\[" + Regex.Escape(dev) + @", ""#IMP\?"", [^\]]*Capture:([-.0-9]+), Lvl:([-.0-9]+), Power:43, Count:0\]").Cast<Match>().ToList();
-                    Assert.Equal(nodes.Select(n => n.FCapture), readings.Select(m => double.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture)));
-                    Assert.All(readings, m => Assert.InRange(double.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture), -120, -100));
-                    Assert.EndsWith("[" + dev + ", \"run\", \"Task complete.\"]", replies);
-                    client.Shutdown(SocketShutdown.Both);
-                }
-                Thread.Sleep(500); // the server closes its end
-            }
-            finally
-            {
-                server.Stop();
-                File.Delete(ini);
-            }
+                var sm = TestConfig.Sm;
+                var nodes = new TaskParameter().GenerateParamOfPIM(sm.GetCurrentSweepPara(), TaskType.PIM_FREQ, sm.GetCurrentBandSweepPara())[0].PimNodes;
+                var readings = Regex.Matches(replies, @"\[" + Regex.Escape(dev) + @", ""#IMP\?"", [^\]]*Capture:([-.0-9]+), Lvl:([-.0-9]+), Power:43, Count:0\]").Cast<Match>().ToList();
+                Assert.Equal(nodes.Select(n => n.FCapture), readings.Select(m => double.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture)));
+                Assert.All(readings, m => Assert.InRange(double.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture), -120, -100));
+                Assert.EndsWith("[" + dev + ", \"run\", \"Task complete.\"]", replies);
+            });
         }
 
         [Fact]
