@@ -1072,10 +1072,10 @@ namespace OBTAFEN.Apps.Winforms.Main
             else
                 si.FileName = "OBTAFEN_Handbook_ch.chm";
             this.procManual = Process.Start(si);
-            IntPtr hwnd = this.procManual.MainWindowHandle;
             Thread.Sleep(100);
             if (this.procManual != null)
             {
+                IntPtr hwnd = this.procManual.MainWindowHandle;
                 Rectangle bounds = Screen.PrimaryScreen.Bounds;
                 App_Msg.SetWindowPos(hwnd, (IntPtr)(-1), Convert.ToInt32(bounds.Width * 0.1), Convert.ToInt32(bounds.Height * 0.15),
                     Convert.ToInt32(bounds.Width * 0.8), Convert.ToInt32(bounds.Height * 0.7), 64);
