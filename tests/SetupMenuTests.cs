@@ -118,7 +118,8 @@ namespace Tests
         {
             foreach (char c in text + "\r")
             {
-                Message m = Message.Create(IntPtr.Zero, 0x0102, new IntPtr(c), IntPtr.Zero); // WM_CHAR
+                // WM_CHAR, the Enter only WM_KEYDOWN: a focused button (Start) takes it and no WM_CHAR follows
+                Message m = Message.Create(IntPtr.Zero, c == '\r' ? 0x0100 : 0x0102, new IntPtr(c), IntPtr.Zero);
                 Assert.False(hook.PreFilterMessage(ref m)); // every key still reaches its control
                 Thread.Sleep(pauseMs);
             }
@@ -134,6 +135,15 @@ namespace Tests
 
             Type(hook, "TYPED", 80);
             Assert.Equal("SN-0815", TestConfig.Sm.AppCfg.DUTSerail);
+        }
+
+        [Fact]
+        public void Barcode_After_Ctrl_A_Is_The_DUT_Number_And_The_Config_Saves()
+        {
+            Type(HookOf(main), "\u0001BC77889", 0); // Ctrl+A just before the scan
+            Assert.Equal("BC77889", Field<TextBox>(main, "tbxSN").Text);
+            Assert.Equal("BC77889", TestConfig.Sm.AppCfg.DUTSerail);
+            TestConfig.Sm.Save(); // a control character in DUTSerial stops the XML writer
         }
     }
 }

@@ -7,9 +7,9 @@ namespace OBTAFEN.Platform.Utils
     /// <summary>
     /// Reads a barcode scanner that types like a keyboard. Between Start and Stop it watches the
     /// characters typed in the program's windows (it only looks: every key still reaches its
-    /// control). A scanner types its code much faster than a person, so characters that follow
-    /// each other within MaxKeyInterval are collected, and the Enter that ends such a burst raises
-    /// BarCodeEvent with the code and VirtKey 0x0D.
+    /// control). A scanner types its code much faster than a person, so the printable characters
+    /// that follow each other within MaxKeyInterval are collected, and the Enter that ends such a
+    /// burst raises BarCodeEvent with the code and VirtKey 0x0D.
     /// </summary>
     public class BarCodeHook : IMessageFilter
     {
@@ -23,6 +23,7 @@ namespace OBTAFEN.Platform.Utils
 
         public event BarCodeDelegate BarCodeEvent;
 
+        private const int WM_KEYDOWN = 0x0100;
         private const int WM_CHAR = 0x0102;
         private const int VK_RETURN = 0x0D;
         /// <summary>
@@ -45,7 +46,9 @@ namespace OBTAFEN.Platform.Utils
 
         public bool PreFilterMessage(ref Message m)
         {
-            if (m.Msg == WM_CHAR)
+            // The Enter is taken at its key press too: a focused button acts on that, and then no
+            // WM_CHAR follows it.
+            if (m.Msg == WM_CHAR || (m.Msg == WM_KEYDOWN && m.WParam.ToInt32() == VK_RETURN))
             {
                 DateTime now = DateTime.Now;
                 if ((now - this.lastKeyTime).TotalMilliseconds > MaxKeyInterval)
@@ -65,7 +68,7 @@ namespace OBTAFEN.Platform.Utils
                     }
                     this.code.Clear();
                 }
-                else
+                else if (!char.IsControl(c))
                 {
                     this.code.Append(c);
                 }
