@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
@@ -107,6 +108,27 @@ namespace Tests
             // the chart is cleared as the second run starts: that run's trace must be drawn anew
             Assert.Equal(main.pim.PimNodes.Count(n => n.UpOrDown == "UP"), main.dataset[0].points.Count);
             Assert.Equal(main.pim.PimNodes.Count(n => n.UpOrDown == "DOWN"), main.dataset[1].points.Count);
+        }
+
+        [Fact]
+        public void History_Curves_Keep_The_Earlier_Runs_Of_A_Repeated_Sweep()
+        {
+            Start();
+            TestConfig.Sm.DevCfg.MeasureModePara.SweepIntervalTime = 0;
+            using (var config = new FormConfig(main))
+            {
+                config.Show(); // Setup > Settings: History curves ticked, 3 cycles, OK
+                object Field(string name) => typeof(FormConfig).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(config);
+                ((CheckBox)Field("chkHistory")).Checked = true;
+                ((TextBox)Field("tbxCycles")).Text = "3";
+                ((Button)Field("btnOK")).PerformClick();
+            }
+            Run(TaskType.PIM_FREQ);
+            Assert.Equal("Starting,Once,Starting,Once,Starting,Once,Finished", States);
+            // each run's up trace is one of the channel's history traces
+            int up = main.pim.PimNodes.Count(n => n.UpOrDown == "UP");
+            Assert.Equal(3, main.dataset[0].hisCount);
+            Assert.All(main.dataset[0].hisIndexs, i => Assert.Equal(up, main.dataset[0].historyPoints(i).Count));
         }
 
         [Fact]

@@ -177,7 +177,8 @@ namespace OBTAFEN.Platform.Classes
 
     public enum DisplayMode
     {
-        ClearScreen
+        ClearScreen,
+        Persistant
     }
 
     public enum BandType

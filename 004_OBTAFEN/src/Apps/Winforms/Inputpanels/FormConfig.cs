@@ -139,6 +139,8 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
             mode.DurationTime = double.Parse(this.tbxSweepTime.Text.Trim(), CultureInfo.InvariantCulture);
             mode.SweepIntervalTime = double.Parse(this.tbxInterval.Text.Trim(), CultureInfo.InvariantCulture);
             mode.HistoryCurve = this.chkHistory.Checked;
+            // With history curves FormMain draws in the persistent mode: each run's trace goes into the chart's history.
+            mode.DisplayMode = this.chkHistory.Checked ? DisplayMode.Persistant : DisplayMode.ClearScreen;
             double yRef = double.Parse(this.tbxYRef.Text.Trim(), CultureInfo.InvariantCulture);
             appConfig.YAxisRangeMax = yRef;
             appConfig.YAxisRangeMin = yRef - double.Parse(this.tbxYSpan.Text.Trim(), CultureInfo.InvariantCulture);
