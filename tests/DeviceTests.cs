@@ -184,6 +184,35 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void Leaving_MultiSweep_In_Settings_Saves_The_Analysers_Band()
+        {
+            using (var analyser = new Analyser())
+            {
+                Load(analyser);
+                MSweep lines = TwoLines();
+                TestConfig.MainForm(); // the settings' checks read their texts through it
+                var frm = new FormMain(IntPtr.Zero);
+                Run(new ScanDevice());
+                Run(new Initialize(Cfg.ComPortFromUserInit));
+                TestConfig.Sm.CheckMSweepDevices(lines);
+                Task task = new PIMFreqSweep(new TaskParameter().GenerateMSweepParamOfPIM(lines));
+                Run(task, r => { if (r.TaskState != TaskState.Wait) return; Cfg.MPIMOrder = r.Para.OrderOfPIM; TestConfig.Sm.UpdateMSweepDevice(r.Para.Band); task.Continute(); });
+
+                // Setup > Settings: Multi-sweep unticked, OK
+                var config = new OBTAFEN.Apps.Winforms.Inputpanels.FormConfig(frm);
+                config.Show();
+                object Field(string name) => config.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(config);
+                ((CheckBox)Field("chkMSweep")).Checked = false;
+                ((Button)Field("btnOK")).PerformClick();
+                Assert.False(Cfg.IsMSweep);
+                Assert.Equal("PCS1900 PCS1900", Cfg.F1Band + " " + Cfg.F2Band); // where the last line left the analyser
+                Assert.Equal("PCS1900", XDocument.Load(TestConfig.File).Root.Element("DevConfig").Element("F1Band").Value);
+                for (var end = DateTime.Now.AddSeconds(60); frm.task.Type != TaskType.Initialize || frm.task.IsBusy; Thread.Sleep(10)) // the rescan
+                    Assert.True(DateTime.Now < end);
+            }
+        }
+
         /// <summary>FormMSweepSetup matches its IM boxes to the orders by their Text; FormSimulator splits the IM
         /// levels at the comma and spreads the bands over tlpBands' rows: so in Chinese too.</summary>
         [Fact]

@@ -177,16 +177,21 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
                 devConfig.BandPairName = sweep.MSweepItems[0].BandPairName;
                 devConfig.MPIMOrder = sweep.MSweepItems[0].PIMOrder;
             }
+            else if (msweepChanged)
+            {
+                // Single sweeps again: the bands the analysers are on, not the last line's virtual bands.
+                devConfig.F1Band = devConfig.GetDeviceInfo(devConfig.F1ComPortId).Band;
+                devConfig.F2Band = devConfig.GetDeviceInfo(devConfig.F2ComPortId).Band;
+            }
+            if (msweepChanged)
+                sm.BandSetup(devConfig.IsMSweep);
 
             this.frmMain.ChangeConfigUpdateForm();
             sm.Save();
             this.Close();
 
             if (msweepChanged)
-            {
-                sm.BandSetup(devConfig.IsMSweep);
                 this.frmMain.DeviceSetup(null, true);
-            }
         }
 
         private void btnCancel_Click(object sender, EventArgs e)
