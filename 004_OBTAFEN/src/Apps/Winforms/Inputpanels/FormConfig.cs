@@ -139,6 +139,8 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
             mode.DurationTime = double.Parse(this.tbxSweepTime.Text.Trim(), CultureInfo.InvariantCulture);
             mode.SweepIntervalTime = double.Parse(this.tbxInterval.Text.Trim(), CultureInfo.InvariantCulture);
             mode.HistoryCurve = this.chkHistory.Checked;
+            // With history curves FormMain draws in the persistent mode: each run's trace goes into the chart's history.
+            mode.DisplayMode = this.chkHistory.Checked ? DisplayMode.Persistant : DisplayMode.ClearScreen;
             double yRef = double.Parse(this.tbxYRef.Text.Trim(), CultureInfo.InvariantCulture);
             appConfig.YAxisRangeMax = yRef;
             appConfig.YAxisRangeMin = yRef - double.Parse(this.tbxYSpan.Text.Trim(), CultureInfo.InvariantCulture);
@@ -175,16 +177,21 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
                 devConfig.BandPairName = sweep.MSweepItems[0].BandPairName;
                 devConfig.MPIMOrder = sweep.MSweepItems[0].PIMOrder;
             }
+            else if (msweepChanged)
+            {
+                // Single sweeps again: the bands the analysers are on, not the last line's virtual bands.
+                devConfig.F1Band = devConfig.GetDeviceInfo(devConfig.F1ComPortId).Band;
+                devConfig.F2Band = devConfig.GetDeviceInfo(devConfig.F2ComPortId).Band;
+            }
+            if (msweepChanged)
+                sm.BandSetup(devConfig.IsMSweep);
 
             this.frmMain.ChangeConfigUpdateForm();
             sm.Save();
             this.Close();
 
             if (msweepChanged)
-            {
-                sm.BandSetup(devConfig.IsMSweep);
                 this.frmMain.DeviceSetup(null, true);
-            }
         }
 
         private void btnCancel_Click(object sender, EventArgs e)
