@@ -176,7 +176,7 @@ namespace Tests
         {
             using (var analyser = new Analyser())
             {
-                Load(analyser);
+                TestSetup.Start(analyser);
                 MSweep lines = TwoLines();
                 TestConfig.MainForm(); // the settings' checks read their texts through it
                 var frm = new FormMain(IntPtr.Zero);
