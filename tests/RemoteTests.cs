@@ -59,39 +59,22 @@ namespace Tests
         [Fact]
         public void MultiSweep_Started_Through_The_Server_Runs_Each_Line_The_Window_Lets_Go_On()
         {
-            int port = Analyser.FreePort();
-            string ini = Path.Combine(Environment.CurrentDirectory, "robtafen.ini");
-            File.WriteAllText(ini, "[weltezo]\r\nPort=" + port + "\r\n");
-            TestConfig.MainForm();
             var lines = DeviceTests.TwoLines();
             lines.MSweepItems.Reverse(); // ends in DCS1800, where the other tests find the shared stand-in
             var checkedLines = new List<string>();
             // FormMain's line check answered Yes: the window lets its task go on
-            var server = new PIMServer(r => { if (r.TaskState == TaskState.Wait) { checkedLines.Add(r.Para.Band); Program.MainForm.task.Continute(); } }, (c, t) => { });
-            try
+            Serve(c =>
             {
-                server.Start();
-                using (var client = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp) { ReceiveTimeout = 60000 })
-                {
-                    client.Connect("127.0.0.1", port);
-                    Assert.Equal("[MSweep, \"port msweep\", ok]", Ask(client, "port MSweep", "]"));
-                    Assert.Equal("[MSweep, \"pim:msweep ms\", ok]", Ask(client, "pim:msweep MS", "]"));
-                    string replies = Ask(client, "sweep:freq", "\"run\"");
+                Assert.Equal("[MSweep, \"port msweep\", ok]", Ask(c[0], "port MSweep", "]"));
+                Assert.Equal("[MSweep, \"pim:msweep ms\", ok]", Ask(c[0], "pim:msweep MS", "]"));
+                string replies = Ask(c[0], "sweep:freq", "\"run\"");
 
-                    var nodes = new TaskParameter().GenerateMSweepParamOfPIM(lines).SelectMany(p => p.PimNodes);
-                    var readings = Regex.Matches(replies, @"\[MSweep, ""#IMP\?"", [^\]]*Capture:([-.0-9]+), ").Cast<Match>();
-                    Assert.Equal(nodes.Select(n => n.FCapture), readings.Select(m => double.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture)));
-                    Assert.Equal(new[] { "P2", "P1" }, checkedLines);
-                    Assert.EndsWith("[MSweep, \"run\", \"Task complete.\"]", replies);
-                    client.Shutdown(SocketShutdown.Both);
-                }
-                Thread.Sleep(500);
-            }
-            finally
-            {
-                server.Stop();
-                File.Delete(ini);
-            }
+                var nodes = new TaskParameter().GenerateMSweepParamOfPIM(lines).SelectMany(p => p.PimNodes);
+                var readings = Regex.Matches(replies, @"\[MSweep, ""#IMP\?"", [^\]]*Capture:([-.0-9]+), ").Cast<Match>();
+                Assert.Equal(nodes.Select(n => n.FCapture), readings.Select(m => double.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture)));
+                Assert.Equal(new[] { "P2", "P1" }, checkedLines);
+                Assert.EndsWith("[MSweep, \"run\", \"Task complete.\"]", replies);
+            }, 1, r => { if (r.TaskState == TaskState.Wait) { checkedLines.Add(r.Para.Band); Program.MainForm.task.Continute(); } });
         }
 
         [Fact]
@@ -125,14 +108,14 @@ namespace Tests
         }
 
         /// <summary>Serves remote control through PIMServer on a free port, as the window starts it, to the given number
-        /// of connected clients.</summary>
-        private static void Serve(Action<Socket[]> use, int clients = 1)
+        /// of connected clients; the window's part in the tasks is onTask's.</summary>
+        private static void Serve(Action<Socket[]> use, int clients = 1, TaskEventHandler onTask = null)
         {
             int port = Analyser.FreePort();
             string ini = Path.Combine(Environment.CurrentDirectory, "robtafen.ini");
             File.WriteAllText(ini, "[weltezo]\r\nPort=" + port + "\r\n");
             TestConfig.MainForm();
-            var server = new PIMServer(r => { }, (c, t) => { });
+            var server = new PIMServer(onTask ?? (r => { }), (c, t) => { });
             var sockets = Enumerable.Range(0, clients).Select(i => new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp) { ReceiveTimeout = 60000 }).ToArray();
             try
             {
