@@ -66,7 +66,7 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
             tbxDataPath.Text = locDataPath;
             // Built here with the configured data folder; later folder changes come from the
             // browse dialog.
-            fileNav = new SimpleFileNavigator(lvwFiles, locDataPath, 3);
+            fileNav = new SimpleFileNavigator(lvwFiles, appConfig.MeasDataFullPath, 3);
             lvwFiles.View = View.Details;
             tbxMemo.Text = appConfig.ReportComment;
 
@@ -286,9 +286,9 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
                 // it.
                 this.Invoke(new ProcessStatus(SetProcessVisible), true);
 
-                if (!Directory.Exists(SetupManager.sm.AppCfg.MeasDataPath))
+                if (!Directory.Exists(SetupManager.sm.AppCfg.MeasDataFullPath))
                 {
-                    Directory.CreateDirectory(SetupManager.sm.AppCfg.MeasDataPath);
+                    Directory.CreateDirectory(SetupManager.sm.AppCfg.MeasDataFullPath);
                 }
 
                 SavePara para = (SavePara)obj;

@@ -2405,7 +2405,7 @@ namespace OBTAFEN.Apps.Winforms.Main
                         this.fnGen.Set(this.devConfig.BandName2Desc(this.devConfig.F1Band), this.devConfig.MeasureSolution.ToString(), this.devConfig.PIMOrder.ToString(), SweepTypeMap.tostr[this.devConfig.SweepType]);
 
                     // splice date_time  begin with following: example: 22353234_1606.XLS
-                    string fn = this.appConfig.MeasDataPath + @"\" + this.fnGen.NextCP(this.appConfig.ReportRules, this.appConfig.DUTSerail, this.appConfig.PortNo);
+                    string fn = this.appConfig.MeasDataFullPath + @"\" + this.fnGen.NextCP(this.appConfig.ReportRules, this.appConfig.DUTSerail, this.appConfig.PortNo);
                     ReportInfo rf = GenReportInfo(fn, appConfig.ReportFormat, "", appConfig.DUTSerail);
                     if (rf != null)
                     {
@@ -2432,7 +2432,7 @@ namespace OBTAFEN.Apps.Winforms.Main
                         this.devConfig.PIMOrder.ToString(), SweepTypeMap.tostr[this.devConfig.SweepType]);
 
                 // splice date_time  begin with following: example: 22353234_1606.XLS
-                string fn = this.appConfig.MeasDataPath + @"\" + this.fnGen.NextCP(this.appConfig.ReportRules, this.appConfig.DUTSerail, this.appConfig.PortNo);
+                string fn = this.appConfig.MeasDataFullPath + @"\" + this.fnGen.NextCP(this.appConfig.ReportRules, this.appConfig.DUTSerail, this.appConfig.PortNo);
                 ReportInfo rf = GenReportInfo(fn, appConfig.ReportFormat, "", appConfig.DUTSerail);
                 if (rf != null)
                 {
@@ -2453,7 +2453,7 @@ namespace OBTAFEN.Apps.Winforms.Main
             string reportFormat = arg4RW.reportFormat;
             string comment = arg4RW.comment;
             string dutSerialNo = arg4RW.dutSerialNo;
-            Directory.CreateDirectory(this.appConfig.MeasDataPath);
+            Directory.CreateDirectory(this.appConfig.MeasDataFullPath);
 
             ReportInfo rf = this.PresaveReport(rptInfo, filePath, comment, dutSerialNo);
             string msg = "";

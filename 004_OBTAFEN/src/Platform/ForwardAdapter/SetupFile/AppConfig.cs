@@ -37,11 +37,7 @@ namespace OBTAFEN.Platform.ForwardAdapter.SetupFile
                 IsMergeReports = ParseBool((string)report.Attribute("Merge"), false);
                 NtmsOneRpt = ParseInt((string)report.Attribute("NtmsOneRpt"), 1);
                 ReportFormat = (string)report.Attribute("Format") ?? string.Empty;
-                // A relative folder is taken from the current (start) folder: Mono's MONO_IOMAP maps a relative
-                // path joined with "\\" for opening files, but not for File.Exists, File.Delete,
-                // Directory.Exists and Directory.CreateDirectory.
-                string dataPath = (string)report.Attribute("DataPath");
-                MeasDataPath = string.IsNullOrEmpty(dataPath) ? string.Empty : System.IO.Path.GetFullPath(dataPath);
+                MeasDataPath = (string)report.Attribute("DataPath") ?? string.Empty;
                 LogoUrl = (string)report.Attribute("Logo") ?? string.Empty;
                 ReportComment = (string)report.Attribute("Comment") ?? string.Empty;
                 DUTSerail = (string)report.Attribute("DUTSerial") ?? string.Empty;
@@ -123,6 +119,16 @@ namespace OBTAFEN.Platform.ForwardAdapter.SetupFile
             public string DUTSerail { get; set; }
             public string LogoUrl { get; set; }
             public string MeasDataPath { get; set; }
+
+            /// <summary>
+            /// The report folder for file work, a relative one taken from the current (start) folder:
+            /// Mono's MONO_IOMAP maps a relative path joined with "\\" for opening files, but not for
+            /// File.Exists, File.Delete, Directory.Exists and Directory.CreateDirectory.
+            /// </summary>
+            public string MeasDataFullPath
+            {
+                get { return string.IsNullOrEmpty(MeasDataPath) ? string.Empty : System.IO.Path.GetFullPath(MeasDataPath); }
+            }
 
             /// <summary>
             /// Report file types, each followed by a comma ("TXT,PDF,").
