@@ -125,7 +125,7 @@ namespace Tests
         }
 
         /// <summary>Sends a line and returns what arrives until the text holds the end mark.</summary>
-        private static string Ask(Socket client, string line, string end)
+        internal static string Ask(Socket client, string line, string end)
         {
             client.Send(Encoding.ASCII.GetBytes(line + "\r\n"));
             var text = new StringBuilder();

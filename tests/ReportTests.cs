@@ -5,6 +5,7 @@ using System.Drawing.Imaging;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -18,6 +19,7 @@ using OBTAFEN.Platform.Comm;
 using OBTAFEN.Platform.TaskEngine;
 using OBTAFEN.Platform.VDevices;
 using PdfSharp.Pdf.IO;
+using WELTEZOServer;
 using Xunit;
 
 namespace Tests
@@ -218,6 +220,50 @@ namespace Tests
             }
             using (var pdf = PdfReader.Open(files().Single(f => f.EndsWith(".pdf")), PdfDocumentOpenMode.Import))
                 Assert.True(pdf.PageCount >= 2);
+        }
+
+        [Fact]
+        public void Remote_Runs_In_A_Row_Each_Merge_Their_Own_Reports()
+        {
+            Open(doc =>
+            {
+                doc.Root.Element("DevConfig").Element("MeasureModePara").SetElementValue("SweepTimes", 2);
+                XElement report = doc.Root.Element("AppConfig").Element("Report");
+                report.SetAttributeValue("AutoSave", "True");
+                report.SetAttributeValue("Merge", "True");
+                report.SetAttributeValue("Format", "TXT,XLS,PDF,");
+                report.SetAttributeValue("DataPath", "ReportTests");
+            });
+            Func<string[]> files = () => Directory.Exists(dir) ? Directory.GetFiles(dir) : new string[0];
+            Func<string, int> stamps = f => File.ReadAllText(f).Split('\n').Count(l => l.StartsWith("Time Stamp:"));
+            // each run's two reports merged into one per format
+            Func<int, bool> merged = runs => files().Length == 3 * runs && files().Where(f => f.EndsWith(".txt")).All(f => stamps(f) == 2);
+            Sweep(); // first a run of the window's Start (which also readies the chart of the never-shown window)
+            Pump(() => merged(1));
+            int port = Analyser.FreePort();
+            string ini = Path.Combine(Environment.CurrentDirectory, "robtafen.ini");
+            File.WriteAllText(ini, "[weltezo]\r\nPort=" + port + "\r\n");
+            var server = new PIMServer(main.OnTaskExecuted, main.OnCommandExecuted); // as the window's load builds it
+            try
+            {
+                server.Start();
+                using (var client = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp) { ReceiveTimeout = 60000 })
+                {
+                    client.Connect("127.0.0.1", port);
+                    RemoteTests.Ask(client, "port " + analyser.Address, "]");
+                    for (int run = 1; run <= 2; run++)
+                    {
+                        var sweep = System.Threading.Tasks.Task.Run(() => RemoteTests.Ask(client, "sweep:freq", "\"run\"")); // the window's thread goes on
+                        Pump(() => sweep.IsCompleted && merged(1 + run)); // then the runs of a client, one after the other
+                    }
+                    client.Shutdown(SocketShutdown.Both);
+                }
+            }
+            finally
+            {
+                server.Stop();
+                File.Delete(ini);
+            }
         }
     }
 }

@@ -2479,9 +2479,13 @@ namespace OBTAFEN.Apps.Winforms.Main
         private void report_merge_work(object o)
         {
             int count = (int)o;
+            // each list is cleared once merged (or left single): the next run, also one that a remote client starts, gathers its own
             this.MergeTXTfiles(count);
+            this.filePathOfTXTs.Clear();
             this.MergeXLSfiles(count);
+            this.filePathOfXLSs.Clear();
             this.MergePDFfiles(count);
+            this.filePathOfPDFs.Clear();
         }
         #endregion
 
