@@ -265,5 +265,35 @@ namespace Tests
                 File.Delete(ini);
             }
         }
+
+        [Fact]
+        public void Formats_And_Folder_Of_The_Report_Panel_Are_What_Auto_Save_Writes_After_A_Restart()
+        {
+            Open(doc =>
+            {
+                XElement report = doc.Root.Element("AppConfig").Element("Report");
+                report.SetAttributeValue("AutoSave", "True");
+                report.SetAttributeValue("DataPath", "ReportTests");
+            });
+            string folder = Path.Combine(dir, "chosen");
+            using (var panel = new FormReportSetup(100, false))
+            {
+                panel.Show();
+                object Find(string name) => typeof(FormReportSetup).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel);
+                ((CheckBox)Find("chkTXT")).Checked = false;
+                ((CheckBox)Find("chkXLS")).Checked = true;
+                typeof(FormReportSetup).GetField("locDataPath", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(panel, folder); // the folder button's choice
+                ((Control)Find("cbxFileName")).Text = "rpt";
+                ((Button)Find("btnFunc")).PerformClick();
+                Pump(() => !((Control)Find("picProcessing")).Visible);
+            }
+            closer.Dispose();
+            main.Dispose();
+            TestConfig.Sm.Save(); // at quit; then the program is started again
+            Open();
+            Sweep();
+            Pump(() => Directory.Exists(folder) && Directory.GetFiles(folder).Length == 1, 20);
+            Assert.EndsWith(".xls", Directory.GetFiles(folder).Single());
+        }
     }
 }

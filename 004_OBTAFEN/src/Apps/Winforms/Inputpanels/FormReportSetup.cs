@@ -183,6 +183,8 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
                 if (chkGIF.Checked) selFmts.Append("GIF,");
                 if (chkJPG.Checked) selFmts.Append("JPG,");
                 if (chkXLS.Checked) selFmts.Append("XLS,");
+                appConfig.ReportFormat = selFmts.ToString(); // the formats and folder auto-save writes
+                appConfig.MeasDataPath = locDataPath;
 
                 string s_fileName = cbxFileName.Text.Trim();
                 if (string.IsNullOrEmpty(s_fileName))
