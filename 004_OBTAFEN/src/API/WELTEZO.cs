@@ -1062,7 +1062,8 @@ namespace OBTAFEN.API
                 // as the window's dBm button sets it, once the analyser has answered (before the
                 // window hears of a change) and again when the task ends.
                 PowerUnits unit = (PowerUnits)Enum.Parse(typeof(PowerUnits), value);
-                t.RegisterTaskEvent(r => sm.DevCfg.PowerUnit = DevicePool.GetPIMDevice(portName).PowerUnit = unit, (c, k) => sm.DevCfg.PowerUnit = DevicePool.GetPIMDevice(portName).PowerUnit = unit);
+                void KeepUnit() => sm.DevCfg.PowerUnit = DevicePool.GetPIMDevice(portName).PowerUnit = unit;
+                t.RegisterTaskEvent(r => KeepUnit(), (c, k) => KeepUnit());
             }
             RegisterTaskEvent(t, new TaskEventHandler(TaskRisenForSetupTask), new CommandEventHandler(CmdRisenForSetupTask));
 
