@@ -3,19 +3,12 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using netDumbster.smtp;
-using OBTAFEN.Apps.Winforms;
-using OBTAFEN.Apps.Winforms.Main;
-using OBTAFEN.Apps.Winforms.utils;
-using OBTAFEN.Platform.Classes;
-using OBTAFEN.Platform.Comm;
-using OBTAFEN.Platform.VDevices;
 using PIMDaemon;
 using Xunit;
 
 namespace Tests
 {
-    /// <summary>PIMDaemon's failure e-mail: the account, To and CC of the config's Email section (FillEmail), sent by EmailProcess;
-    /// and a WELTEZO that the daemon restarted.</summary>
+    /// <summary>PIMDaemon's failure e-mail: the account, To and CC of the config's Email section (FillEmail), sent by EmailProcess.</summary>
     public class DaemonTests
     {
         private const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
@@ -80,44 +73,6 @@ namespace Tests
                 SmtpMessage mail = Assert.Single(server.ReceivedEmail);
                 Assert.Contains("Deamon2026-12-14_000001", mail.Subject);
                 Assert.Contains("kill WELTEZO 4242", mail.MessageParts[0].BodyData);
-            }
-        }
-
-        /// <summary>WELTEZO restarted by the daemon (argument __LTPS_DAEMON_ISME__, Daemon="True"): the daemon's window
-        /// announces itself, then Start (the Space key's way) measures for that daemon and starts no second one.</summary>
-        [Fact]
-        public void A_WELTEZO_The_Daemon_Restarted_Starts_No_Second_Daemon()
-        {
-            FieldInfo daemonName = typeof(Program).GetField("daemonName", BindingFlags.NonPublic | BindingFlags.Static);
-            using (var analyser = new Analyser())
-            using (var daemonWindow = new FormLTPS("Deamon_English"))
-            {
-                TestSetup.Start(analyser);
-                TestConfig.MainForm();
-                TestConfig.Sm.AppCfg.IsDaemon = true;
-                daemonName.SetValue(null, "__LTPS_DAEMON_ISME__");
-                var main = new FormMain(IntPtr.Zero);
-                try
-                {
-                    main.ScaningDeviceWhenLoad();
-                    MeasureTests.Pump(() => main.DeviceConnected && main.task.Type == TaskType.Initialize && !main.task.IsBusy);
-                    App_Msg.PostMessage(main.Handle, 1119, 0x5050, daemonWindow.Handle.ToInt32()); // ANNOUNCE_PROCESS_HANDLE
-                    MeasureTests.Pump(() => daemonWindow.Controls["tbxLog"].Text.Contains("WELTEZO pid is"));
-
-                    typeof(FormMain).GetMethod("ButtonClick", Private).Invoke(main, new object[] { main.Controls.Find("btnRun", true)[0], null });
-                    Assert.Null(typeof(FormMain).GetField("daemon", Private).GetValue(main));
-                    Assert.Equal(daemonWindow.Handle, typeof(FormMain).GetField("daemonHandle", Private).GetValue(main));
-                }
-                finally
-                {
-                    daemonName.SetValue(null, null);
-                    main.task.NotifyTaskContinute();
-                    main.task.Stop();
-                    MeasureTests.Pump(() => !main.task.IsBusy);
-                    main.Dispose();
-                    DevicePool.Clear();
-                    TestConfig.Defaults();
-                }
             }
         }
     }

@@ -5,12 +5,15 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using OBTAFEN.Apps.Winforms;
 using OBTAFEN.Apps.Winforms.Inputpanels;
 using OBTAFEN.Apps.Winforms.Main;
+using OBTAFEN.Apps.Winforms.utils;
 using OBTAFEN.Platform.BackwardAdapter.Protocols;
 using OBTAFEN.Platform.Classes;
 using OBTAFEN.Platform.Comm;
 using OBTAFEN.Platform.TaskEngine;
+using PIMDaemon;
 using Xunit;
 
 namespace Tests
@@ -40,7 +43,7 @@ namespace Tests
         }
 
         /// <summary>Runs the window's messages (the task reports it takes by Invoke/BeginInvoke) until the condition holds.</summary>
-        internal static void Pump(Func<bool> until)
+        private static void Pump(Func<bool> until)
         {
             for (var end = DateTime.Now.AddSeconds(60); !until(); Thread.Sleep(10))
             {
@@ -124,6 +127,37 @@ namespace Tests
             int up = main.pim.PimNodes.Count(n => n.UpOrDown == "UP");
             Assert.Equal(3, main.dataset[0].hisCount);
             Assert.All(main.dataset[0].hisIndexs, i => Assert.Equal(up, main.dataset[0].historyPoints(i).Count));
+        }
+
+        /// <summary>WELTEZO restarted by the daemon (argument __LTPS_DAEMON_ISME__, Daemon="True"): the daemon's window
+        /// announces itself, then Start measures for that daemon and starts no second one.</summary>
+        [Fact]
+        public void A_WELTEZO_The_Daemon_Restarted_Starts_No_Second_Daemon()
+        {
+            const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+            FieldInfo daemonName = typeof(Program).GetField("daemonName", BindingFlags.NonPublic | BindingFlags.Static);
+            using (var daemonWindow = new FormLTPS("Deamon_English"))
+            {
+                Start();
+                TestConfig.Sm.AppCfg.IsDaemon = true;
+                daemonName.SetValue(null, "__LTPS_DAEMON_ISME__");
+                try
+                {
+                    App_Msg.PostMessage(main.Handle, 1119, 0x5050, daemonWindow.Handle.ToInt32()); // ANNOUNCE_PROCESS_HANDLE
+                    Pump(() => daemonWindow.Controls["tbxLog"].Text.Contains("WELTEZO pid is"));
+
+                    typeof(FormMain).GetMethod("ButtonClick", Private).Invoke(main, new object[] { main.Controls.Find("btnRun", true)[0], null });
+                    Assert.Null(typeof(FormMain).GetField("daemon", Private).GetValue(main));
+                    Assert.Equal(daemonWindow.Handle, typeof(FormMain).GetField("daemonHandle", Private).GetValue(main));
+                }
+                finally
+                {
+                    daemonName.SetValue(null, null);
+                    main.task.NotifyTaskContinute();
+                    main.task.Stop();
+                    Pump(() => !main.task.IsBusy);
+                }
+            }
         }
 
         [Fact]

@@ -108,14 +108,14 @@ namespace Tests
         }
 
         /// <summary>Serves remote control through PIMServer on a free port, as the window starts it, to the given number
-        /// of connected clients; the window's part in the tasks is onTask's.</summary>
-        private static void Serve(Action<Socket[]> use, int clients = 1, TaskEventHandler onTask = null)
+        /// of connected clients; the window's part in the tasks is onTask's and onCommand's.</summary>
+        internal static void Serve(Action<Socket[]> use, int clients = 1, TaskEventHandler onTask = null, CommandEventHandler onCommand = null)
         {
             int port = Analyser.FreePort();
             string ini = Path.Combine(Environment.CurrentDirectory, "robtafen.ini");
             File.WriteAllText(ini, "[weltezo]\r\nPort=" + port + "\r\n");
             TestConfig.MainForm();
-            var server = new PIMServer(onTask ?? (r => { }), (c, t) => { });
+            var server = new PIMServer(onTask ?? (r => { }), onCommand ?? ((c, t) => { }));
             var sockets = Enumerable.Range(0, clients).Select(i => new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp) { ReceiveTimeout = 60000 }).ToArray();
             try
             {

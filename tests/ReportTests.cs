@@ -5,7 +5,6 @@ using System.Drawing.Imaging;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -18,7 +17,6 @@ using OBTAFEN.Platform.Classes;
 using OBTAFEN.Platform.Comm;
 using OBTAFEN.Platform.TaskEngine;
 using PdfSharp.Pdf.IO;
-using WELTEZOServer;
 using Xunit;
 
 namespace Tests
@@ -187,22 +185,28 @@ namespace Tests
             Assert.EndsWith("rpt.txt", chart.getMemos().Last());
         }
 
+        /// <summary>Runs of two sweeps, each saved by itself in TXT, XLS and PDF and the run merged into one report per
+        /// format.</summary>
+        private static void AutoSaveAndMerge(XDocument doc)
+        {
+            doc.Root.Element("DevConfig").Element("MeasureModePara").SetElementValue("SweepTimes", 2);
+            XElement report = doc.Root.Element("AppConfig").Element("Report");
+            report.SetAttributeValue("AutoSave", "True");
+            report.SetAttributeValue("Merge", "True");
+            report.SetAttributeValue("NtmsOneRpt", "1");
+            report.SetAttributeValue("Format", "TXT,XLS,PDF,");
+            report.SetAttributeValue("DataPath", "ReportTests"); // relative to the start folder; not there yet
+        }
+
+        private string[] files() => Directory.Exists(dir) ? Directory.GetFiles(dir) : new string[0];
+
+        private static int stamps(string file) => File.ReadAllText(file).Split('\n').Count(l => l.StartsWith("Time Stamp:"));
+
         [Fact]
         public void Each_Sweep_Is_Saved_And_The_Run_Merged_Into_One_Report_Per_Format()
         {
-            Open(doc =>
-            {
-                doc.Root.Element("DevConfig").Element("MeasureModePara").SetElementValue("SweepTimes", 2);
-                XElement report = doc.Root.Element("AppConfig").Element("Report");
-                report.SetAttributeValue("AutoSave", "True");
-                report.SetAttributeValue("Merge", "True");
-                report.SetAttributeValue("NtmsOneRpt", "1");
-                report.SetAttributeValue("Format", "TXT,XLS,PDF,");
-                report.SetAttributeValue("DataPath", "ReportTests"); // relative to the start folder; not there yet
-            });
+            Open(AutoSaveAndMerge);
             Sweep();
-            Func<string[]> files = () => Directory.Exists(dir) ? Directory.GetFiles(dir) : new string[0];
-            Func<string, int> stamps = f => File.ReadAllText(f).Split('\n').Count(l => l.StartsWith("Time Stamp:"));
             // the merged three are left (the saved ones are deleted); the TXT is merged first
             Pump(() => files().Length == 3 && files().Any(f => f.EndsWith(".txt") && stamps(f) == 2), 120);
 
@@ -222,45 +226,20 @@ namespace Tests
         [Fact]
         public void Remote_Runs_In_A_Row_Each_Merge_Their_Own_Reports()
         {
-            Open(doc =>
-            {
-                doc.Root.Element("DevConfig").Element("MeasureModePara").SetElementValue("SweepTimes", 2);
-                XElement report = doc.Root.Element("AppConfig").Element("Report");
-                report.SetAttributeValue("AutoSave", "True");
-                report.SetAttributeValue("Merge", "True");
-                report.SetAttributeValue("Format", "TXT,XLS,PDF,");
-                report.SetAttributeValue("DataPath", "ReportTests");
-            });
-            Func<string[]> files = () => Directory.Exists(dir) ? Directory.GetFiles(dir) : new string[0];
-            Func<string, int> stamps = f => File.ReadAllText(f).Split('\n').Count(l => l.StartsWith("Time Stamp:"));
+            Open(AutoSaveAndMerge);
             // each run's two reports merged into one per format
             Func<int, bool> merged = runs => files().Length == 3 * runs && files().Where(f => f.EndsWith(".txt")).All(f => stamps(f) == 2);
             Sweep(); // first a run of the window's Start (which also readies the chart of the never-shown window)
             Pump(() => merged(1));
-            int port = Analyser.FreePort();
-            string ini = Path.Combine(Environment.CurrentDirectory, "robtafen.ini");
-            File.WriteAllText(ini, "[weltezo]\r\nPort=" + port + "\r\n");
-            var server = new PIMServer(main.OnTaskExecuted, main.OnCommandExecuted); // as the window's load builds it
-            try
+            RemoteTests.Serve(c =>
             {
-                server.Start();
-                using (var client = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp) { ReceiveTimeout = 60000 })
+                RemoteTests.Ask(c[0], "port " + analyser.Address, "]");
+                for (int run = 1; run <= 2; run++)
                 {
-                    client.Connect("127.0.0.1", port);
-                    RemoteTests.Ask(client, "port " + analyser.Address, "]");
-                    for (int run = 1; run <= 2; run++)
-                    {
-                        var sweep = System.Threading.Tasks.Task.Run(() => RemoteTests.Ask(client, "sweep:freq", "\"run\"")); // the window's thread goes on
-                        Pump(() => sweep.IsCompleted && merged(1 + run)); // then the runs of a client, one after the other
-                    }
-                    client.Shutdown(SocketShutdown.Both);
+                    var sweep = System.Threading.Tasks.Task.Run(() => RemoteTests.Ask(c[0], "sweep:freq", "\"run\"")); // the window's thread goes on
+                    Pump(() => sweep.IsCompleted && merged(1 + run)); // then the runs of a client, one after the other
                 }
-            }
-            finally
-            {
-                server.Stop();
-                File.Delete(ini);
-            }
+            }, 1, main.OnTaskExecuted, main.OnCommandExecuted); // as the window's load builds the server
         }
 
         [Fact]
