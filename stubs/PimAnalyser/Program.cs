@@ -59,15 +59,14 @@ namespace PimAnalyser
                     throw new ArgumentException("--port is required");
                 port = ParsePort(options["--port"]);
                 double[] imp = ParseRange(options["--imp"]);
+                int impDelay = int.Parse(options["--imp-delay"]);
                 pim = new PimDevice(options["--type"], options["--sn"], options["--name"], options["--firmware"],
-                    ParseBands(options["--bands"]), int.Parse(options["--rf-ports"]), imp,
-                    int.Parse(options["--imp-delay"]));
+                    ParseBands(options["--bands"]), int.Parse(options["--rf-ports"]), imp, impDelay);
                 if (options["--sa-port"] != null)
                 {
                     saPort = ParsePort(options["--sa-port"]);
                     sa = new SpectrumAnalyser(options["--sn"], options["--firmware"],
-                        options["--sa-imp"] == null ? imp : ParseRange(options["--sa-imp"]),
-                        int.Parse(options["--imp-delay"]));
+                        options["--sa-imp"] == null ? imp : ParseRange(options["--sa-imp"]), impDelay);
                 }
             }
             catch (Exception e) when (e is ArgumentException || e is FormatException || e is OverflowException)
