@@ -50,6 +50,31 @@ namespace Tests
         }
 
         [Fact]
+        public void Marker_Set_From_Code_After_A_Draw_Lays_The_Block_Out_As_A_Fresh_Layout()
+        {
+            // The fresh layout comes from a resize to the same final size after the marker.
+            Bitmap Draw(int width)
+            {
+                var xy = new XYChart.XYChart { Size = new Size(width, 600) };
+                var bloc = xy.NewBlock("b", 1, 1, 1, 1);
+                xy.LayoutBlocks();
+                bloc.NewChnl().Add(Sweep(-120, -105, -118, -124));
+                bloc.ResetArea1(0, 50, -130, 30);
+                xy.UpdateBlocks();
+                bloc.Mark(20f, 0, 0);
+                xy.Size = new Size(800, 600);
+                xy.UpdateBlocks();
+                var bmp = new Bitmap(xy.Width, xy.Height);
+                xy.Save2Image(bmp, new Rectangle(0, 0, bmp.Width, bmp.Height));
+                return bmp;
+            }
+            Bitmap marked = Draw(800), fresh = Draw(700);
+            int differing = Enumerable.Range(0, fresh.Height).Sum(y => Enumerable.Range(0, fresh.Width)
+                .Count(x => marked.GetPixel(x, y) != fresh.GetPixel(x, y)));
+            Assert.Equal(0, differing);
+        }
+
+        [Fact]
         public void Chart_Is_Exported_To_An_Image_With_Its_Trace()
         {
             var bloc = chart.NewBlock(1, 1, 1, 1);

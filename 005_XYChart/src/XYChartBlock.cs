@@ -750,6 +750,8 @@ namespace XYChart
 				// A marker is added only when the channel yields a point at or near newXVal, that
 				// is, when idx >= 0.
 				if (idx >= 0) {
+					// As the mouse path: the first marker brings the marker-label strip, so a new layout.
+					this.markers.relayout |= this.markers.MarkList.Count == 0;
 					this.markers.Mark(MarkerType.Value, Point.Empty, p, blocIdx, chnlIdx, idx);
 				}
 			}
