@@ -216,7 +216,7 @@ namespace MChart
         }
         /// <summary>
         /// Rotates the queue so that the requested history position becomes the newest, which
-        /// changes what points returns. The write slot follows the last rotated entry.
+        /// changes what points returns. A full ring then writes next into the slot at the head.
         /// </summary>
         internal void cycling(int hisPosIdx)
         {
@@ -228,7 +228,8 @@ namespace MChart
                 {
                     ori = _historyIdxs.Dequeue();
                     _historyIdxs.Enqueue(ori);
-                    _historyOffsetIdx = ori % _historyCount;
+                    if (_historyIdxs.Count == _historyCount)
+                        _historyOffsetIdx = _historyIdxs.Peek();
                 }
             }
         }
