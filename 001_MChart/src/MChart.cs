@@ -368,16 +368,16 @@ namespace MChart {
         * 
         */
         public void adds(Dictionary<int, List<PointF>> pointSet) {
-            // isOut holds only the result of the last valid channel. Processing stops at the first
-            // channel that returns zero, and the remaining channels are not added.
+            // isOut is true when any valid channel returned a positive result. Every channel is
+            // processed, even after one returns zero.
             bool isOut = false;
             foreach (KeyValuePair<int, List<PointF>> item in pointSet) {
                 // Keys outside the dataset are skipped and leave isOut unchanged from the previous
                 // channel.
                 if (_chart.dataset != null && item.Key < _chart.dataset.Count && item.Key >= 0) {
-                    isOut = _chart.dataset[item.Key].add(item.Value) > 0;
+                    isOut |= _chart.dataset[item.Key].add(item.Value) > 0;
                     if (!isOut) {//outside of area;
-                        break;
+                        continue;
                     }
                 }
             }
@@ -398,11 +398,11 @@ namespace MChart {
             bool isOut = false;
             foreach (KeyValuePair<int, List<PointF>> item in pointSet) {
                 if (_chart.dataset != null && item.Key < _chart.dataset.Count && item.Key >= 0) {
-                    // Same early stop as in adds: later channels are skipped after the first zero
-                    // result.
-                    isOut = _chart.dataset[item.Key].append(item.Value) > 0;
+                    // Same as in adds: every channel is processed, and any positive result
+                    // requests the redraw.
+                    isOut |= _chart.dataset[item.Key].append(item.Value) > 0;
                     if (!isOut) {//outside of area;
-                        break;
+                        continue;
                     }
                 }
             }
