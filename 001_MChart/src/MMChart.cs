@@ -887,9 +887,9 @@ namespace MChart
                     recF.Y + (recF.Height - sf.Height) / 2,
                     recF.Width, recF.Height));
             }
-            // Entries are kept only while there are exactly two of them; any other count clears
-            // the list, which resets every visibility toggle on the next draw.
-            if (_lgndItems.Count != 2)
+            // Entries are dropped only when there are no channels at all, so visibility toggles
+            // survive redraws.
+            if (_dataset.Count == 0)
             {
                 _lgndItems.Clear();
             }
