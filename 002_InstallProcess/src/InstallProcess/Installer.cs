@@ -274,8 +274,14 @@ namespace InstallProcess
         /// </summary>
         ~OBTAFENInstaller()
         {
-            writer.Close();
-            stream.Close();
+            if (writer != null)
+            {
+                writer.Close();
+            }
+            if (stream != null)
+            {
+                stream.Close();
+            }
         }
 
         /// <summary>
