@@ -113,6 +113,7 @@ namespace PIMDaemon
                 if (stopped) {
                     break; 
                 }
+                if (M == 0) { processing = end > DateTime.Now; continue; }
                 IntPtr handle0 = sweep.handle;
                 string text = "----";
                 Msg2UI(handle0, text + DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss") + string.Format("----daemon: {0}----", daemon));
@@ -454,6 +455,11 @@ namespace PIMDaemon
 
             if (ffcs.ShowDialog() == DialogResult.Yes)
             {
+                lock (sweep)
+                {
+                    sweep.stopped = true;
+                    if (sync != null) { sync.Set(); }
+                }
                 e.Cancel = false;
             }
             else
@@ -540,6 +546,7 @@ namespace PIMDaemon
                     return;
                 case 0x4CD: //1229
                     SaveLog2File(pid);
+                    if (pid != 0) { btnRun.Enabled = true; }
                     return;
                 default:
                     base.WndProc(ref msg);
@@ -569,6 +576,7 @@ namespace PIMDaemon
                         FillEmail();
                     }
                     th = new Thread(Execute);
+                    th.IsBackground = true;
                     th.Start();
                 }
                 catch (IOException ex)
