@@ -1425,8 +1425,6 @@ namespace OBTAFEN.API
                             IMPCmdExecRes imp = (IMPCmdExecRes)eventArgs;
                             if (imp.CmdName == "IMP")
                             {
-                                SaveIMPResult(imp);
-
                                 // The power sent with each reading is the mean of P1 and P2 for
                                 // the current order, or 43 when no parameters are found.
                                 double power = GetPower();
