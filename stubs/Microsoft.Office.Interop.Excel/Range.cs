@@ -46,6 +46,18 @@ namespace Microsoft.Office.Interop.Excel
             get { return sheet.GetValue(row, col); }
         }
 
+        /// <summary>The number of the range's first row on its sheet.</summary>
+        public int Row
+        {
+            get { return row; }
+        }
+
+        /// <summary>The number of the range's first column on its sheet.</summary>
+        public int Column
+        {
+            get { return col; }
+        }
+
         public Range Rows
         {
             get { return new Range(sheet, row, col, rows, cols, Unit.Rows); }

@@ -70,11 +70,10 @@ namespace OBTAFEN.Apps.Report
                     oWS.Activate();
 
                     // 복사를 위한 셀영역
-                    numRows = xlWS.UsedRange.Rows.Count;
-                    // UsedRange may not begin at A1, but the loop reads from cell 1,1, so sheets
-                    // whose data starts lower or further right can lose their last rows or
-                    // columns.
-                    numCols = xlWS.UsedRange.Columns.Count;
+                    numRows = xlWS.UsedRange.Row + xlWS.UsedRange.Rows.Count - 1;
+                    // UsedRange may not begin at A1 while the loop reads from cell 1,1, so its
+                    // starting row and column are added to reach its last rows and columns.
+                    numCols = xlWS.UsedRange.Column + xlWS.UsedRange.Columns.Count - 1;
 
                     for (int curRow = 1; curRow <= numRows; curRow++)
                     {
