@@ -387,10 +387,10 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
             var messages = new List<string>();
             foreach (string key in result.Messages.Keys)
             {
-                foreach (List<string> list in result.Messages.Values)
-                {
-                    messages.AddRange(list);
-                }
+                if (messages.Count > 0)
+                    this.rbxMsg.AppendText("\n");
+                messages.Clear();
+                messages.AddRange(result.Messages[key]);
                 var index = 0;
                 foreach (string str in messages)
                 {
