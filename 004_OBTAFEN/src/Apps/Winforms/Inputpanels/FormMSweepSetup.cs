@@ -376,7 +376,7 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
             if (node == null) return null;
             if (node.Level == 2)//MSwepItem Level 2
                 return node;
-            if (node.Level == 1 && node.GetNodeCount(false) <= 0)//无名前缀 Level = 1
+            if (node.Level == 1 && node.GetNodeCount(false) <= 0 && node.Text.Contains(ITEMSPERATOR))//无名前缀 Level = 1
                 return node;
 
             return null;
@@ -392,13 +392,11 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
         {
             TreeNode ms = GetMSweepNode(tvwMSweeps.SelectedNode);
             TreeNode bdP = getBandPairNode(tvwBandPairs2, tvwBandPairs2.SelectedNode);
-            if (ms == null || bdP == null)
+            if (ms == null || bdP == null || cbxPIMOrder.SelectedItem == null)
                 return;
             string sweepName = ms.Parent == null ? ms.Text : ms.Parent.Text + NAMESPERATOR + ms.Text;
             string bdPName = bdP.Parent == null ? bdP.Text : bdP.Parent.Text + NAMESPERATOR + bdP.Text;
             List<PIMOrder> pimOrders = new List<PIMOrder>();
-            // SelectedItem is null when the pair has no orders, because FillPIMOrders adds nothing
-            // in that case.
             if (cbxPIMOrder.SelectedItem.ToString() == ALLIMS)
             {
                 // ALLIMS is always appended last by FillPIMOrders, so Count - 1 covers every real
@@ -515,7 +513,7 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
             {
                 MSweepItem found = sweep.MSweepItems.Find(item1 => item1.ToString() == item.ToString());
                 MSweepItem foundmvto = sweep.MSweepItems.Find(item1 => item1.ToString() == itemmvto.ToString());
-                if (found != null || foundmvto != null)
+                if (found != null && foundmvto != null)
                 {
                     // Three-way copy through a temporary item swaps the contents of the two list
                     // entries, so their positions in MSweepItems stay fixed.
