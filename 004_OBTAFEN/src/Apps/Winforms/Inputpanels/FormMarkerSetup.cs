@@ -84,6 +84,7 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
 			this._inputer.Location = new Point(
                 panel1.Left + panel1.Width , panel1.Top);
 
+			this._inputer.setValuesToInputer(showDelta);
 			this._inputer.Show();
 		}
 
