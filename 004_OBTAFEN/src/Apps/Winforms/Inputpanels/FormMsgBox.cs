@@ -92,7 +92,10 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
             {
                 Panel pnl = sender as Panel;
 
-                e.Graphics.DrawIcon(icn, new Rectangle(20, (e.ClipRectangle.Height - icn.Height) / 2, icn.Width, icn.Height));
+                if (icn != null)
+                {
+                    e.Graphics.DrawIcon(icn, new Rectangle(20, (pnl.Height - icn.Height) / 2, icn.Width, icn.Height));
+                }
                 
                 SizeF size;
                 // A '|' in msg separates lines. Without one, the text is drawn as a single centred
@@ -103,7 +106,7 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
                     // measuring with one matches drawing with the other.
                     size = e.Graphics.MeasureString(msg, form.Font);
                     e.Graphics.DrawString(msg, pnl.Font, new SolidBrush(pnl.ForeColor),
-                        new PointF(30 + icn.Width, (e.ClipRectangle.Height - size.Height) / 2));
+                        new PointF(30 + (icn != null ? icn.Width : 0), (pnl.Height - size.Height) / 2));
                 }
                 else
                 {
@@ -113,7 +116,7 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
                     {
                         size = e.Graphics.MeasureString(ar[i], form.Font);
                         e.Graphics.DrawString(ar[i], pnl.Font, new SolidBrush(pnl.ForeColor),
-                        new PointF(30 + icn.Width, size.Height * i + (e.ClipRectangle.Height - size.Height * ar.Length) / 2));
+                        new PointF(30 + (icn != null ? icn.Width : 0), size.Height * i + (pnl.Height - size.Height * ar.Length) / 2));
                     }
                 }
                 
@@ -142,7 +145,7 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
             }
             // Width is the widest line plus the icon plus 60 pixels of margin. For example, 300 +
             // 32 + 60 = 392, which line 131 raises to the minimum of 400.
-            msgSize.Width += icn.Width;
+            msgSize.Width += icn != null ? icn.Width : 0;
             msgSize.Width += 60;
             int width = (int)msgSize.Width;
             form.Width = width > 400 ? width : 400;
@@ -257,7 +260,7 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
             }
             else if (ownner != null)
             {
-                Point pt = form.PointToScreen(ownner.Location);
+                Point pt = ownner.Location;
                 form.StartPosition = FormStartPosition.Manual;
                 form.Location = new Point(pt.X + (ownner.Width / 2) - (form.Width / 2), pt.Y + (ownner.Height / 2) - (form.Height / 2));
             }
