@@ -138,7 +138,7 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
 
         protected override string itemNameWhenShown()
         {
-            return "Export";
+            return isImportMode ? "Import" : "Export";
         }
 
         private void lvwFiles_SelectedIndexChanged(object sender, EventArgs e)
@@ -309,6 +309,15 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
                 // Failures are only logged and reported to the main window by message, since this
                 // thread has no caller to throw to.
                 App_Msg.PostMessage(Program.MainHandle, 1069u, 0u, 0);
+                try
+                {
+                    if (!this.Disposing && !this.IsDisposed)
+                        this.Invoke(new ProcessStatus(SetProcessVisible), false);
+                }
+                catch (Exception ex2)
+                {
+                    log.Error(ex2.StackTrace);
+                }
             }
         }
 
