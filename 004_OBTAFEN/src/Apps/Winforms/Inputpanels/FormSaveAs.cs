@@ -68,19 +68,40 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
                 string profileName = tbxCustomerConfig.Text.Trim() + ".xml";
 
                 string fileName = SetupManager.sm.PROFILESROOT + @"\" + profileName;
+                string backupName = null;
+                bool deleted = false;
                 try
                 {
-                    // The old file is deleted before saving. Any failure is logged and the form
-                    // stays open.
+                    // The old file is copied aside and deleted before saving. Any failure is logged,
+                    // the old file is put back, and the form stays open.
+                    backupName = Path.GetTempFileName();
+                    File.Copy(fileName, backupName, true);
+
                     File.Delete(fileName);
+                    deleted = true;
 
                     mainForm.SaveAs(profileName);
+
+                    File.Delete(backupName);
 
                     this.Close();
                 }
                 catch (Exception ex)
                 {
                     log.Error(ex);
+
+                    if (deleted)
+                    {
+                        try
+                        {
+                            File.Copy(backupName, fileName, true);
+                            File.Delete(backupName);
+                        }
+                        catch (Exception restoreEx)
+                        {
+                            log.Error(restoreEx);
+                        }
+                    }
                 }
             }
         }
