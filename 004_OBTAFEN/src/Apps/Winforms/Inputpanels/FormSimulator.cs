@@ -338,13 +338,17 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
             else if (e.ColumnIndex == 2)
             {
                 DataGridViewButtonCell cell = row.Cells[e.ColumnIndex] as DataGridViewButtonCell;
-                // IsOpen is flipped before Start or Stop runs, and the button colour follows
-                // IsOpen, not the result. A failed call is reported only through lblMsg.
+                // IsOpen is flipped before Start or Stop runs, and is cleared again if Start fails.
+                // The button colour follows IsOpen. A failed call is reported only through lblMsg.
                 dev.IsOpen = !dev.IsOpen;
                 bool b;
                 if (dev.IsOpen)
                 {
                     b = dev.Start();
+                    if (!b)
+                    {
+                        dev.IsOpen = false;
+                    }
                 }
                 else
                 {
@@ -364,7 +368,7 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
                     cell.Style.SelectionBackColor = gvwSimu.Columns[e.ColumnIndex].DefaultCellStyle.SelectionBackColor;
                 }
 
-                // The new IsOpen state is passed to Update whether Start or Stop succeeded or not.
+                // The IsOpen state is passed to Update whether Start or Stop succeeded or not.
                 dev.Update();
                 if (!b)
                 {
