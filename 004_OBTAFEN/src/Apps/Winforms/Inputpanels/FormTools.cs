@@ -121,7 +121,7 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
                 case "Simulator":
                     FormSimulator frmSimulator = new FormSimulator();
 
-                    Point pCurScreen = Program.MainForm.PointToScreen(Program.MainForm.Location);
+                    Point pCurScreen = Program.MainForm.Location;
 
                     // Offsets by half the size difference to center the simulator, so 800 against
                     // 400 wide gives 200.
