@@ -76,6 +76,7 @@ namespace OBTAFEN.Apps.Winforms.Main
         private List<string> filePathOfPDFs;
         private List<string> filePathOfTXTs;
         private List<string> filePathOfXLSs;
+        private readonly object filePathsLock = new object();
         private RptFNGenerator fnGen;
         private SoundPlayer sp;
         private System.ComponentModel.ComponentResourceManager resources;
@@ -765,9 +766,12 @@ namespace OBTAFEN.Apps.Winforms.Main
                 upMax.Y = float.MinValue;
                 dnMax.Y = float.MinValue;
 
-                filePathOfPDFs.Clear();
-                filePathOfTXTs.Clear();
-                filePathOfXLSs.Clear();
+                lock (this.filePathsLock)
+                {
+                    filePathOfPDFs.Clear();
+                    filePathOfTXTs.Clear();
+                    filePathOfXLSs.Clear();
+                }
 
                 this.btnRun.Text = ResFromStr("StopMeas");
                 this.btnRun.BackColor = Color.Red;
@@ -2318,25 +2322,28 @@ namespace OBTAFEN.Apps.Winforms.Main
             EventWaitHandle waitHandle = new EventWaitHandle(false, EventResetMode.AutoReset);
             for (; MAX_TRY > 0 && this.filePathOfTXTs.Count != count; MAX_TRY--)
                 waitHandle.WaitOne(interval);
-            if (this.filePathOfTXTs.Count <= 1)
-                return;
-            string fileName = Path.GetFileNameWithoutExtension(this.filePathOfTXTs[0]);//the current report name
-            // splice date_time  begin with following: example: 22353234_1606.TXT
-            string dutSerial = string.IsNullOrEmpty(this.appConfig.DUTSerail) ? "" : (this.appConfig.DUTSerail + "_");
-            string fn = this.appConfig.MeasDataPath + @"\" + dutSerial + this.fnGen.MNext(fileName) + ".txt";
-            try
+            lock (this.filePathsLock)
             {
-                OBTAFEN.Apps.Report.TXTMerger.Merge(this.filePathOfTXTs, fn);
-                for (int i = 0; i < this.filePathOfTXTs.Count; i++)
+                if (this.filePathOfTXTs.Count <= 1)
+                    return;
+                string fileName = Path.GetFileNameWithoutExtension(this.filePathOfTXTs[0]);//the current report name
+                // splice date_time  begin with following: example: 22353234_1606.TXT
+                string dutSerial = string.IsNullOrEmpty(this.appConfig.DUTSerail) ? "" : (this.appConfig.DUTSerail + "_");
+                string fn = this.appConfig.MeasDataPath + @"\" + dutSerial + this.fnGen.MNext(fileName) + ".txt";
+                try
                 {
-                    File.Delete(this.filePathOfTXTs[i]);
+                    OBTAFEN.Apps.Report.TXTMerger.Merge(this.filePathOfTXTs, fn);
+                    for (int i = 0; i < this.filePathOfTXTs.Count; i++)
+                    {
+                        File.Delete(this.filePathOfTXTs[i]);
+                    }
                 }
-            }
-            catch (IOException ex)
-            {
-                log.Error(ex.Message);
-                log.Error(ex.StackTrace);
-                throw;
+                catch (IOException ex)
+                {
+                    log.Error(ex.Message);
+                    log.Error(ex.StackTrace);
+                    throw;
+                }
             }
         }
         private void MergeXLSfiles(int count)
@@ -2346,22 +2353,25 @@ namespace OBTAFEN.Apps.Winforms.Main
             EventWaitHandle waitHandle = new EventWaitHandle(false, EventResetMode.AutoReset);
             for (; MAX_TRY > 0 && this.filePathOfXLSs.Count != count; MAX_TRY--)
                 waitHandle.WaitOne(interval);
-            if (this.filePathOfXLSs.Count <= 1) return;
-            string fileName = Path.GetFileNameWithoutExtension(this.filePathOfXLSs[0]);
+            lock (this.filePathsLock)
+            {
+                if (this.filePathOfXLSs.Count <= 1) return;
+                string fileName = Path.GetFileNameWithoutExtension(this.filePathOfXLSs[0]);
 
-            // splice date_time  begin with following: example: 22353234_1606.XLS
-            string dutSerial = string.IsNullOrEmpty(this.appConfig.DUTSerail) ? "" : (this.appConfig.DUTSerail + "_");
-            string fn = this.appConfig.MeasDataPath + @"\" + dutSerial + this.fnGen.MNext(fileName) + ".xls";
-            try
-            {
-                OBTAFEN.Apps.Report.XLSMerger.Merge(this.filePathOfXLSs, fn);
-                for (int i = 0; i < this.filePathOfXLSs.Count; i++) { File.Delete(this.filePathOfXLSs[i]); }
-            }
-            catch (IOException ex)
-            {
-                log.Error(ex.Message);
-                log.Error(ex.StackTrace);
-                throw;
+                // splice date_time  begin with following: example: 22353234_1606.XLS
+                string dutSerial = string.IsNullOrEmpty(this.appConfig.DUTSerail) ? "" : (this.appConfig.DUTSerail + "_");
+                string fn = this.appConfig.MeasDataPath + @"\" + dutSerial + this.fnGen.MNext(fileName) + ".xls";
+                try
+                {
+                    OBTAFEN.Apps.Report.XLSMerger.Merge(this.filePathOfXLSs, fn);
+                    for (int i = 0; i < this.filePathOfXLSs.Count; i++) { File.Delete(this.filePathOfXLSs[i]); }
+                }
+                catch (IOException ex)
+                {
+                    log.Error(ex.Message);
+                    log.Error(ex.StackTrace);
+                    throw;
+                }
             }
         }
         private void MergePDFfiles(int count)
@@ -2371,24 +2381,27 @@ namespace OBTAFEN.Apps.Winforms.Main
             EventWaitHandle waitHandle = new EventWaitHandle(false, EventResetMode.AutoReset);
             for (; MAX_TRY > 0 && this.filePathOfPDFs.Count != count; MAX_TRY--)
                 waitHandle.WaitOne(interval);
-            if (this.filePathOfPDFs.Count <= 1) return;
-
-            string fileName = Path.GetFileNameWithoutExtension(this.filePathOfPDFs[0]);
-
-            // splice date_time  begin with following: example: 22353234_1606.PDF
-            string dutSerial = string.IsNullOrEmpty(this.appConfig.DUTSerail) ? "" : (this.appConfig.DUTSerail + "_");
-            string fn = this.appConfig.MeasDataPath + @"\" + dutSerial + this.fnGen.MNext(fileName) + ".pdf";            
-            try
+            lock (this.filePathsLock)
             {
-                OBTAFEN.Apps.Report.PDFMerger.Merge(this.filePathOfPDFs, fn);
-                for (int i = 0; i < this.filePathOfPDFs.Count; i++)
-                { File.Delete(this.filePathOfPDFs[i]); }
-            }
-            catch (IOException ex)
-            {
-                log.Error(ex.Message);
-                log.Error(ex.StackTrace);
-                throw;
+                if (this.filePathOfPDFs.Count <= 1) return;
+
+                string fileName = Path.GetFileNameWithoutExtension(this.filePathOfPDFs[0]);
+
+                // splice date_time  begin with following: example: 22353234_1606.PDF
+                string dutSerial = string.IsNullOrEmpty(this.appConfig.DUTSerail) ? "" : (this.appConfig.DUTSerail + "_");
+                string fn = this.appConfig.MeasDataPath + @"\" + dutSerial + this.fnGen.MNext(fileName) + ".pdf";            
+                try
+                {
+                    OBTAFEN.Apps.Report.PDFMerger.Merge(this.filePathOfPDFs, fn);
+                    for (int i = 0; i < this.filePathOfPDFs.Count; i++)
+                    { File.Delete(this.filePathOfPDFs[i]); }
+                }
+                catch (IOException ex)
+                {
+                    log.Error(ex.Message);
+                    log.Error(ex.StackTrace);
+                    throw;
+                }
             }
         }
 
@@ -2463,16 +2476,19 @@ namespace OBTAFEN.Apps.Winforms.Main
             {
                 string[] strs = msg.Split(';');
                 string tag, fileName;
-                for (int i = 0; i < strs.Length; i++)
+                lock (this.filePathsLock)
                 {
-                    tag = strs[i].Substring(0, 3);
-                    fileName = strs[i].Substring(4, strs[i].Length - 4);
-                    if (tag == "txt")
-                        this.filePathOfTXTs.Add(fileName);
-                    else if (tag == "xls")
-                        this.filePathOfXLSs.Add(fileName);
-                    else if (tag == "pdf")
-                        this.filePathOfPDFs.Add(fileName);
+                    for (int i = 0; i < strs.Length; i++)
+                    {
+                        tag = strs[i].Substring(0, 3);
+                        fileName = strs[i].Substring(4, strs[i].Length - 4);
+                        if (tag == "txt")
+                            this.filePathOfTXTs.Add(fileName);
+                        else if (tag == "xls")
+                            this.filePathOfXLSs.Add(fileName);
+                        else if (tag == "pdf")
+                            this.filePathOfPDFs.Add(fileName);
+                    }
                 }
 
             }
@@ -2482,11 +2498,11 @@ namespace OBTAFEN.Apps.Winforms.Main
             int count = (int)o;
             // each list is cleared once merged (or left single): the next run, also one that a remote client starts, gathers its own
             this.MergeTXTfiles(count);
-            this.filePathOfTXTs.Clear();
+            lock (this.filePathsLock) this.filePathOfTXTs.Clear();
             this.MergeXLSfiles(count);
-            this.filePathOfXLSs.Clear();
+            lock (this.filePathsLock) this.filePathOfXLSs.Clear();
             this.MergePDFfiles(count);
-            this.filePathOfPDFs.Clear();
+            lock (this.filePathsLock) this.filePathOfPDFs.Clear();
         }
         #endregion
 
