@@ -554,10 +554,10 @@ namespace OBTAFEN.Platform.BackwardAdapter.Protocols
                                 res = GetActiveBandIDs(requestCmd, responseStr);
                                 break;
                             default:
-                                // An EEPROM address with no dedicated decoder is read as a decimal
-                                // character code after the name is removed. A non-numeric
-                                // remainder throws FormatException out of Decode.
-                                res.RespValue = ((char)int.Parse(responseStr.Replace(requestCmd.Name, ""))).ToString();
+                                // An EEPROM address with no dedicated decoder is read as the
+                                // decimal character code in the last three characters, as in
+                                // GetSNChar: "RBSWE,125,0,230,065" gives "A".
+                                res.RespValue = ((char)int.Parse(responseStr.Substring(responseStr.Length - 3))).ToString();
                                 res.Status = true;
                                 break;
                         }
@@ -607,7 +607,7 @@ namespace OBTAFEN.Platform.BackwardAdapter.Protocols
                 // A control command succeeds only if the reply is the exact echo of name plus
                 // parameter. For example, "SPA1" sent means "SPA1" must come back, and RespValue
                 // then becomes "1".
-                if (responseStr == (requestCmd.Name + requestCmd.Parameter))
+                if ((Command.Prefix + responseStr + Command.Postfix) == Encode(requestCmd))
                 {
                     res.Status = true;
                     res.RespValue = responseStr.Replace(requestCmd.Name, "");
