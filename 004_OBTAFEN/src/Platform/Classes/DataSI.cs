@@ -34,9 +34,9 @@ namespace OBTAFEN.Platform.Classes
         {
             int pattern = 100;
             int value = (int)du;
-            // With pattern 100 as the reference unit, enum values above it multiply and values
-            // below it divide. The two branches give the same number apart from rounding.
-            return value > pattern ? (v * value / pattern) : (v * pattern / value);
+            // With pattern 100 as the reference unit, the value is scaled by value / pattern,
+            // the inverse of dist4def.
+            return v * value / pattern;
         }
         public static double dist4def(double vOfdef, DistUnits destUnit)
         {
@@ -73,8 +73,8 @@ namespace OBTAFEN.Platform.Classes
             int pattern = 1000000;
             int value = (int)fu;
             // The standard frequency unit is the unit whose enum value equals 1000000. An enum
-            // value of 0 would divide by zero, giving Infinity.
-            return value > pattern ? (v * value / pattern) : (v * pattern / value);
+            // value of 0 gives 0.
+            return v * value / pattern;
         }
         public static double freq4def(double vOfdef, FreqUnits destUnit)
         {
@@ -182,7 +182,7 @@ namespace OBTAFEN.Platform.Classes
             // so number parsing itself is unchanged.
             NumberFormatInfo ninfo = CultureInfo.CurrentCulture.NumberFormat;
             ninfo.CurrencyDecimalSeparator = ".";
-            return double.Parse(value, ninfo);
+            return double.Parse(value, CultureInfo.InvariantCulture);
         }
         public static int ToIntInvariantCulture(string value)
         {
