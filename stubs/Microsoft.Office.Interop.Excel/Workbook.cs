@@ -15,6 +15,12 @@ namespace Microsoft.Office.Interop.Excel
         xlNoChange = 1
     }
 
+    /// <summary>The file format SaveAs writes; the program asks for .xls (Excel 97-2003).</summary>
+    public enum XlFileFormat
+    {
+        xlExcel8 = 56
+    }
+
     /// <summary>The members of Excel's workbook object that the program calls.</summary>
     public interface _Workbook
     {

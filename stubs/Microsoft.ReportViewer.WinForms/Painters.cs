@@ -135,7 +135,7 @@ namespace Microsoft.Reporting.WinForms
         {
             switch (outputFormat.ToUpperInvariant())
             {
-                case "JPG": return ImageFormat.Jpeg;
+                case "JPEG": return ImageFormat.Jpeg;
                 case "GIF": return ImageFormat.Gif;
                 default: throw new NotSupportedException("No image output format is named " + outputFormat + ".");
             }

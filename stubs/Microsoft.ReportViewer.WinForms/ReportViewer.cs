@@ -2,7 +2,7 @@
 // viewer, its LocalReport, report data sources and report parameters, as the program uses them to
 // export a report without showing it. LocalReport.Render writes the report's parameters and the
 // rows of its data sources into the format asked for: "PDF", or "Image" with the DeviceInfo's
-// OutputFormat (JPG or GIF).
+// OutputFormat (JPEG or GIF).
 using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
@@ -53,7 +53,7 @@ namespace Microsoft.Reporting.WinForms
 
         /// <summary>
         /// Renders the report: format "PDF", or "Image" with deviceInfo such as
-        /// &lt;DeviceInfo&gt;&lt;OutputFormat&gt;JPG&lt;/OutputFormat&gt;&lt;/DeviceInfo&gt;.
+        /// &lt;DeviceInfo&gt;&lt;OutputFormat&gt;JPEG&lt;/OutputFormat&gt;&lt;/DeviceInfo&gt;.
         /// </summary>
         public byte[] Render(string format, string deviceInfo)
         {

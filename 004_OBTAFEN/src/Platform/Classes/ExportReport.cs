@@ -254,11 +254,11 @@ namespace OBTAFEN.Platform.Classes
             string deviceInfo;
             if (fmt.Contains("gif") || fmt.Contains("jpg"))
             {
-                // The format text becomes both the file extension and the renderer's OutputFormat,
-                // for example "jpg" gives ".jpg" and JPG.
+                // The format text becomes the file extension and sets the renderer's OutputFormat,
+                // for example "jpg" gives ".jpg" and JPEG.
                 ext = "." + fmt;
                 outFMT = "Image";
-                deviceInfo = "<DeviceInfo><OutputFormat>" + fmt.ToUpper() + "</OutputFormat></DeviceInfo>";
+                deviceInfo = "<DeviceInfo><OutputFormat>" + (fmt.Contains("jpg") ? "JPEG" : fmt.ToUpper()) + "</OutputFormat></DeviceInfo>";
             }
             else
             {
@@ -270,9 +270,8 @@ namespace OBTAFEN.Platform.Classes
             try
             {
                 Byte[] bytes = this._reportView.LocalReport.Render(outFMT, deviceInfo);
-                // OpenWrite does not truncate an existing file, so a shorter render can leave
-                // trailing bytes from an older file of the same name.
-                fs = File.OpenWrite(fileWithoutExt + ext);
+                // Create truncates an existing file of the same name before writing.
+                fs = File.Create(fileWithoutExt + ext);
                 fs.Write(bytes, 0, bytes.Length);
             }
             catch (Exception)
@@ -315,7 +314,7 @@ namespace OBTAFEN.Platform.Classes
                 worksheet.Paste();
                 worksheet.Cells.Columns.AutoFit();
                 Clipboard.SetDataObject("");
-                workbook.SaveAs(p_XLS_path, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, XlSaveAsAccessMode.xlNoChange, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
+                workbook.SaveAs(p_XLS_path, XlFileFormat.xlExcel8, Type.Missing, Type.Missing, Type.Missing, Type.Missing, XlSaveAsAccessMode.xlNoChange, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
             }
             finally
             {
