@@ -52,8 +52,8 @@ namespace OBTAFEN.Platform.Classes
 
         public object Clone()
         {
-            // UpOrDown is not copied, so a clone has it null.
-            return new PIMNode { _f1 = _f1, _f2 = _f2, _p1 = _p1, _p2 = _p2, _fCapture = _fCapture };
+            // UpOrDown is copied as well, so a clone keeps its direction.
+            return new PIMNode { _f1 = _f1, _f2 = _f2, _p1 = _p1, _p2 = _p2, _fCapture = _fCapture, _upOrDown = _upOrDown };
         }
 
         #endregion
