@@ -267,6 +267,7 @@ namespace OBTAFEN.Platform.ForwardAdapter.SetupFile
             this._upFimMin = source.UpFimMin;
             this._fimMax = source.FimMax;
             this._fimMin = source.FimMin;
+            this._sweepTimeFim = source.SweepTimeFim;
         }
         #endregion
     }
