@@ -50,49 +50,49 @@ namespace OBTAFEN.Platform.Utils
         public bool IsIMOrderEnable
         {
             get { return frame[SZUP] == 0xaf; }
-            set { frame[SZUP] = value ? (byte)0xaf : (byte)r.Next(1, 255); }
+            set { frame[SZUP] = value ? (byte)0xaf : (byte)r.Next(1, 0xaf); }
         }
 
         public bool IsFreqEnable
         {
             get { return frame[SZUP + 1] == 0xaf; }
-            set { frame[SZUP + 1] = value ? (byte)0xaf : (byte)r.Next(1, 255); }
+            set { frame[SZUP + 1] = value ? (byte)0xaf : (byte)r.Next(1, 0xaf); }
         }
 
         public bool IsBandEnable
         {
             get { return frame[SZUP + 2] == 0xaf; }
-            set { frame[SZUP + 2] = value ? (byte)0xaf : (byte)r.Next(1, 255); }
+            set { frame[SZUP + 2] = value ? (byte)0xaf : (byte)r.Next(1, 0xaf); }
         }
 
         public bool IsTXOutputEnable
         {
             get { return frame[SZUP + 3] == 0xaf; }
-            set { frame[SZUP + 3] = value ? (byte)0xaf : (byte)r.Next(1, 255); }
+            set { frame[SZUP + 3] = value ? (byte)0xaf : (byte)r.Next(1, 0xaf); }
         }
 
         public bool IsTXOffsetEnable
         {
             get { return frame[SZUP + 4] == 0xaf; }
-            set { frame[SZUP + 4] = value ? (byte)0xaf : (byte)r.Next(1, 255); }
+            set { frame[SZUP + 4] = value ? (byte)0xaf : (byte)r.Next(1, 0xaf); }
         }
 
         public bool IsRXOffsetEnable
         {
             get { return frame[SZUP + 5] == 0xaf; }
-            set { frame[SZUP + 5] = value ? (byte)0xaf : (byte)r.Next(1, 255); }
+            set { frame[SZUP + 5] = value ? (byte)0xaf : (byte)r.Next(1, 0xaf); }
         }
 
         public bool IsLoadReportEnable
         {
             get { return frame[SZUP + 6] == 0xaf; }
-            set { frame[SZUP + 6] = value ? (byte)0xaf : (byte)r.Next(1, 255); }
+            set { frame[SZUP + 6] = value ? (byte)0xaf : (byte)r.Next(1, 0xaf); }
         }
 
         public bool IsSaveReportEnable
         {
             get { return frame[SZUP + 7] == 0xaf; }
-            set { frame[SZUP + 7] = value ? (byte)0xaf : (byte)r.Next(1, 255); }
+            set { frame[SZUP + 7] = value ? (byte)0xaf : (byte)r.Next(1, 0xaf); }
         }
 
         bool isAutoUser = false;
