@@ -76,11 +76,12 @@ namespace OBTAFEN.Platform.VDevices
 
             COMCommunication com = null;
             // Unsubscribing before deleting the port pair stops OnReceived from running for a port
-            // that is being removed. The port is not closed here.
+            // that is being removed. The port is closed here as well.
             activeVDevice.TryGetValue(vComName, out com);
             if (com != null)
             {
                 com.Received -= new Communication.ReceivedEventHandler(OnReceived);
+                com.Close();
                 activeVDevice.Remove(vComName);
             }
 
@@ -231,9 +232,11 @@ namespace OBTAFEN.Platform.VDevices
                     commonCommunication.Received += new Communication.ReceivedEventHandler(OnReceived);
                 }
                 ret = commonCommunication.Connect();
-                // The port is added even when Connect returns false, so a failed start still
-                // blocks a later StartVDevice on the same name.
-                activeVDevice.Add(vPortName.ToString(), commonCommunication);
+                // The port is added only when Connect succeeds, so a failed start can be retried.
+                if (ret)
+                {
+                    activeVDevice.Add(vPortName.ToString(), commonCommunication);
+                }
             }
             catch (Exception e)
             {
