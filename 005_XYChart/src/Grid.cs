@@ -86,12 +86,12 @@ namespace XYChart
                         ylmajor = rect.Height;
                         ylminor = rect.Height;
                     }
-                    // With two axes, both areas draw with the same lengths: major length for
-                    // horizontal lines and minor length for vertical ones, always solid.
+                    // With two axes, both areas draw with the same lengths: width for horizontal
+                    // lines and height for vertical ones, always solid.
                     if (_bloc.axes2Enable)
                     {	// 2 axes
-                        DrawGridLines(g, _area1, AxesAreaType.Area1, xlmajor, ylminor, xlmajor, ylminor, false);
-                        DrawGridLines(g, _area2, AxesAreaType.Area2, xlmajor, ylminor, xlmajor, ylminor, false);
+                        DrawGridLines(g, _area1, AxesAreaType.Area1, xlmajor, xlminor, ylmajor, ylminor, false);
+                        DrawGridLines(g, _area2, AxesAreaType.Area2, xlmajor, xlminor, ylmajor, ylminor, false);
                     }
                     else
                     {
