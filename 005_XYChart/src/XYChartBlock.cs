@@ -387,7 +387,7 @@ namespace XYChart
 				bool b = l == "true";
 				switch (k) {
 					case "title":
-						this.title.visible = b;
+						this.title.borderVisible = b;
 						break;
 					case "xtitle1":
 						this._xtitle1.borderVisible = b;
