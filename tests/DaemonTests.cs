@@ -3,6 +3,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using netDumbster.smtp;
+using OBTAFEN.Apps.Winforms.utils;
 using PIMDaemon;
 using Xunit;
 
@@ -74,6 +75,32 @@ namespace Tests
                 Assert.Contains("Deamon2026-12-14_000001", mail.Subject);
                 Assert.Contains("kill WELTEZO 4242", mail.MessageParts[0].BodyData);
             }
+        }
+
+        [Fact]
+        public void Run_Is_Offered_Again_Once_A_Stopped_Run_Has_Ended()
+        {
+            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            TestConfig.Defaults();
+            using (var form = new FormLTPS("Daemon_English"))
+            {
+                form.Show();
+                Control run = form.Controls["btnRun"], log = form.Controls["tbxLog"];
+                App_Msg.PostMessage(form.Handle, 1119, 1285, 4242); // WELTEZO tells the daemon its process id
+                WaitFor(() => log.Text.Contains("WELTEZO pid is 4242"));
+                ((Button)run).PerformClick();
+                Assert.False(run.Enabled);
+                WaitFor(() => log.Text.Contains("estimate cycle time"));
+                ((Button)form.Controls["btnStop"]).PerformClick();
+                WaitFor(() => log.Text.Contains("user stop PIM sweep") && run.Enabled);
+                Assert.True(run.Enabled);
+            }
+        }
+
+        private static void WaitFor(Func<bool> done)
+        {
+            for (var until = DateTime.Now.AddSeconds(10); !done() && DateTime.Now < until;)
+                Application.DoEvents();
         }
     }
 }

@@ -230,6 +230,22 @@ namespace Tests
         }
 
         [Fact]
+        public void Deleting_An_Item_Leaves_A_Prefixed_Sweep_That_Has_None()
+        {
+            using (var setup = new OBTAFEN.Apps.Winforms.Inputpanels.FormMSweepSetup())
+            {
+                setup.Show();
+                setup.Controls.Find("tbxMSweepName", true).Single().Text = "Lab|S1";
+                ((Button)setup.Controls.Find("btnAddMSweep", true).Single()).PerformClick();
+                var tree = (TreeView)setup.Controls.Find("tvwMSweeps", true).Single();
+                tree.SelectedNode = tree.Nodes.Cast<TreeNode>().Single(n => n.Text == "Lab").Nodes[0];
+                ((Button)setup.Controls.Find("btnDelMSweepItem", true).Single()).PerformClick();
+                Assert.Equal("S1", tree.SelectedNode.Text);
+                Assert.Contains(Cfg.MSweeps, m => m.MSweepName == "Lab|S1");
+            }
+        }
+
+        [Fact]
         public void Virtual_Analyser_Is_Created_On_A_Free_Port_Pair_And_Deleted()
         {
             // ports of this test run only: the pairs belong to the whole machine

@@ -119,5 +119,31 @@ namespace Tests
             chart.add(0, Sweep(-120, -95, -105));
             Assert.False(chart.getPassed());
         }
+
+        [Fact]
+        public void Sweep_After_An_Earlier_One_Was_Brought_Forward_Takes_The_Place_Of_The_Oldest()
+        {
+            chart.isCycleNewer = true;
+            chart.setActiveChnl(0);
+            chart.traceHistory(-1);
+            for (int i = 0; i < 5; i++)
+                chart.add(0, Sweep(-100 - i));
+            chart.StopCycling();
+            chart.Cycling(0, 0); // a click on the oldest history entry of the legend
+            chart.add(0, Sweep(-90));
+
+            var traces = dataset[0].visiblePointSet;
+            Assert.Equal(5, traces.Count);
+            Assert.Equal(new[] { -90f }, traces[TraceCHMMA.chl].Select(p => p.Y));
+            Assert.Equal(new[] { -90f, -100f, -102f, -103f, -104f }, traces.Values.Select(t => t[0].Y).OrderByDescending(y => y));
+        }
+
+        [Fact]
+        public void Several_Channels_Given_At_Once_Each_Get_Their_Points_Though_One_Gets_None()
+        {
+            chart.adds(new Dictionary<int, List<PointF>> { { 0, new List<PointF>() }, { 1, Sweep(-110, -100) } });
+            chart.appends(new Dictionary<int, List<PointF>> { { 0, new List<PointF>() }, { 1, Sweep(-105) } });
+            Assert.Equal(new[] { -110f, -100f, -105f }, dataset[1].points.Select(p => p.Y));
+        }
     }
 }
