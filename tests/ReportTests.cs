@@ -160,6 +160,27 @@ namespace Tests
         }
 
         [Fact]
+        public void Report_Panel_Is_Ready_Again_After_A_Save_That_Failed()
+        {
+            Open();
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "file"), "");
+            FieldInfo mainHandle = typeof(Program).GetField("hwndMain", BindingFlags.NonPublic | BindingFlags.Static);
+            mainHandle.SetValue(null, main.Handle); // as Program.Main does: the failure is told to the main window
+            using (var panel = new FormReportSetup(100, false))
+            {
+                panel.Show();
+                object Find(string name) => typeof(FormReportSetup).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel);
+                typeof(FormReportSetup).GetField("locDataPath", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(panel, Path.Combine(dir, "file", "sub")); // a folder that cannot be made
+                ((Control)Find("cbxFileName")).Text = "rpt";
+                ((Button)Find("btnFunc")).PerformClick();
+                Pump(() => !((Control)Find("picProcessing")).Visible, 20);
+            }
+            Pump(() => boxes.Contains(main.ResStr("Msg_Error")), 20);
+            mainHandle.SetValue(null, IntPtr.Zero);
+        }
+
+        [Fact]
         public void Imported_Report_Is_Drawn_Again_And_An_Edited_One_Is_Refused()
         {
             Open();
