@@ -71,7 +71,7 @@ namespace PIMDaemon
             DateTime end = stime.AddHours(sweep.totalHours);
             DateTime saveTime = DateTime.Now;
 
-            int seed = sweep.i4h;
+            int daemonHandle = sweep.i4h;
 
             #region preparation
             double breakHours = sweep.breakHours;
@@ -81,11 +81,11 @@ namespace PIMDaemon
             int T = 0, J = 0, L = 0, M = 0;
             uint daemon = (uint)0;
             int N = 0;
-            int sleepSeconds = 0;
+            int sleepMilliseconds = 0;
 
             bool stopped = false;
             bool brokenTime = false;
-            bool N_bigger_than_4 = false;
+            bool cyclesStalled = false;
             bool processing = end > stime;
 
             #endregion
@@ -93,9 +93,9 @@ namespace PIMDaemon
             {
                 L = 0;
                 J = 0;
-                sleepSeconds = 0;
+                sleepMilliseconds = 0;
                 N = 0;
-                N_bigger_than_4 = false;
+                cyclesStalled = false;
 
                 daemon += (uint)1;
 
@@ -134,7 +134,7 @@ namespace PIMDaemon
 
                     remainder = J % 4;
                     if (remainder == 0) { N = cycleNumber; }
-                    else if (remainder == 3) { N_bigger_than_4 = (L / 4) == N; }
+                    else if (remainder == 3) { cyclesStalled = (L / 4) == N; }
 
                     now = DateTime.Now;
                     processing = end > now;
@@ -149,24 +149,24 @@ namespace PIMDaemon
                 lock (local = sweep) { stopped = sweep.stopped; }
                 if (stopped || !processing) break;
 
-                if (N_bigger_than_4 || brokenTime)
+                if (cyclesStalled || brokenTime)
                 {
-                    if (N_bigger_than_4)
+                    if (cyclesStalled)
                     {
-                        sleepSeconds = 500;
+                        sleepMilliseconds = 500;
                         Msg2UI(sweep.handle, "detect WELTEZO exceptions");
                     }
                     else if (brokenTime)
                     {
                         Msg2UI(sweep.handle, string.Format("take a break every {0} hours", sweep.breakHours));
-                        sleepSeconds = 60000 * sweep.brokenMinutes;
+                        sleepMilliseconds = 60000 * sweep.brokenMinutes;
                     }
                 }
 
                 lock (local = sweep) { i = sweep.pid; stopped = sweep.stopped; }
                 if (stopped) { break; }
 
-                if (sleepSeconds == 0)
+                if (sleepMilliseconds == 0)
                 {
                     times = 0;
                     DateTime now2 = DateTime.Now;
@@ -217,10 +217,10 @@ namespace PIMDaemon
                             Msg2UI(sweep.handle, ex.Message);
                         }
                     }
-                    if (sleepSeconds > 500){
+                    if (sleepMilliseconds > 500){
                         Msg2UI(sweep.handle, string.Format("broken off {0} minutes", sweep.brokenMinutes));
                     }
-                    sync.WaitOne(sleepSeconds);
+                    sync.WaitOne(sleepMilliseconds);
                     sync.Reset();
                     #endregion
                     #region (re)start new WELTEZO process
@@ -266,7 +266,7 @@ namespace PIMDaemon
                             sweep.hwnd = proc.MainWindowHandle;
                             Msg2UI(sweep.handle, string.Format("WELTEZO handle is {0}", ( (IntPtr)sweep.hwnd ).ToInt32()) );
                         }
-                        App_Msg.PostMessage(proc.MainWindowHandle, 1119, 20560, seed);
+                        App_Msg.PostMessage(proc.MainWindowHandle, 1119, 20560, daemonHandle);
                         #endregion
                         #region wait for WELTEZO's pid
 

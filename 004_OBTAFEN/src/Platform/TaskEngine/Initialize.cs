@@ -121,15 +121,15 @@ namespace OBTAFEN.Platform.TaskEngine
         /// </summary>
         public override void Run()
         {
-            bool isNotNotified = false;
+            bool tailCommandsAdded = false;
             while (this.IsStopping() == false)
             {
                 // The block runs once, when a single command is left in the queue, so the order,
                 // sweep type and port commands are appended at the tail of initialization; it is
                 // skipped entirely in M-sweep mode.
-                if (cmdList.Count == 1 && isNotNotified == false && this.devConfig.IsMSweep == false)
+                if (cmdList.Count == 1 && tailCommandsAdded == false && this.devConfig.IsMSweep == false)
                 {
-                    isNotNotified = true;
+                    tailCommandsAdded = true;
                     List<OBTAFEN.Platform.Comm.Communication> listDevice = new List<Communication>();
 
                     // A user-selected port limits this step to that one device; otherwise every
