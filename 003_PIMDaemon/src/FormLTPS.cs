@@ -61,7 +61,6 @@ namespace PIMDaemon
         #region Execute
         private void Execute()
         {
-            LTPS local = null, local2 = null;
             int i, remainder;
             Process proc = null;
 
@@ -79,7 +78,7 @@ namespace PIMDaemon
 
             int cycleNumber, times = 0, resetTime;
             int T = 0, J = 0, L = 0, M = 0;
-            uint daemon = (uint)0;
+            uint daemon = 0;
             int N = 0;
             int sleepMilliseconds = 0;
 
@@ -97,13 +96,13 @@ namespace PIMDaemon
                 N = 0;
                 cyclesStalled = false;
 
-                daemon += (uint)1;
+                daemon += 1;
 
-                resetTime = (int)60;
+                resetTime = 60;
 
                 while (M == 0)
                 {
-                    lock (local = sweep) { stopped = sweep.stopped; M = sweep.cycleSeconds; }
+                    lock (sweep) { stopped = sweep.stopped; M = sweep.cycleSeconds; }
                     resetTime -= 1;
                     Msg2UI(sweep.handle, "estimate cycle time...");
                     sync.WaitOne(5000);
@@ -121,7 +120,7 @@ namespace PIMDaemon
                 #region collecting samples
                 do
                 {
-                    lock (local2 = sweep) { stopped = sweep.stopped; }
+                    lock (sweep) { stopped = sweep.stopped; }
                     if (stopped) { 
                         break; 
                     }
@@ -129,7 +128,7 @@ namespace PIMDaemon
                     sync.WaitOne(1000 * M);
                     sync.Reset();
 
-                    lock (local = sweep) { cycleNumber = sweep.execs; T = sweep.totalCycles; }
+                    lock (sweep) { cycleNumber = sweep.execs; T = sweep.totalCycles; }
                     L += cycleNumber;
 
                     remainder = J % 4;
@@ -146,7 +145,7 @@ namespace PIMDaemon
                 } while (J < LTPS.TRYCOUNT);
                 #endregion
 
-                lock (local = sweep) { stopped = sweep.stopped; }
+                lock (sweep) { stopped = sweep.stopped; }
                 if (stopped || !processing) break;
 
                 if (cyclesStalled || brokenTime)
@@ -163,7 +162,7 @@ namespace PIMDaemon
                     }
                 }
 
-                lock (local = sweep) { i = sweep.pid; stopped = sweep.stopped; }
+                lock (sweep) { i = sweep.pid; stopped = sweep.stopped; }
                 if (stopped) { break; }
 
                 if (sleepMilliseconds == 0)
@@ -230,7 +229,7 @@ namespace PIMDaemon
                     psi.FileName = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "WELTEZO.exe");
                     psi.Arguments = LTPS.DAEMONNAME;
 
-                    lock (local2 = sweep) { sweep.pid = 0; sweep.hwnd = IntPtr.Zero; }
+                    lock (sweep) { sweep.pid = 0; sweep.hwnd = IntPtr.Zero; }
                     i = 0;
                     try {
                         Msg2UI(sweep.handle, "restore config file");
@@ -254,7 +253,7 @@ namespace PIMDaemon
                         sync.Reset();
                         --resetTime;
 
-                        lock (local2 = sweep) { stopped = sweep.stopped; }
+                        lock (sweep) { stopped = sweep.stopped; }
                         if (stopped || resetTime <= 0) {
                             break;
                         }
@@ -262,7 +261,7 @@ namespace PIMDaemon
                     if (proc.MainWindowHandle.ToInt32() > 0)
                     {
                         #region pass handle to WELTEZO
-                        lock (local = sweep) {
+                        lock (sweep) {
                             sweep.hwnd = proc.MainWindowHandle;
                             Msg2UI(sweep.handle, string.Format("WELTEZO handle is {0}", ( (IntPtr)sweep.hwnd ).ToInt32()) );
                         }
@@ -277,7 +276,7 @@ namespace PIMDaemon
                             sync.Reset();
                             --resetTime;
 
-                            lock (local2 = sweep) { stopped = sweep.stopped; i = sweep.pid; }
+                            lock (sweep) { stopped = sweep.stopped; i = sweep.pid; }
                             if (stopped || resetTime <= 0) {
                                 break;
                             }
@@ -488,7 +487,6 @@ namespace PIMDaemon
             int execs = wParam.ToInt32();
             int pid = msg.LParam.ToInt32();
 
-            LTPS local = null, local2 = null;
             switch (msg.Msg)
             {
                 case 0x4A: //WM_COPYDATA
@@ -499,7 +497,7 @@ namespace PIMDaemon
                     execs = int.Parse(v.Substring(0, separator));
 
                     sweep.seedsText = v.Substring(separator + 1);
-                    lock (local = sweep)
+                    lock (sweep)
                     {
                         if (!btnRun.Enabled)
                         {
@@ -518,7 +516,7 @@ namespace PIMDaemon
                     }
                     break;
                 case 0x45F: //1119
-                    lock (local2 = sweep)
+                    lock (sweep)
                     {
                         if (execs == 20560)
                         {
@@ -591,8 +589,7 @@ namespace PIMDaemon
         }
         private void btnStop_Click(object sender, EventArgs e)
         {
-            LTPS local = null;
-            lock (local = sweep){
+            lock (sweep){
                 sync.Set();
                 sweep.stopped = true;
             }
