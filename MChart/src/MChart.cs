@@ -376,9 +376,6 @@ namespace MChart {
                 // channel.
                 if (_chart.dataset != null && item.Key < _chart.dataset.Count && item.Key >= 0) {
                     isOut |= _chart.dataset[item.Key].add(item.Value) > 0;
-                    if (!isOut) {//outside of area;
-                        continue;
-                    }
                 }
             }
             if (isOut) {//绘制超出当前区域设置的XY值
@@ -401,9 +398,6 @@ namespace MChart {
                     // Same as in adds: every channel is processed, and any positive result
                     // requests the redraw.
                     isOut |= _chart.dataset[item.Key].append(item.Value) > 0;
-                    if (!isOut) {//outside of area;
-                        continue;
-                    }
                 }
             }
             if (isOut) {//绘制超出当前区域设置的XY值
