@@ -38,7 +38,6 @@ namespace OBTAFEN.Apps.Winforms.Inputpanels
 
             this.chkVisible.Text = ResFromStr("MarkerVisible");
             this.rbtDown.Text = ResFromStr("DownSweep");
-            this.setValuesToInputer(false);
         }
 
         /// <summary>
