@@ -86,9 +86,7 @@ namespace MChart
                         foreach (int id in _historyIdxs)
                         {
                             idx = id;
-                            // Parsing "his" plus the slot number only succeeds for slots 0 to 4,
-                            // because TraceCHMMA has no his5 or above; a history count above 5
-                            // makes this throw.
+                            // TraceCHMMA names every slot "his" plus its number, his0 to his11.
                             removeTrace = (TraceCHMMA)Enum.Parse(
                               typeof(TraceCHMMA), "his" + idx.ToString());
                             pnts.Add(removeTrace, _pointset[PREVCOUNT+idx]);
@@ -666,8 +664,7 @@ namespace MChart
             _chnlName = "noname";
             _avgCount = 1;
             _visible = true;
-            // Values outside 1..12 fall back to 5. Note that visiblePointSet can only name history
-            // slots up to his4.
+            // Values outside 1..12 fall back to 5.
             if (historyCount > 0 && historyCount <= MAXHISTORYCOUNT)
                 _historyCount = historyCount;
             else

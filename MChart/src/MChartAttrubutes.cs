@@ -27,8 +27,8 @@ namespace MChart
     }
 
     /// <summary>
-    /// The his names must match "his"+slot as parsed in MChannel.visiblePointSet, so history slots
-    /// above 4 have no entry here.
+    /// The his names must match "his"+slot as parsed in MChannel.visiblePointSet, one for each of
+    /// the up to 12 history slots.
     /// </summary>
     public enum TraceCHMMA
     {
@@ -43,6 +43,13 @@ namespace MChart
         his2 = 8,
         his3 = 9,
         his4 = 10,
+        his5 = 11,
+        his6 = 12,
+        his7 = 13,
+        his8 = 14,
+        his9 = 15,
+        his10 = 16,
+        his11 = 17,
         CH1_MIN_MAX_AVERAGE = his0,
         CH2_MIN_MAX_AVERAGE = his1,
         CH3_MIN_MAX_AVERAGE = his2,

@@ -2334,7 +2334,7 @@ namespace MChart
         }
 
         /// <summary>
-        /// For each trace set of one channel, the his0..his4 traces are drawn at once and the rest
+        /// For each trace set of one channel, the his0..his11 traces are drawn at once and the rest
         /// are kept as snapshots. Only the chl trace updates the area indices, places the marks and
         /// decides pass/fail.
         /// </summary>
@@ -2881,7 +2881,9 @@ namespace MChart
         /// marks or pass/fail.
         /// </summary>
         List<TraceCHMMA> chmmas = new List<TraceCHMMA>{
-            TraceCHMMA.his0, TraceCHMMA.his1, TraceCHMMA.his2, TraceCHMMA.his3, TraceCHMMA.his4
+            TraceCHMMA.his0, TraceCHMMA.his1, TraceCHMMA.his2, TraceCHMMA.his3, TraceCHMMA.his4,
+            TraceCHMMA.his5, TraceCHMMA.his6, TraceCHMMA.his7, TraceCHMMA.his8, TraceCHMMA.his9,
+            TraceCHMMA.his10, TraceCHMMA.his11
         };
         internal int curveFittingCount = 500;
         internal bool peakShapeFlag = true;
