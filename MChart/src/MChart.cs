@@ -619,9 +619,9 @@ namespace MChart {
             // Invalid channel indexes are ignored.
             if (chIdx < 0 || chIdx >= _chart.dataset.Count)
                 return;
-            // Cycling only happens while cycling is stopped, and hisIdx is bounded by the channel
-            // count, not by any history length.
-            if (_chart.isCycling == false && hisIdx >= 0 && hisIdx < this.chnlCount)
+            // Cycling only happens while cycling is stopped, and hisIdx is a position in the
+            // channel's history.
+            if (_chart.isCycling == false && hisIdx >= 0 && hisIdx < _chart.dataset[chIdx].hisCount)
             {
                 _chart.dataset[chIdx].cycling(hisIdx);
             }
