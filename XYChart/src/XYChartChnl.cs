@@ -501,9 +501,10 @@ namespace XYChart
                 {
                     idx = _hisIdxs.Dequeue();
                     _hisIdxs.Enqueue(idx);
-                    // The write target follows the last slot rotated, so the next Add() overwrites
-                    // the slot that is now newest.
-                    _hisIdxOffset = idx;
+                    // A full ring writes next into the oldest slot, at the head; otherwise the
+                    // next free slot stays the write target.
+                    if (_hisIdxs.Count == _hisCount)
+                        _hisIdxOffset = _hisIdxs.Peek();
                 }
             }
         }
@@ -767,10 +768,10 @@ namespace XYChart
         {
             get
             {
-                // The count is 0 when the bounds are unset, reversed, or span more points than the
-                // series holds. Example: bounds 2..5 give 4.
+                // The count is 0 when the bounds are unset, reversed, or reach past the end of the
+                // series. Example: bounds 2..5 give 4.
                 int cnt = _maxAreaIdx - _minAreaIdx + 1;
-                if (cnt > 0 && cnt <= Points.Count)
+                if (cnt > 0 && _maxAreaIdx < Points.Count)
                     return cnt;
                 else
                     return 0;
