@@ -786,8 +786,8 @@ namespace XYChart
 		}
 
 		/// <summary>
-		/// Clears each channel's data, then forgets all channels and their areas. Markers are kept,
-		/// and their ChnlIdx may no longer be valid.
+		/// Clears each channel's data, then forgets all channels, their areas and the markers set
+		/// on them.
 		/// </summary>
 		public void Clear()
 		{
@@ -795,6 +795,7 @@ namespace XYChart
 				this.ClearChnl(chnl);
 			chnlAreas.Clear();
 			chnls.Clear();
+			this.ClearMarkers();
 		}
 
 		public int ChnlCount
