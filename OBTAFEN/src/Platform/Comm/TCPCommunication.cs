@@ -125,6 +125,7 @@ namespace OBTAFEN.Platform.Comm
                 this.receiveBuffer = new byte[this.receiveBuffer.Length];
                 if (HaveSAResponse)
                 {
+                        rcv = "";
                         // 监听端口并接收远程主机信息
                         client.BeginReceive(this.receiveBuffer, 0, this.receiveBuffer.Length, SocketFlags.None, new AsyncCallback(ReceiveCallback), client);
                 }
@@ -185,16 +186,17 @@ namespace OBTAFEN.Platform.Comm
 
                 // Decodes the whole 4096-byte buffer, not just the received count; the trailing
                 // zeros are removed on the next line.
-                rcv = Encoding.ASCII.GetString(this.receiveBuffer, 0, this.receiveBuffer.Length);
+                rcv += Encoding.ASCII.GetString(this.receiveBuffer, 0, this.receiveBuffer.Length);
                 rcv = rcv.Trim('\0');//必要的，不然回应不能判断需要终止可能
                 this.receiveBuffer = new byte[this.receiveBuffer.Length];
                 // A reply is complete only when it contains a newline. Otherwise the next chunk is
-                // read and the earlier partial text is replaced, not appended.
+                // read and appended to the partial text; a connection closed by the instrument
+                // (no bytes) ends the reading, and the reply is never complete.
                 if ((rcv.Contains("\n")))
                 {
                     OnReceived(_ipAddress, rcv);
                 }
-                else
+                else if (resive > 0)
                 {
                     s.BeginReceive(this.receiveBuffer, 0, this.receiveBuffer.Length, SocketFlags.None, new AsyncCallback(ReceiveCallback), s);
                 }
