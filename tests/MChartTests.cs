@@ -139,6 +139,29 @@ namespace Tests
         }
 
         [Fact]
+        public void History_Position_Past_The_Sweeps_Of_A_Channel_Leaves_It_As_It_Is()
+        {
+            chart.isCycleNewer = true;
+            chart.traceHistory(-1);
+            for (int i = 0; i < 3; i++)
+                chart.add(0, Sweep(-100 - i));
+            chart.StopCycling();
+            chart.Cycling(0, 3); // FormMain cycles each channel to the position clicked on the active one
+            Assert.Equal(new[] { -102f }, dataset[0].points.Select(p => p.Y));
+        }
+
+        [Fact]
+        public void Channel_Shows_Each_Of_Up_To_Twelve_Sweeps_Of_History()
+        {
+            var ch = new MChannel(12) { isHistory = true };
+            for (int i = 0; i < 12; i++)
+                ch.add(Sweep(-100 - i));
+            var traces = ch.visiblePointSet;
+            Assert.Equal(12, traces.Count);
+            Assert.Equal(new[] { -111f }, traces[TraceCHMMA.chl].Select(p => p.Y));
+        }
+
+        [Fact]
         public void Several_Channels_Given_At_Once_Each_Get_Their_Points_Though_One_Gets_None()
         {
             chart.adds(new Dictionary<int, List<PointF>> { { 0, new List<PointF>() }, { 1, Sweep(-110, -100) } });

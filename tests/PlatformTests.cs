@@ -1,6 +1,11 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using OBTAFEN.Platform.Classes;
+using OBTAFEN.Platform.Comm;
 using Xunit;
 using P = OBTAFEN.Platform.BackwardAdapter.Protocols.Protocol;
 
@@ -96,6 +101,30 @@ namespace Tests
             var res = P.Decode(Cmd("SPA", "1", P.CommandType.Control), reply);
             Assert.False(res.Status);
             Assert.Equal(message, res.Message);
+        }
+
+        [Fact]
+        public void Reply_Coming_In_Two_Reads_Over_TCP_Is_Read_Whole()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var link = new TCPCommunication { Address = "127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port };
+            string reply = null;
+            var received = new ManualResetEvent(false);
+            link.Received += (address, message) => { reply = message; received.Set(); };
+            Assert.True(link.Connect());
+            using (Socket analyser = listener.AcceptSocket())
+            {
+                link.HaveSAResponse = true;
+                link.Write("#RBSRE,125,0,225?\r\n");
+                analyser.Send(Encoding.ASCII.GetBytes("RBSWE,125,0,"));
+                Thread.Sleep(200);
+                analyser.Send(Encoding.ASCII.GetBytes("225,255\r\n"));
+                Assert.True(received.WaitOne(5000));
+            }
+            link.CloseSocket();
+            listener.Stop();
+            Assert.Equal("RBSWE,125,0,225,255\r\n", reply);
         }
     }
 

@@ -47,6 +47,23 @@ namespace Tests
             Assert.Equal(40f, bloc.ActiveMarkerXValue);
             bloc.DelActiveMarker();
             Assert.False(bloc.MaxActiveMarker());
+            bloc.Mark(31f, 0, 0);
+            bloc.Clear(); // the channels go, and the markers set on them with them
+            Assert.False(bloc.MaxActiveMarker());
+        }
+
+        [Fact]
+        public void Points_In_Area_Are_Those_Of_The_Newest_Sweep_Within_It()
+        {
+            var bloc = chart.NewBlock(1, 1, 1, 1);
+            chart.LayoutBlocks();
+            var ch = bloc.NewChnl();
+            ch.Add(Sweep(-120, -110, -100, -90, -80, -70));
+            bloc.ResetArea1(35, 30, -130, 80);
+            chart.UpdateBlocks();
+            Assert.Equal(new[] { -90f, -80f, -70f }, chart.PointInArea(0, "dBm").Select(p => p.Y));
+            ch.Add(Sweep(-125, -115, -105, -95)); // shorter than the one drawn: the area is taken again at the next draw
+            Assert.Empty(chart.PointInArea(0, "dBm"));
         }
 
         [Fact]
