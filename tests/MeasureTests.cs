@@ -248,7 +248,9 @@ namespace Tests
                 Assert.True(setting.CheckThenSave(out unsupported));
                 Assert.Equal("", unsupported);
                 Assert.Equal(TaskType.SetBand, main.task.Type);
-                Pump(() => !main.task.IsBusy);
+                // IsBusy turns true only once the task's thread runs: wait for that thread's end
+                var worker = (Thread)typeof(FormBase).GetField("runningWorker", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                Pump(() => !worker.IsAlive);
             }
             Assert.Equal(to, cfg.GetDeviceInfo(analyser.Address).Band); // as the analyser confirmed it
             Assert.Equal(to, cfg.F1Band);
