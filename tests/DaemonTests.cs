@@ -80,8 +80,7 @@ namespace Tests
         [Fact]
         public void Run_Is_Offered_Again_Once_A_Stopped_Run_Has_Ended()
         {
-            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
-            TestConfig.Defaults();
+            TestSetup.Start(); // as WELTEZO, which starts the daemon, has loaded its config (and made Configs/Profiles)
             using (var form = new FormLTPS("Daemon_English"))
             {
                 form.Show();
